@@ -1,0 +1,19 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Cell;
+
+/// <summary>
+/// Placeholder behaviour with no logic of its own.
+/// </summary>
+public class WaitRescueMask : MonoBehaviour
+{
+    void Start()
+    {
+
+    }
+
+    void Update()
+    {
+
+    }
+}

@@ -1,0 +1,7 @@
+public class LoginService: BaseService
+{
+    protected override void Start()
+    {
+        base.Start();
+    }
+}

@@ -1,0 +1,10 @@
+public class SQLService : BaseService
+{
+    public SQLManager sqlManager;
+
+    protected override void Start()
+    {
+        sqlManager = SQLManager.Instance;
+        base.Start();
+    }
+}
