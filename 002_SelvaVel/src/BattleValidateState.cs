@@ -354,7 +354,7 @@ public class BattleValidateState : ProgressBaseState
         // only for joined robots. HPSum sums the curhp of those joined robots.
         for (int i = 1; i < 7; i++)
         {
-            RobotEntity.RobotInfo robot = m_data.robots[i];
+            RobotData robot = m_data.robots[i];
             if (robot != null && robot.m_robotStateMachine.JOINSTATE)
             {
                 blueTeamDamage += robot.fixHp - robot.curhp;
@@ -364,7 +364,7 @@ public class BattleValidateState : ProgressBaseState
         // robotNum counts joined robots among ids 11 to 16.
         for (int j = 11; j < 17; j++)
         {
-            RobotEntity.RobotInfo robot2 = m_data.robots[j];
+            RobotData robot2 = m_data.robots[j];
             if (robot2 != null && robot2.m_robotStateMachine.JOINSTATE)
             {
                 redTeamDamage += robot2.fixHp - robot2.curhp;

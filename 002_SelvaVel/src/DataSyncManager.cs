@@ -171,21 +171,21 @@ public class DataSyncManager : GameServiceObject
         robotsSyncData.uwb = m_data.robots[userid].uwb;
         //strike
         robotsSyncData.strikeNum = (byte)(m_data.robots[userid].amorNum);
-        robotsSyncData.strike0 = (byte)(m_data.robots[userid].strike0);
-        robotsSyncData.strike1 = (byte)(m_data.robots[userid].strike1);
-        robotsSyncData.strike2 = (byte)(m_data.robots[userid].strike2);
-        robotsSyncData.strike3 = (byte)(m_data.robots[userid].strike3);
-        robotsSyncData.strike4 = (byte)(m_data.robots[userid].strike4);
-        robotsSyncData.strike5 = (byte)(m_data.robots[userid].strike5);
-        robotsSyncData.strike6 = (byte)(m_data.robots[userid].strike6);
-        robotsSyncData.strike7 = (byte)(m_data.robots[userid].strike7);
-        robotsSyncData.strike8 = (byte)(m_data.robots[userid].strike8);
-        robotsSyncData.strike9 = (byte)(m_data.robots[userid].strike9);
+        robotsSyncData.strike0 = m_data.robots[userid].strike0;
+        robotsSyncData.strike1 = m_data.robots[userid].strike1;
+        robotsSyncData.strike2 = m_data.robots[userid].strike2;
+        robotsSyncData.strike3 = m_data.robots[userid].strike3;
+        robotsSyncData.strike4 = m_data.robots[userid].strike4;
+        robotsSyncData.strike5 = m_data.robots[userid].strike5;
+        robotsSyncData.strike6 = m_data.robots[userid].strike6;
+        robotsSyncData.strike7 = m_data.robots[userid].strike7;
+        robotsSyncData.strike8 = m_data.robots[userid].strike8;
+        robotsSyncData.strike9 = m_data.robots[userid].strike9;
         //Camera
         robotsSyncData.cameraNum = (byte)m_data.robots[userid].cameraTxNum;
-        robotsSyncData.camera = (sbyte)m_data.robots[userid].camera;
+        robotsSyncData.camera = m_data.robots[userid].camera;
         // Recover
-        robotsSyncData.RebornRFID = (byte)m_data.robots[userid].RebornRFID;
+        robotsSyncData.RebornRFID = m_data.robots[userid].RebornRFID;
 
         robotsSyncData.x = m_data.robots[userid].x;
         robotsSyncData.y = m_data.robots[userid].y;

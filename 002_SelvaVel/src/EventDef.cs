@@ -37,4 +37,7 @@ public class EventDef
     public static int PauseGame = 408;
     public static int ResumeGame = 409;
     public static int MAX_EVENTID = 1000;
+    // Service ids that some callers take from here.
+    public static int LinkEvent = ServiceID.Gate;
+    public static int RecordEvent = ServiceID.Record;
 }

@@ -1,5 +1,6 @@
 public class GameMode : GameServiceObject
 {
+    public const int ICRA_GAME_MODE = GameModeType.ICRA_MODE;
     private int m_gameMode;
 
     /// <summary>

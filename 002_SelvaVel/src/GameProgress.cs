@@ -6,6 +6,13 @@ using System;
 /// </summary>
 public class GameProgress : GameServiceObject
 {
+    public const int GAME_PROGRESS_PREPARE = GameProgressType.PREPARE;
+    public const int GAME_PROGRESS_AGAIN_PREPARE = GameProgressType.PREPARE;
+    public const int GAME_PROGRESS_READY = GameProgressType.FREEZE;
+    public const int GAME_PROGRESS_BATTLE = GameProgressType.BATTLE;
+    public const int GAME_PROGRESS_AGAIN_BATTLE = GameProgressType.BATTLE_CONFIRM;
+    public const int GAME_PROGRESS_WAIT_SURE = GameProgressType.BATTLE_VALIDATE;
+    public const int GAME_PROGRESS_RESULT = GameProgressType.BATTLE_VALIDATE;
     private ProgressBaseState m_curState;
 
     private static GameProgress m_instance;

@@ -37,19 +37,19 @@ public class GateManager : GateServiceObject
 
 	public int[] m_evmapArr = new int[EventDef.MAX_EVENTID];
 
-    public IPEndPoint EP_MAGZINE1 = new IPEndPoint(IPAddress.Parse("192.168.0.41"), 6000);
-    public IPEndPoint EP_MAGZINE2 = new IPEndPoint(IPAddress.Parse("192.168.0.42"), 6000);
+    public IPEndPoint EP_MAGZINE1 = DeviceAddressConfig.GetEndPoint("EP_MAGZINE1");
+    public IPEndPoint EP_MAGZINE2 = DeviceAddressConfig.GetEndPoint("EP_MAGZINE2");
 
-    public IPEndPoint EP_ATTACKRUNE1 = new IPEndPoint(IPAddress.Parse("127.0.0.1"), 6000);
-    public IPEndPoint EP_ATTACKRUNE2 = new IPEndPoint(IPAddress.Parse("192.168.0.32"), 6000);
+    public IPEndPoint EP_ATTACKRUNE1 = DeviceAddressConfig.GetEndPoint("EP_ATTACKRUNE1");
+    public IPEndPoint EP_ATTACKRUNE2 = DeviceAddressConfig.GetEndPoint("EP_ATTACKRUNE2");
 
-    public IPEndPoint EP_TIMECOUNT1 = new IPEndPoint(IPAddress.Parse("192.168.1.245"), 60000);
-    public IPEndPoint EP_TIMECOUNT2 = new IPEndPoint(IPAddress.Parse("192.168.1.246"), 60000);
+    public IPEndPoint EP_TIMECOUNT1 = DeviceAddressConfig.GetEndPoint("EP_TIMECOUNT1");
+    public IPEndPoint EP_TIMECOUNT2 = DeviceAddressConfig.GetEndPoint("EP_TIMECOUNT2");
 
     public IPEndPoint EP_SERVER_LOG = new IPEndPoint(IPAddress.Parse("127.0.0.1"), UDP_PORT_CLIENT + 1);
     public IPEndPoint EP_SERVER_MAP = new IPEndPoint(IPAddress.Parse("127.0.0.1"), UDP_PORT_CLIENT + 2);
     public IPEndPoint EP_CLIENT_MULTICAST = new IPEndPoint(IPAddress.Parse("127.0.0.1"), 17642);
-    public IPEndPoint EP_ROBOT_BROADCAST = new IPEndPoint(IPAddress.Parse("192.168.1.255"), 60000);
+    public IPEndPoint EP_ROBOT_BROADCAST = DeviceAddressConfig.GetEndPoint("EP_ROBOT_BROADCAST");
 
     public GateSession m_session = new GateSession();
 

@@ -46,8 +46,7 @@ public class NetworkingInitHandler
         gate.m_session.UnlockSession(27);
         gate.m_session.AddLockedSession(30, gate.EP_TIMECOUNT1, null);
         gate.m_session.UnlockSession(30);
-        // Slots 30 and 31 both register EP_TIMECOUNT1.
-        gate.m_session.AddLockedSession(31, gate.EP_TIMECOUNT1, null);
+        gate.m_session.AddLockedSession(31, gate.EP_TIMECOUNT2, null);
         gate.m_session.UnlockSession(31);
         gate.m_session.AddLockedSession(22, gate.EP_ATTACKRUNE1, null);
         gate.m_session.UnlockSession(22);

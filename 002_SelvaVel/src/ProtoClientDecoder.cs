@@ -11,7 +11,6 @@ public static class ProtoClientDecoder
     {
         int headerLen = ProtoManager.GetPCHeaderLen();
         if (input.ReadableBytes < headerLen) return null;
-        input = input.WithOrder(DotNetty.Buffers.ByteOrder.LittleEndian);
         input.MarkReaderIndex();
         ReloacateHeader(ref input);
         if (input.ReadableBytes < headerLen) return null;
@@ -54,7 +53,7 @@ public static class ProtoClientDecoder
         int bytecount = input.ReadableBytes;
         for (int i = 0; i < bytecount; i++)
         {
-            if (input.Array[index + i] == 0xF1)
+            if (input.Array[input.ArrayOffset + index + i] == 0xF1)
             {
                 input.SkipBytes(i);
                 return true; ;

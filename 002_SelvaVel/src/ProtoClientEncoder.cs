@@ -27,8 +27,6 @@ public static class ProtoClientEncoder
         }
         header = ProtoManager.StructToBytes(proto);
 
-        outbuffer = outbuffer.WithOrder(DotNetty.Buffers.ByteOrder.LittleEndian);
-
         if (header != null) outbuffer.WriteBytes(header);
         if (protodata != null) outbuffer.WriteBytes(protodata);
         return outbuffer;

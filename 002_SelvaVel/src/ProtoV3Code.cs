@@ -35,13 +35,12 @@ public static class ProtoV3Encoder
         proto.crc8 = 0;
         header = ProtoManager.StructToBytes(proto);
         header[headerlen - 1] = CRCCheck.GetCRC8(header, 0, headerlen - 1);
-        outbuffer = outbuffer.WithOrder(DotNetty.Buffers.ByteOrder.LittleEndian);
         int startIndex = outbuffer.WriterIndex;
 
         if (header != null) outbuffer.WriteBytes(header);
         if (protodata != null) outbuffer.WriteBytes(protodata);
         UInt16 checkSum = CRCCheck.GetCRC16(outbuffer.Array, outbuffer.ArrayOffset + startIndex, headerlen + protodatalen);
-        outbuffer.WriteUnsignedShort(checkSum);
+        outbuffer.WriteUnsignedShortLE(checkSum);
 
         return outbuffer;
     }
@@ -53,7 +52,6 @@ public static class ProtoV3Decoder
     {
         int headerlen = ProtoManager.GetV3HeaderLen();
         if (input.ReadableBytes < headerlen) return null;
-        input = input.WithOrder(DotNetty.Buffers.ByteOrder.LittleEndian);
         input.MarkReaderIndex();
         int startIndex = input.ReaderIndex;
 
@@ -80,7 +78,7 @@ public static class ProtoV3Decoder
 
         input.ResetReaderIndex();
         input.SkipBytes(headerlen + proto.datalen);
-        UInt16 checkSum = input.ReadUnsignedShort();
+        UInt16 checkSum = input.ReadUnsignedShortLE();
         input.ResetReaderIndex();
         if (checkSum != CRCCheck.GetCRC16(input.Array, input.ArrayOffset + startIndex, headerlen + proto.datalen))
         {

@@ -37,14 +37,13 @@ public static class ProtoV3QueryEncoder
         headerBytes[headerSize - 1] = CRCCheck.GetCRC8(headerBytes, 0, headerSize - 1);
 
 
-        buffer = buffer.WithOrder(ByteOrder.LittleEndian);
         int writerIndex = buffer.WriterIndex;
         if(headerBytes !=null)
             buffer.WriteBytes(headerBytes);
         if(structBytes !=null)
             buffer.WriteBytes(structBytes);
 		ushort crc16 = CRCCheck.GetCRC16(buffer.Array, buffer.ArrayOffset + writerIndex, headerSize + dataSize);
-		buffer.WriteUnsignedShort(crc16);
+		buffer.WriteUnsignedShortLE(crc16);
 	    return buffer;
     }
 }

@@ -348,7 +348,7 @@ public class Robot : GameServiceObject
         return r;
     }
 
-    public int ChangeBlood(int val, int hpChangeType, int pram)
+    public int ChangeBlood(int val, int hpChangeType, int pram = 0)
     {
         int hpMinus = 0;
         int hp_before = m_rdata.curhp;

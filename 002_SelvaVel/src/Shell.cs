@@ -4,6 +4,11 @@ using System.Text;
 
 public static class Shell
 {
+    public static float deltaTime
+    {
+        get { return GameService.deltaTime; }
+    }
+
     private enum MSG_COLOR
     {
         GRAY = 0,

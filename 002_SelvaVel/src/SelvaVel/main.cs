@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
+using System.Text;
 using System.Threading;
 
 namespace SelvaVel
@@ -25,6 +26,7 @@ namespace SelvaVel
         private delegate bool ConsoleCtrlDelegate(int dwCtrlType);
         private const int CTRL_CLOSE_EVENT = 2;
         private static ConsoleCtrlDelegate m_ctrlHandler;
+        private static PosixSignalRegistration[] m_signalHandlers;
 
         [DllImport("kernel32.dll")]
         private static extern bool SetConsoleCtrlHandler(ConsoleCtrlDelegate HandlerRoutine, bool Add);
@@ -34,12 +36,28 @@ namespace SelvaVel
             var process = SingleProcess.singleProcess;
 
             CrashReportManager.InitCrashReport();
+            Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
 
             ServiceManager svcManager = ServiceManager.Instance;
             svcManager.Init();
             svcManager.Run();
-            m_ctrlHandler = new ConsoleCtrlDelegate(HandlerRoutine);
-            SetConsoleCtrlHandler(m_ctrlHandler, true);
+            if (OperatingSystem.IsWindows())
+            {
+                m_ctrlHandler = new ConsoleCtrlDelegate(HandlerRoutine);
+                SetConsoleCtrlHandler(m_ctrlHandler, true);
+            }
+            else
+            {
+                // Ctrl+C and SIGTERM close the server as the console's close event does on Windows.
+                Action<PosixSignalContext> onSignal = ctx =>
+                {
+                    ctx.Cancel = true;
+                    CloseServer();
+                    Environment.Exit(0);
+                };
+                m_signalHandlers = new[] { PosixSignalRegistration.Create(PosixSignal.SIGINT, onSignal),
+                    PosixSignalRegistration.Create(PosixSignal.SIGTERM, onSignal) };
+            }
 
             while (true)
             {

@@ -1,0 +1,186 @@
+/// <summary>
+/// Names that parts of the server use for the tables of TypeDefine.cs, UserID.cs and ServiceID.cs.
+/// Where the code holds no table (the RFID card codes, the robot control codes, the mode-2 buff ack
+/// codes), the values are those that this server and its stand-in robot share.
+/// </summary>
+public class Winner
+{
+    public const int RED = GameWinType.WINNER_RED;
+    public const int BLUE = GameWinType.WINNER_BLUE;
+    public const int TIE = GameWinType.Tie;
+}
+
+public static class UtilityDefine
+{
+    public enum RobotIDRange { allRobot = UserID.ROBOTS_ALL, redTeam = UserID.ROBOTS_RED_ALL, blueTeam = UserID.ROBOTS_BLUE_ALL }
+    public enum ClientID { all = UserID.ROBOTS_ALL, red = UserID.ROBOTS_RED_ALL, blue = UserID.ROBOTS_BLUE_ALL }
+    public enum ClientIDRange { all = UserID.CLIENTS_ALL }
+    public enum DeathState { serverKill = HpChangeType.SERVER_KILL }
+    public enum HitType { armorHit = HpChangeType.HIT_BULLET, superHit = HpChangeType.HIT_GOLF }
+    public enum BulletType { smallBullet = BULLET_TYPE.NORMAL }
+    public enum RuneColorID { red = 1, blue = 2 }
+    public enum ControlState { powerOn, powerOff }
+    public enum ControlPower { full }
+    public enum ControlCatchType { killBot }
+    public enum ControlLedStatus { LED_TINY_BLINK_REP }
+    public enum RFID_CARD_TYPE { IS_OFFICIAL = 1, ICRA_BIG_RUNE = 3 }
+    public enum RFID_CARD_EFFECT { BUFF = 2 }
+    public enum ICRA_IMFORMATION { buffAddInfo = 7 }
+    public enum ICRA_BUFFTYPE { deduceDmg }
+    public enum ICRA_ADDITION { deduceDmg }
+}
+
+public enum RobotHpChangeType
+{
+    BULLET = HpChangeType.HIT_BULLET,
+    LUITEAMSTART = HpChangeType.HIT_GOLF,
+    CRASH = HpChangeType.HIT_CRASH,
+    BIGWEAPON = HpChangeType.HIT_GUN,
+    PUNISH = HpChangeType.WARNING,
+    OUT_ENEGYPOWER = HpChangeType.OVER_POWER,
+    OUT_FREQ = HpChangeType.OVER_FREQ,
+    OUT_REAL_POWER = HpChangeType.OVER_SPEED,
+    OUT_PROJ_SPEED = HpChangeType.OVER_HEAT,
+    MODULE = HpChangeType.MODULE_OFFLINE,
+    RFID = HpChangeType.WIFI_OFFLINE,
+    SELF_KILL = HpChangeType.SERVER_KILL
+}
+
+public enum G_GameMode
+{
+    STANDARD = GameModeType.STANDARD_MODE,
+    ICRA = GameModeType.ICRA_MODE,
+    TECH = GameModeType.TECH_CHANLLENGE_MODE,
+    STUDENT = GameModeType.STUDENT_MODE,
+    USERA = GameModeType.USER_A_MODE,
+    USERB = GameModeType.USER_B_MODE
+}
+
+public enum ICRAIdentityType
+{
+    MainController = DeviceType.MAIN_CONTROLLER,
+    StrikeSensor = DeviceType.STRIKE_SENSOR,
+    SpeedChecker = DeviceType.SPEED_CHECKER,
+    RFID = DeviceType.RFID,
+    BloodBar = DeviceType.BLOOD_BAR,
+    GC0308Camera = DeviceType.CAMERA,
+    VideoTransfer = DeviceType.VIDEO_TRANSFER,
+    WifiLink = DeviceType.WIRELESS_LINK,
+    MotorDriver = DeviceType.MOTOR_DRIVER,
+    RobotController = DeviceType.ROBOT_CONTROL,
+    BloodPool = DeviceType.BLOOD_POOL,
+    PenaltyCard = DeviceType.TRAP,
+    AircraftTriggerControl = DeviceType.AIRCRAFT_TRIGGER,
+    UWB = DeviceType.UWB
+}
+
+public enum ICRARobotIdentityType
+{
+    Infantry = RobotType.INFANTRY,
+    Hero = RobotType.HERO,
+    Engineer = RobotType.SAPPER,
+    Sentry = RobotType.GUARD,
+    Aircraft = RobotType.AIRPLANE,
+    Base = RobotType.BASESTATION
+}
+
+public enum GameBuff
+{
+    Type_big_mana_card_red = UserID.ROBOTS_RED_ALL,
+    Type_big_mana_card_blue = UserID.ROBOTS_BLUE_ALL
+}
+
+public class RfidInfo
+{
+    public const byte CARDINFO_TYPE_WIFI_AP = 0;
+    public const byte CARDINFO_TYPE_TRACE = 1;
+    public const byte CARDINFO_TYPE_SUMMONFRIEND = 2;
+}
+
+public enum WIFI_AP_DATA_TYPE
+{
+    WIFITYPE_START,
+    WIFITYPE_SELECT_MAIBUFF,
+    WIFITYPE_RESUME_HP,
+    WIFITYPE_COOLING_POS,
+    WITFITYPE_HARM_UP
+}
+
+public class BattleRuneType
+{
+    public const byte SMALL_ATTACK_RUNE = ATTACKRUNE_TYPE.SmallRune;
+    public const byte BIG_ATTACK_RUNE = ATTACKRUNE_TYPE.BigRune;
+}
+
+public class GameProgressConfig
+{
+    public const int START = GameProgressType.BATTLE;
+    public const int DOUBLE_KILL = GameProgressType.BATTLE_CONFIRM;
+}
+
+public enum GAME_PROGROSS
+{
+    FREE = GameProgressType.FREE,
+    PREPARE = GameProgressType.PREPARE,
+    SELFCHECK = GameProgressType.SELFCHECK,
+    FREEZE = GameProgressType.FREEZE,
+    END = GameProgressType.BATTLE_VALIDATE
+}
+
+public class RobotTypeConfig
+{
+    public const int INFANTARY = RobotType.INFANTRY;
+    public const int HERO = RobotType.HERO;
+    public const int GUARD = RobotType.GUARD;
+}
+
+public enum CoreRecordType { Maim = -1 }
+
+public class StatusMachine_SubState
+{
+    public const int DEATH_SUPPORT = RobotDeathType.DeathInterval;
+    public const int DEATH_PUNISH = RobotDeathType.DeathByServerKill;
+}
+
+public enum RobotStateCode
+{
+    deathCountNorm = RobotDeathType.Normal,
+    deathAllowBackToBase = RobotDeathType.CanRelive,
+    deathCanReborn = RobotDeathType.Reliving
+}
+
+public enum RobotColor { Red = 1, Blue = 2 }
+
+public enum DamageType { FORBID_WARINING = HpChangeType.WARNING }
+
+public class BattleCommand
+{
+    public const int SC = UserID.CLIENTS_ALL;
+}
+
+public class ServiceEvents
+{
+    public const int REMOVEROBOTSESSION = ServiceID.Gate;
+    public const int ROBOTDREATH = ServiceID.Game;
+    public const int RECORDHP = ServiceID.Record;
+}
+
+public class ServiceDef
+{
+    public const int GATE = ServiceID.Gate;
+    public const int GAME = ServiceID.Game;
+    public const int RECORD = ServiceID.Record;
+}
+
+public class Prior
+{
+    public const int Communicate = UserID.CLIENTS_ALL;
+}
+
+public enum HurtState { fall = HpChangeType.RECOVER_SAPPER }
+
+public enum E_SERVER_PROGRESS { PROGRESS_Gaming = GameProgressType.BATTLE }
+
+public enum ProgressState { START = GameProgressType.BATTLE }
+
+public enum RobotMainStatus { DEAD = RecordType.ROBOT_DEATH }

@@ -1,0 +1,105 @@
+using System.Diagnostics;
+using System.Net;
+using System.Net.Sockets;
+using System.Runtime.InteropServices;
+using System.Text;
+
+namespace SelvaVel.Tests;
+
+/// <summary>
+/// Starts the built server as the README does, in a fresh working folder holding a copy of its
+/// Config, and listens on the server-log sink (UDP 127.0.0.1:62103) for its log lines.
+/// </summary>
+public sealed class ServerProcess : IDisposable
+{
+    [DllImport("libc", SetLastError = true)]
+    private static extern int kill(int pid, int sig);
+
+    public readonly string WorkDir;
+    public readonly Process Process;
+    private readonly UdpClient m_logSink;
+    private readonly List<string> m_logs = new List<string>();
+    private readonly StringBuilder m_stdout = new StringBuilder();
+
+    public ServerProcess()
+    {
+        WorkDir = Path.Combine(Path.GetTempPath(), "selvavel-" + Guid.NewGuid().ToString("N"));
+        CopyDir(Path.Combine(AppContext.BaseDirectory, "Config"), Path.Combine(WorkDir, "Config"));
+        m_logSink = new UdpClient(new IPEndPoint(IPAddress.Loopback, 62103));
+        _ = Task.Run(ReadLogs);
+
+        var info = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "SelvaVel.dll"))
+        {
+            WorkingDirectory = WorkDir,
+            RedirectStandardOutput = true,
+            RedirectStandardInput = true,
+            UseShellExecute = false,
+        };
+        Process = Process.Start(info);
+        Process.OutputDataReceived += (s, e) => { if (e.Data != null) lock (m_stdout) m_stdout.AppendLine(e.Data); };
+        Process.BeginOutputReadLine();
+    }
+
+    private static void CopyDir(string from, string to)
+    {
+        Directory.CreateDirectory(to);
+        foreach (string file in Directory.GetFiles(from))
+            File.Copy(file, Path.Combine(to, Path.GetFileName(file)));
+        foreach (string dir in Directory.GetDirectories(from))
+            CopyDir(dir, Path.Combine(to, Path.GetFileName(dir)));
+    }
+
+    private async Task ReadLogs()
+    {
+        try
+        {
+            while (true)
+            {
+                UdpReceiveResult r = await m_logSink.ReceiveAsync();
+                byte[] d = r.Buffer;
+                // client frame: F1, receiver, sender, u16 protoid, u16 datalen; 152 = ServerLogNotify
+                if (d.Length < 8 || d[0] != 0xF1 || BitConverter.ToUInt16(d, 3) != 152) continue;
+                string text = Encoding.UTF8.GetString(d, 8, d.Length - 8).TrimEnd('\0');
+                lock (m_logs) m_logs.Add(text);
+            }
+        }
+        catch (ObjectDisposedException) { }
+        catch (SocketException) { }
+    }
+
+    public string Stdout
+    {
+        get { lock (m_stdout) return m_stdout.ToString(); }
+    }
+
+    /// <summary>Waits until a log line on the sink contains the text.</summary>
+    public bool WaitLog(string text, int timeoutMs = 10000)
+    {
+        var sw = Stopwatch.StartNew();
+        while (sw.ElapsedMilliseconds < timeoutMs)
+        {
+            lock (m_logs) if (m_logs.Any(l => l.Contains(text))) return true;
+            Thread.Sleep(20);
+        }
+        return false;
+    }
+
+    /// <summary>SIGTERM, as a user's kill would; returns the exit code.</summary>
+    public int Stop()
+    {
+        if (!Process.HasExited)
+        {
+            kill(Process.Id, 15);
+            if (!Process.WaitForExit(10000)) Process.Kill(true);
+        }
+        Process.WaitForExit();
+        return Process.ExitCode;
+    }
+
+    public void Dispose()
+    {
+        Stop();
+        m_logSink.Dispose();
+        try { Directory.Delete(WorkDir, true); } catch (IOException) { }
+    }
+}
