@@ -7,6 +7,12 @@ using System.Collections.Generic;
 /// </summary>
 public class BattleState : MonoBehaviour
 {
+    /// <summary>
+    /// The progress before any stage is known, as GameProgressStatus starts: the robot waits for
+    /// the players.
+    /// </summary>
+    public const int Wait_Player_Ready = 0;
+
     static BattleState m_instance;
     public static BattleState Instance { get { return m_instance; } }
 

@@ -104,7 +104,7 @@ public class DeviceStatusManager : MonoBehaviour
 			// 0.
 			int type = 2;
 			int index = i;
-			comp.Init (type, index);
+			comp.Init ((byte)type, index);
 			list_deviceItem.Add (item);
 		}
 	}
@@ -116,7 +116,7 @@ public class DeviceStatusManager : MonoBehaviour
 			var comp = item.GetComponent<DeviceItem> ();
 			int type = 3;
 			int index = i;
-			comp.Init (type, index);
+			comp.Init ((byte)type, index);
 			list_deviceItem.Add (item);
 		}
 	}
@@ -128,7 +128,7 @@ public class DeviceStatusManager : MonoBehaviour
 			var comp = item.GetComponent<DeviceItem> ();
 			int type = 5;
 			int index = i;
-			comp.Init (type, index);
+			comp.Init ((byte)type, index);
 			list_deviceItem.Add (item);
 		}
 	}
@@ -140,7 +140,7 @@ public class DeviceStatusManager : MonoBehaviour
 			var comp = item.GetComponent<DeviceItem> ();
 			int type = 4;
 			int index = i;
-			comp.Init (type, index);
+			comp.Init ((byte)type, index);
 			list_deviceItem.Add (item);
 		}
 	}
@@ -152,7 +152,7 @@ public class DeviceStatusManager : MonoBehaviour
 			var comp = item.GetComponent<DeviceItem> ();
 			int type = 14;
 			int index = i;
-			comp.Init (type, index);
+			comp.Init ((byte)type, index);
 			list_deviceItem.Add (item);
 		}
 	}
@@ -164,7 +164,7 @@ public class DeviceStatusManager : MonoBehaviour
 			var comp = item.GetComponent<DeviceItem> ();
 			int type = 6;
 			int index = i;
-			comp.Init (type, index);
+			comp.Init ((byte)type, index);
 			list_deviceItem.Add (item);
 		}
 	}
@@ -178,7 +178,7 @@ public class DeviceStatusManager : MonoBehaviour
 		var comp = item.GetComponent<DeviceItem> ();
 		int type = 8;
 		int index = 0;
-		comp.Init (type, index);
+		comp.Init ((byte)type, index);
 		list_deviceItem.Add (item);
 	}
 

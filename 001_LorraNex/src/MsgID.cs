@@ -61,6 +61,17 @@ public class MsgID {
     public const int UI_LOGIN_STATUS = 503;
     public const int UI_BASEHP_100_STATUS = 504;
 
+    // Names some callers use for the ids above.
+    public const int Quit = CMD_QUIT_THREAD;
+    public const int StartUDPListen = CMD_START_LISTEN_UDP;
+    public const int StopUDPListen = CMD_STOP_LISTEN_UDP;
+    public const int OpenPort = CMD_OPEN_SERIAL_PORT;
+    public const int ClosePort = CMD_CLOSE_SERIAL_PORT;
+    public const int SendProto = CMD_SEND_PORT_PROTO;
+    public const int SendInputStatus = CMD_SEND_INPUT_STATUS;
+    public const int PortStatus = UI_UPDATE_PORT_STATUS;
+    public const int LoginStatus = UI_LOGIN_STATUS;
+
     // user defined message begin
     public const int CONTROL_PC_ROBOT = 0x2000;
 }

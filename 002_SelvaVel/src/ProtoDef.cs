@@ -8,6 +8,11 @@ public static class ProtoDef
 {
     public const int MAX_PROTOID = 300;
     /// <summary>
+    /// Command id of the keyboard and mouse frame that a player PC sends its robot over the serial
+    /// link; it does not pass the server.
+    /// </summary>
+    public const int C2R_Input_Device_Status = 0x40;
+    /// <summary>
     /// This declaration must stay above the fields that call DefType. Static initializers run in
     /// textual order, so if it came later, its "= null" would run after them and discard every
     /// registered type.

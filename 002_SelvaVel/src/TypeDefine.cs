@@ -175,6 +175,10 @@ public class RobotType
     public const byte ROBOT_TYPE_ALL = 0xFF;
     public const byte Type_0_hero = HERO;
     public const byte Type_1_engineer = SAPPER;
+    // The client's names.
+    public const byte HERO_GUARD = GUARD;
+    public const byte DRONE = AIRPLANE;
+    public const byte DEAD = INVALID;
 
 }
 #endregion

@@ -1,0 +1,147 @@
+// Stand-in for UnityEngine.UI, UnityEngine.Events and UnityEngine.U2D: the widgets hold their
+// state (text, sprite, fill, colour, value) and call their listeners when the host's hand acts on
+// them; nothing is drawn. UnityEngine.Video and UnityEngine.SceneManagement hold one empty type each.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
+
+    public class UnityEvent
+    {
+        private readonly List<UnityAction> m_calls = new List<UnityAction>();
+        public void AddListener(UnityAction call) { m_calls.Add(call); }
+        public void RemoveAllListeners() { m_calls.Clear(); }
+        public void Invoke() { foreach (UnityAction a in m_calls.ToArray()) a(); }
+    }
+
+    public class UnityEvent<T0>
+    {
+        private readonly List<UnityAction<T0>> m_calls = new List<UnityAction<T0>>();
+        public void AddListener(UnityAction<T0> call) { m_calls.Add(call); }
+        public void RemoveAllListeners() { m_calls.Clear(); }
+        public void Invoke(T0 arg) { foreach (UnityAction<T0> a in m_calls.ToArray()) a(arg); }
+    }
+}
+
+namespace UnityEngine.UI
+{
+    using UnityEngine.Events;
+
+    public class Graphic : MonoBehaviour
+    {
+        public Color color { get; set; } = Color.white;
+    }
+
+    public class Text : Graphic
+    {
+        public string text { get; set; } = "";
+    }
+
+    public class Image : Graphic
+    {
+        public Sprite sprite { get; set; }
+        public float fillAmount { get; set; } = 1f;
+        public void SetNativeSize() { }
+    }
+
+    public class RawImage : Graphic
+    {
+        public Texture texture { get; set; }
+    }
+
+    public class Selectable : MonoBehaviour
+    {
+        public bool interactable { get; set; } = true;
+    }
+
+    public class Button : Selectable
+    {
+        public UnityEvent onClick { get; } = new UnityEvent();
+    }
+
+    public class Slider : Selectable
+    {
+        private float m_value;
+        public float minValue { get; set; } = 0f;
+        public float maxValue { get; set; } = 1f;
+        public UnityEvent<float> onValueChanged { get; } = new UnityEvent<float>();
+        public float value
+        {
+            get { return m_value; }
+            set
+            {
+                float v = Math.Max(minValue, Math.Min(maxValue, value));
+                if (v == m_value) return;
+                m_value = v;
+                onValueChanged.Invoke(v);
+            }
+        }
+    }
+
+    public class Dropdown : Selectable
+    {
+        public class OptionData
+        {
+            public OptionData(string text) { this.text = text; }
+            public string text { get; set; }
+        }
+
+        private int m_value;
+        public List<OptionData> options { get; set; } = new List<OptionData>();
+        public Text captionText { get; set; }
+        public UnityEvent<int> onValueChanged { get; } = new UnityEvent<int>();
+
+        public int value
+        {
+            get { return m_value; }
+            set
+            {
+                if (m_value == value) return;
+                m_value = value;
+                if (captionText != null && value >= 0 && value < options.Count) captionText.text = options[value].text;
+                onValueChanged.Invoke(value);
+            }
+        }
+
+        public void AddOptions(List<string> texts)
+        {
+            foreach (string t in texts) options.Add(new OptionData(t));
+            if (captionText != null && m_value < options.Count) captionText.text = options[m_value].text;
+        }
+    }
+
+    public class InputField : Selectable
+    {
+        public string text { get; set; } = "";
+        public void ActivateInputField() { }
+    }
+}
+
+namespace UnityEngine.U2D
+{
+    public class SpriteAtlas : Object
+    {
+        private readonly Sprite[] m_sprites;
+        public SpriteAtlas(params Sprite[] sprites) { m_sprites = sprites; }
+        public int spriteCount { get { return m_sprites.Length; } }
+        public int GetSprites(Sprite[] sprites)
+        {
+            int n = Math.Min(sprites.Length, m_sprites.Length);
+            Array.Copy(m_sprites, sprites, n);
+            return n;
+        }
+    }
+}
+
+namespace UnityEngine.Video
+{
+    public class VideoPlayer : Behaviour { }
+}
+
+namespace UnityEngine.SceneManagement
+{
+    public static class SceneManager { }
+}
