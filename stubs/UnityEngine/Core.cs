@@ -81,7 +81,7 @@ namespace UnityEngine
             clone.transform.SetParent(parent);
             foreach (var pair in map)
             {
-                if (pair.Key is Component from) CopyFields(from, (Component)pair.Value, map);
+                if (pair.Key is Component from && !(from is Transform)) CopyFields(from, (Component)pair.Value, map);
             }
             clone.Activate();
             return (T)map[original];
@@ -92,7 +92,10 @@ namespace UnityEngine
             return Instantiate(original, null, false);
         }
 
-        /// <summary>Copies the public fields, pointing references inside the cloned tree at their clones.</summary>
+        /// <summary>
+        /// Copies the public fields, and the settable properties of the engine's own components,
+        /// pointing references inside the cloned tree at their clones.
+        /// </summary>
         private static void CopyFields(Component from, Component to, Dictionary<Object, Object> map)
         {
             for (Type t = from.GetType(); t != typeof(MonoBehaviour) && t != typeof(Component) && t != null; t = t.BaseType)
@@ -101,6 +104,12 @@ namespace UnityEngine
                 {
                     if (f.IsInitOnly || f.IsNotSerialized) continue;
                     f.SetValue(to, Remap(f.GetValue(from), map));
+                }
+                if (t.Assembly != typeof(Object).Assembly) continue;
+                foreach (PropertyInfo p in t.GetProperties(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
+                {
+                    if (p.CanRead && p.CanWrite && p.GetIndexParameters().Length == 0 && p.SetMethod.IsPublic)
+                        p.SetValue(to, Remap(p.GetValue(from), map));
                 }
             }
         }
@@ -167,6 +176,11 @@ namespace UnityEngine
         {
             foreach (Component c in m_components) if (c is T t) return t;
             return default(T);
+        }
+
+        public T[] GetComponents<T>()
+        {
+            return m_components.OfType<T>().ToArray();
         }
 
         public void SetActive(bool value)
@@ -397,6 +411,9 @@ namespace UnityEngine
 
         /// <summary>Runs after the behaviours' Update each frame; the tween engine hooks in here.</summary>
         public static event Action LateTick;
+
+        /// <summary>The objects at the top of the scene, in creation order.</summary>
+        public static GameObject[] Roots { get { return s_roots.Where(g => !g.m_isPrefab).ToArray(); } }
 
         internal static void AddRoot(GameObject g) { if (!s_roots.Contains(g)) s_roots.Add(g); }
 
