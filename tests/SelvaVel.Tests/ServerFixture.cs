@@ -21,10 +21,12 @@ public sealed class ServerProcess : IDisposable
     private readonly List<string> m_logs = new List<string>();
     private readonly StringBuilder m_stdout = new StringBuilder();
 
-    public ServerProcess()
+    /// <summary>prepare may change the copied Config (its folder is the argument) before the start.</summary>
+    public ServerProcess(Action<string> prepare = null)
     {
         WorkDir = Path.Combine(Path.GetTempPath(), "selvavel-" + Guid.NewGuid().ToString("N"));
         CopyDir(Path.Combine(AppContext.BaseDirectory, "Config"), Path.Combine(WorkDir, "Config"));
+        prepare?.Invoke(Path.Combine(WorkDir, "Config", "Standard"));
         m_logSink = new UdpClient(new IPEndPoint(IPAddress.Loopback, 62103));
         _ = Task.Run(ReadLogs);
 
@@ -38,6 +40,11 @@ public sealed class ServerProcess : IDisposable
         Process = Process.Start(info);
         Process.OutputDataReceived += (s, e) => { if (e.Data != null) lock (m_stdout) m_stdout.AppendLine(e.Data); };
         Process.BeginOutputReadLine();
+        var sw = Stopwatch.StartNew();
+        while (!(Stdout.Contains("Networking Start") && Stdout.Contains("Initial Set Free")) && sw.ElapsedMilliseconds < 15000)
+            Thread.Sleep(20);
+        // The handlers tell the gate their message ids in the ticks after these lines.
+        Thread.Sleep(300);
     }
 
     private static void CopyDir(string from, string to)
@@ -65,6 +72,16 @@ public sealed class ServerProcess : IDisposable
         }
         catch (ObjectDisposedException) { }
         catch (SocketException) { }
+    }
+
+    /// <summary>Sets the time attribute of a stage element of ServerProgressConfig.xml.</summary>
+    public static void StageTime(string config, string stage, int seconds)
+    {
+        string file = Path.Combine(config, "ServerProgressConfig.xml");
+        var doc = new System.Xml.XmlDocument();
+        doc.Load(file);
+        ((System.Xml.XmlElement)doc.GetElementsByTagName(stage)[0]).SetAttribute("time", seconds.ToString());
+        doc.Save(file);
     }
 
     public string Stdout

@@ -1,0 +1,110 @@
+// Stand-in peers of the referee server, as a console program: `FieldPeers 1 2 11` plays robots 1,
+// 2 and 11, logs them in, keeps them alive, and sends what the typed lines say; `ui` among the
+// arguments also logs in the referee's ServerUI (client 60), which sends the typed GM commands.
+// Every message the server sends them is printed (the 10 Hz syncs only when they change).
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+
+namespace FieldPeers
+{
+    public static class Program
+    {
+        private static readonly Dictionary<int, FakeRobot> s_robots = new Dictionary<int, FakeRobot>();
+        private static readonly Dictionary<int, string> s_lastSync = new Dictionary<int, string>();
+        private static FakeClient s_ui;
+        private static readonly HashSet<int> s_periodic = new HashSet<int> { ProtoDef.RobotDataSyncAck, ProtoDef.ServerSyncAck,
+            ProtoDef.TeamNameAndLogoAck, ProtoDef.RuneSyncAck, ProtoDef.MagazineSyncAck, ProtoDef.FirePointSyncAck, ProtoDef.BaseRobotDevSyncAck, ProtoDef.TimeCountAck };
+
+        public static void Main(string[] args)
+        {
+            foreach (string a in args)
+            {
+                if (a == "ui")
+                {
+                    s_ui = new FakeClient(UserID.ServerUI);
+                    s_ui.Received += (id, msg) => Print(-UserID.ServerUI, id, msg);
+                    s_ui.Login("ServerUI");
+                    continue;
+                }
+                var robot = new FakeRobot(int.Parse(a));
+                robot.Received += (id, msg) => Print(robot.Id, id, msg);
+                s_robots[robot.Id] = robot;
+                robot.Login();
+            }
+            Console.WriteLine("robots " + string.Join(" ", s_robots.Keys) + "; commands: hit ID TYPE ARMOR [SPEED] | fire ID BULLETTYPE SPEED [FREQ] | rfid ID TYPE EFFECT DATA0 [OFFICIAL] | order ID TYPE BUFFID | login ID | silent ID | alive ID | gm COMMAND | quit");
+            string line;
+            while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
+            {
+                try { Console.WriteLine(Do(line.Split(' ', StringSplitOptions.RemoveEmptyEntries))); }
+                catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is KeyNotFoundException) { Console.WriteLine("cannot: " + line); }
+            }
+            foreach (FakeRobot r in s_robots.Values) r.Dispose();
+        }
+
+        private static string Do(string[] w)
+        {
+            if (w.Length == 0) return "";
+            if (w[0] == "gm")
+            {
+                s_ui.Gm(string.Join(" ", w, 1, w.Length - 1));
+                return "sent";
+            }
+            FakeRobot r = s_robots[int.Parse(w[1])];
+            switch (w[0])
+            {
+                case "hit": r.Hit(byte.Parse(w[2]), byte.Parse(w[3]), w.Length > 4 ? ushort.Parse(w[4]) : (ushort)25); break;
+                case "fire": r.Fire(byte.Parse(w[2]), Float(w[3]), w.Length > 4 ? Float(w[4]) : 1f); break;
+                case "rfid":
+                    var card = new RobotRfidData { type = byte.Parse(w[2]), effect = byte.Parse(w[3]), ifOffocoal = w.Length > 5 ? byte.Parse(w[5]) : (byte)1, data = new byte[5] };
+                    card.data[0] = byte.Parse(w[4]);
+                    r.Send(ProtoDef.RfidReq, card);
+                    break;
+                case "order": r.Send(ProtoDef.OrderServerReq, new order_server_event_t { orderServerType = byte.Parse(w[2]), buffid = byte.Parse(w[3]) }); break;
+                case "login": r.Login(); break;
+                case "silent": r.SendStatus = false; break;
+                case "alive": r.SendStatus = true; break;
+                default: return "unknown command " + w[0];
+            }
+            return "sent";
+        }
+
+        private static float Float(string s)
+        {
+            return float.Parse(s, CultureInfo.InvariantCulture);
+        }
+
+        private static void Print(int robot, int protoId, object msg)
+        {
+            string name = typeof(ProtoDef).GetFields(BindingFlags.Public | BindingFlags.Static)
+                .FirstOrDefault(f => f.FieldType == typeof(int) && !f.IsLiteral && (int)f.GetValue(null) == protoId)?.Name ?? protoId.ToString();
+            string text = Describe(msg);
+            if (msg is ServerSync sync)
+                text = "{leftTime=" + (int)sync.leftTime + " curhp=[" + string.Join(" ", sync.robotsSyncData.Select(d => d.curhp)) + "]}";
+            if (s_periodic.Contains(protoId))
+            {
+                lock (s_lastSync)
+                {
+                    int key = robot * 1000 + protoId;
+                    if (s_lastSync.TryGetValue(key, out string last) && last == text) return;
+                    s_lastSync[key] = text;
+                }
+            }
+            Console.WriteLine((robot < 0 ? "client " + -robot : "robot " + robot) + " <- " + name + " " + text);
+        }
+
+        /// <summary>The public fields and properties of a message, nested ones in braces.</summary>
+        public static string Describe(object o)
+        {
+            if (o == null) return "{}";
+            Type t = o.GetType();
+            if (t.IsPrimitive || o is string || t.IsEnum) return Convert.ToString(o, CultureInfo.InvariantCulture);
+            if (o is Array a) return "[" + string.Join(" ", a.Cast<object>().Take(16).Select(Describe)) + "]";
+            var parts = t.GetFields(BindingFlags.Public | BindingFlags.Instance).Select(f => f.Name + "=" + Describe(f.GetValue(o)))
+                .Concat(t.GetProperties(BindingFlags.Public | BindingFlags.Instance).Where(p => p.GetIndexParameters().Length == 0).Select(p => p.Name + "=" + Describe(p.GetValue(o))));
+            return "{" + string.Join(" ", parts) + "}";
+        }
+    }
+}

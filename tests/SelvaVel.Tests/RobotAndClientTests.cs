@@ -1,0 +1,85 @@
+using System.Text;
+using FieldPeers;
+using Xunit;
+
+namespace SelvaVel.Tests;
+
+/// <summary>Robots and client PCs log in, keep their sessions and get the periodic streams.</summary>
+[Collection("server")]
+public class RobotAndClientTests
+{
+    [Fact]
+    public void RobotLogsInKeepsAliveIsDroppedWhenSilentAndAnIdThiefRaisesTheConflict()
+    {
+        using var server = new ServerProcess();
+        using var peers = new Peers();
+        var (_, ui) = peers.Client(UserID.ServerUI);
+        var (robot, robotInbox) = peers.Robot(1);
+        Assert.True(server.WaitLog("robot_login  userid : 1 type:1"));
+
+        Thread.Sleep(2500);
+        Assert.False(ui.Has<RobotStatusNotify>(ProtoDef.RobotStatusNotifiy, s => s.robotUserId == 1 && !s.connState, 0));
+        robot.SendStatus = false;
+        Assert.True(ui.Has<RobotStatusNotify>(ProtoDef.RobotStatusNotifiy, s => s.robotUserId == 1 && !s.connState, 4000));
+        Assert.True(server.WaitLog("Robot 1  has Offline"));
+
+        robot.SendStatus = true;
+        robotInbox.Clear();
+        robot.Login();
+        Assert.True(robotInbox.Has<RobotLoginAck>(ProtoDef.RobotLoginAck, a => a.result == 0));
+        Thread.Sleep(500);
+        var (thief, thiefInbox) = peers.Robot(1, 0x999, "127.0.0.101", login: false);
+        thief.SendStatus = false;
+        thief.Login();
+        Assert.True(robotInbox.Has<RobotLoginAck>(ProtoDef.RobotLoginAck, a => a.result == 1));
+        Assert.True(ui.Has<RobotStatusNotify>(ProtoDef.RobotStatusNotifiy, s => s.robotUserId == 1 && s.idConflict));
+        Assert.False(thiefInbox.Has<RobotLoginAck>(ProtoDef.RobotLoginAck, null, 300));
+    }
+
+    [Fact]
+    public void ClientLoginStartsTheStreamsAndATakenIdIsRefused()
+    {
+        using var server = new ServerProcess();
+        using var peers = new Peers();
+        var (_, ui) = peers.Client(UserID.ServerUI);
+        Assert.True(server.WaitLog("client_login  userid : 60"));
+        Assert.True(ui.Has<FirstSync>(ProtoDef.FirstSyncAck));
+        Assert.True(ui.Has<ServerBaseSync>(ProtoDef.ServerBaseSyncAck, s => s.robotsBaseSyncData[0].fixHp == 200));
+        Assert.True(ui.Has<TeamNameAndLogos>(ProtoDef.TeamNameAndLogoAck, null, 3500));
+        foreach (int id in new[] { ProtoDef.RuneSyncAck, ProtoDef.MagazineSyncAck, ProtoDef.FirePointSyncAck, ProtoDef.BaseRobotDevSyncAck })
+            Assert.True(ui.Has<object>(id), "stream " + id);
+        int syncs = ui.Count(ProtoDef.ServerSyncAck);
+        Thread.Sleep(1000);
+        Assert.InRange(ui.Count(ProtoDef.ServerSyncAck) - syncs, 7, 13);
+
+        using var second = new FakeClient(UserID.ServerUI);
+        var closed = new ManualResetEventSlim();
+        second.Closed += closed.Set;
+        second.Login("second");
+        Assert.True(ui.Has<ClientLoginAck>(ProtoDef.LoginClientAck, a => a.result == 1));
+        Assert.True(closed.Wait(3000));
+    }
+
+    [Fact]
+    public void MapSyncAndRobotDataSyncRunAtTenHertz()
+    {
+        using var server = new ServerProcess();
+        using var mapSink = new System.Net.Sockets.UdpClient(new System.Net.IPEndPoint(System.Net.IPAddress.Loopback, 62104));
+        using var peers = new Peers();
+        var (_, robotInbox) = peers.Robot(1);
+        int maps = 0;
+        var until = DateTime.Now.AddSeconds(1);
+        mapSink.Client.ReceiveTimeout = 1000;
+        while (DateTime.Now < until)
+        {
+            var from = new System.Net.IPEndPoint(System.Net.IPAddress.Any, 0);
+            byte[] d = mapSink.Receive(ref from);
+            if (d[0] == 0xF1 && BitConverter.ToUInt16(d, 3) == ProtoDef.ServerMapSync) maps++;
+        }
+        Assert.InRange(maps, 7, 13);
+        int syncs = robotInbox.Count(ProtoDef.RobotDataSyncAck);
+        Thread.Sleep(1000);
+        Assert.InRange(robotInbox.Count(ProtoDef.RobotDataSyncAck) - syncs, 7, 13);
+        Assert.True(robotInbox.Has<robots_data_sync>(ProtoDef.RobotDataSyncAck, s => s.robot.curhp == 200));
+    }
+}
