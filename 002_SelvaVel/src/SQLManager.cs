@@ -28,8 +28,14 @@ public class SQLManager:SQLServiceObject
         AddEvent(EventDef.SqlDataRecord, new Action<SqlDataRecordEvent>(OnSqlDataRecord));
     }
 
+    /// <summary>
+    /// Opens the database and creates the tables that ./Config/ServerDataBase.sql describes where
+    /// the file lacks them.
+    /// </summary>
     public override void Start()
     {
+        sql.InitOperation();
+        sql.ExecuteScript(System.IO.File.ReadAllText("./Config/ServerDataBase.sql"));
     }
 
     public override void OnDestroy()

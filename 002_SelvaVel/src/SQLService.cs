@@ -7,4 +7,9 @@ public class SQLService : BaseService
         sqlManager = SQLManager.Instance;
         base.Start();
     }
+
+    public override void OnCloseService()
+    {
+        ServiceObject.Destroy(sqlManager);
+    }
 }

@@ -153,6 +153,12 @@ public class SqLiteHelper
         return ExecuteNonQuery(Command);
     }
 
+    /// <summary>Runs SQL statements that take no values, such as a schema.</summary>
+    public void ExecuteScript(string script)
+    {
+        ExecuteNonQuery(script);
+    }
+
     public bool DropTable(string TableName)
     {
         string Command = "DROP TABLE  " + TableName;

@@ -1,0 +1,5 @@
+CREATE TABLE IF NOT EXISTS gameinfo (game_id INTEGER, webID TEXT, startTime TEXT, stage INTEGER, round INTEGER, red_team_id INTEGER, red_team_name TEXT, red_team_draw TEXT, red_emblem TEXT, red_college_name TEXT, red_college_logo TEXT, red_score INTEGER, blue_team_id INTEGER, blue_team_name TEXT, blue_team_draw TEXT, blue_emblem TEXT, blue_college_name TEXT, blue_college_logo TEXT, blue_score INTEGER, winner_team INTEGER, win_reason TEXT, game_duration INTEGER);
+CREATE TABLE IF NOT EXISTS hpchange (gameID INTEGER, seq INTEGER, userId INTEGER, gametime REAL, dir TEXT, hpChangeType INTEGER, gps TEXT, hpChange INTEGER);
+CREATE TABLE IF NOT EXISTS robotstatus (gameID INTEGER, seq INTEGER, gametime REAL, userId INTEGER, x REAL, y REAL, z REAL, yaw REAL, power REAL, small_shooter_heat REAL, big_shooter_heat REAL);
+CREATE TABLE IF NOT EXISTS weaponfire (gameID INTEGER, seq INTEGER, userId INTEGER, target TEXT, gametime REAL, hitType INTEGER, speed REAL, gunYaw REAL);
+CREATE TABLE IF NOT EXISTS punishment (gameID INTEGER, seq INTEGER, gameTime REAL, punishType INTEGER, teamID INTEGER, robotID INTEGER);
