@@ -43,11 +43,62 @@ namespace LorraNexHost
             Node("RightSlice", BattlePanelObject);
             state.prefabReady = Overlay("Ready", "等待开始");
 
+            LoginWidget(Canvas);
+            ConnectStatusWidget(Node("ConnectStatusWidget", BattlePanelObject.transform.Find("LeftSlice").gameObject), video);
+            GameTimeWidget(Node("GameTimeWidget", BattlePanelObject));
+
             ui.mainCanvas = Canvas;
             ui.battlePanel = BattlePanelObject;
             main.videoPanel = video;
             main.battlePanel = BattlePanelObject;
             main.prefGMGround = GMGround();
+        }
+
+        private static void LoginWidget(GameObject parent)
+        {
+            var w = Node("LoginWidget", parent).AddComponent<LoginWidget>();
+            w.btnLogin = Button("BtnLogin", w.gameObject, "Login");
+            w.dropRobotID = Node("DropRobotID", w.gameObject).AddComponent<Dropdown>();
+            w.dropRobotID.captionText = Label("Label", w.dropRobotID.gameObject);
+            w.dropRobotID.AddOptions(new List<string> { "R1", "R2", "R3", "R4", "R5", "R6", "B1", "B2", "B3", "B4", "B5", "B6" });
+            w.inputRobotName = Node("InputRobotName", w.gameObject).AddComponent<InputField>();
+            w.imgSig = Image("ImgSig", w.gameObject, "login_sig");
+            w.textLoginStatus = Label("TextLoginStatus", w.gameObject);
+        }
+
+        private static void ConnectStatusWidget(GameObject g, GameObject video)
+        {
+            var w = g.AddComponent<ConnectStatusWidget>();
+            w.videoPanel = video.GetComponent<VideoPanel>();
+            w.imgLoginSig = Image("ImgLoginSig", g, "disconnect");
+            w.imgPortSig = Image("ImgPortSig", g, "disconnect");
+            w.imgVideoSig = Image("ImgVideoSig", g, "disconnect");
+            w.imgRobotSig = Image("ImgRobotSig", g, "disconnect");
+            w.textLogin = Label("TextLogin", g);
+            w.textControl = Label("TextControl", g);
+            w.textVideo = Label("TextVideo", g);
+            w.textRobot = Label("TextRobot", g);
+            w.prefabImgConnect = EngineLoop.Prefab("ImgConnect", typeof(Image));
+            w.prefabImgConnect.GetComponent<Image>().sprite = new Sprite("connect");
+            w.prefabImgDisconnect = EngineLoop.Prefab("ImgDisconnect", typeof(Image));
+            w.prefabImgDisconnect.GetComponent<Image>().sprite = new Sprite("disconnect");
+        }
+
+        private static void GameTimeWidget(GameObject g)
+        {
+            var w = g.AddComponent<GameTimeWidget>();
+            w.imgRed = Image("ImgRed", g, "team_red");
+            w.imgBlue = Image("ImgBlue", g, "team_blue");
+            w.imgBlue.gameObject.SetActive(false);
+            w.textTime = Label("TextTime", g);
+        }
+
+        /// <summary>An image showing a blank sprite of that name.</summary>
+        public static Image Image(string name, GameObject parent, string sprite)
+        {
+            Image i = Node(name, parent).AddComponent<Image>();
+            i.sprite = new Sprite(sprite);
+            return i;
         }
 
         /// <summary>A child object under parent.</summary>

@@ -3,8 +3,23 @@ using UnityEngine;
 public class DataManager {
     private static DataManager m_Ins;
 
-    public const string LOGIN_SERVER_IP = "192.168.0.8";
     public const string LOGIN_LOCAL_IP = "127.0.0.1";
+
+    /// <summary>
+    /// The server's address, from ./ServerIP.txt in the working folder; a missing file is
+    /// written with this machine's address.
+    /// </summary>
+    public static string LOGIN_SERVER_IP
+    {
+        get
+        {
+            if (!System.IO.File.Exists("./ServerIP.txt"))
+            {
+                System.IO.File.WriteAllText("./ServerIP.txt", LOGIN_LOCAL_IP);
+            }
+            return System.IO.File.ReadAllText("./ServerIP.txt").Trim();
+        }
+    }
     public const int LOGIN_PORT = 15862;
 
     /// <summary>

@@ -28,6 +28,13 @@ public class MainCanvas : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
+        // Return opens the GM box, and sends its command once the box is open.
+        if (bReturnEffect && Input.GetKeyDown(KeyCode.Return))
+        {
+            bReturnEffect = false;
+            if (gmGroundEntity == null) OnOpenGMGround();
+            else OnSendGMClicked();
+        }
     }
 
     /// <summary>
@@ -83,7 +90,9 @@ public class MainCanvas : MonoBehaviour
         GameMangerCommand pdata = new GameMangerCommand();
         string str = m_field.text;
         m_field.text = string.Empty;
-        pdata.cmd = System.Text.Encoding.UTF8.GetBytes(str);
+        pdata.cmd = new byte[128];
+        byte[] bytes = System.Text.Encoding.UTF8.GetBytes(str);
+        System.Array.Copy(bytes, pdata.cmd, System.Math.Min(bytes.Length, pdata.cmd.Length));
         byte[] data = ProtoManager.StructToBytes(pdata);
         NetManager.Instance.SendProto(ProtoDef.GMCommand, data);
         OnCloseGMGround();

@@ -21,14 +21,20 @@ public sealed class ServerProcess : IDisposable
     private readonly List<string> m_logs = new List<string>();
     private readonly StringBuilder m_stdout = new StringBuilder();
 
-    /// <summary>prepare may change the copied Config (its folder is the argument) before the start.</summary>
-    public ServerProcess(Action<string> prepare = null)
+    /// <summary>
+    /// prepare may change the copied Config (its folder is the argument) before the start; without
+    /// logSink the port is left to a client that listens there.
+    /// </summary>
+    public ServerProcess(Action<string> prepare = null, bool logSink = true)
     {
         WorkDir = Path.Combine(Path.GetTempPath(), "selvavel-" + Guid.NewGuid().ToString("N"));
         CopyDir(Path.Combine(AppContext.BaseDirectory, "Config"), Path.Combine(WorkDir, "Config"));
         prepare?.Invoke(Path.Combine(WorkDir, "Config", "Standard"));
-        m_logSink = new UdpClient(new IPEndPoint(IPAddress.Loopback, 62103));
-        _ = Task.Run(ReadLogs);
+        if (logSink)
+        {
+            m_logSink = new UdpClient(new IPEndPoint(IPAddress.Loopback, 62103));
+            _ = Task.Run(ReadLogs);
+        }
 
         var info = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "SelvaVel.dll"))
         {
@@ -116,7 +122,7 @@ public sealed class ServerProcess : IDisposable
     public void Dispose()
     {
         Stop();
-        m_logSink.Dispose();
+        m_logSink?.Dispose();
         try { Directory.Delete(WorkDir, true); } catch (IOException) { }
     }
 }
