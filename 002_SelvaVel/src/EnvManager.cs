@@ -59,6 +59,7 @@ public class EnvManager:GameServiceObject
         AddEvent(ProtoDef.BigAttackBuffReq, OnBigAttackBuffReq);
         AddEvent(ProtoDef.BigAttackHeartBeat, OnBigAttackHeartBeat);
         AddEvent(ProtoDef.BaseRobotDevReq, OnBaseRobotDevReq);
+        AddEvent(ProtoDef.BigAttackBuffHitReq, OnBigAttackBuffHitReq);
 
         AttackRune1 = new AttackRune(22);
         AttackRune2 = new AttackRune(23);
@@ -397,6 +398,21 @@ public class EnvManager:GameServiceObject
     }
 
     // 收到机器人基地状态响应
+    /// <summary>
+    /// A hit on a rune's target: an available rune starts activating, an activating one keeps on.
+    /// </summary>
+    public void OnBigAttackBuffHitReq(RecvProtoEvent ev)
+    {
+        if (ev.userid == 22)
+        {
+            AttackRune1.OnHit();
+        }
+        else if (ev.userid == 23)
+        {
+            AttackRune2.OnHit();
+        }
+    }
+
     public void OnBaseRobotDevReq(RecvProtoEvent ev)
     {
         baseShellStatus proto = (baseShellStatus)ev.proto;

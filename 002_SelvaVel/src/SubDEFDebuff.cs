@@ -27,9 +27,8 @@ public class SubDEFDebuff : BattleRobotBuff
 
         if (m_time > m_remainTime)
         {
-            // On expiry the effect is removed from id 102 or 103, depending on this robot's id,
-            // not from the robot that holds it.
-            if (m_rdata.userid < 102)
+            // On expiry the effect is removed from the holder's whole team, 102 red or 103 blue.
+            if (m_rdata.userid < 11)
                 RobotManager.Instance.RemoveBuffInTop(102, this.buffid);
             else if(m_rdata.userid >= 11 &&m_rdata.userid < 103)
                 RobotManager.Instance.RemoveBuffInTop(103, this.buffid);

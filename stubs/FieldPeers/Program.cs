@@ -1,7 +1,8 @@
-// Stand-in peers of the referee server, as a console program: `FieldPeers 1 2 11` plays robots 1,
-// 2 and 11, logs them in, keeps them alive, and sends what the typed lines say; `ui` among the
-// arguments also logs in the referee's ServerUI (client 60), which sends the typed GM commands.
-// Every message the server sends them is printed (the 10 Hz syncs only when they change).
+// Stand-in peers of the referee server, as a console program: `FieldPeers 1 2 11 22 26` plays
+// robots 1, 2 and 11 (logged in and kept alive) and the devices 22 (red rune controller) and 26
+// (red supply station), and sends what the typed lines say; `ui` among the arguments also logs in
+// the referee's ServerUI (client 60), which sends the typed GM commands. Every message the server
+// sends them is printed (the periodic syncs only when they change).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -12,11 +13,11 @@ namespace FieldPeers
 {
     public static class Program
     {
-        private static readonly Dictionary<int, FakeRobot> s_robots = new Dictionary<int, FakeRobot>();
+        private static readonly Dictionary<int, FieldPeer> s_robots = new Dictionary<int, FieldPeer>();
         private static readonly Dictionary<int, string> s_lastSync = new Dictionary<int, string>();
         private static FakeClient s_ui;
         private static readonly HashSet<int> s_periodic = new HashSet<int> { ProtoDef.RobotDataSyncAck, ProtoDef.ServerSyncAck,
-            ProtoDef.TeamNameAndLogoAck, ProtoDef.RuneSyncAck, ProtoDef.MagazineSyncAck, ProtoDef.FirePointSyncAck, ProtoDef.BaseRobotDevSyncAck, ProtoDef.TimeCountAck };
+            ProtoDef.TeamNameAndLogoAck, ProtoDef.RuneSyncAck, ProtoDef.MagazineSyncAck, ProtoDef.FirePointSyncAck, ProtoDef.BaseRobotDevSyncAck, ProtoDef.TimeCountAck, ProtoDef.BigAttackBuffAck, ProtoDef.MagazineAck };
 
         public static void Main(string[] args)
         {
@@ -29,19 +30,19 @@ namespace FieldPeers
                     s_ui.Login("ServerUI");
                     continue;
                 }
-                var robot = new FakeRobot(int.Parse(a));
+                var robot = new FieldPeer(int.Parse(a));
                 robot.Received += (id, msg) => Print(robot.Id, id, msg);
                 s_robots[robot.Id] = robot;
-                robot.Login();
+                if (robot.Id <= 20) robot.Login();
             }
-            Console.WriteLine("robots " + string.Join(" ", s_robots.Keys) + "; commands: hit ID TYPE ARMOR [SPEED] | fire ID BULLETTYPE SPEED [FREQ] | rfid ID TYPE EFFECT DATA0 [OFFICIAL] | order ID TYPE BUFFID | login ID | silent ID | alive ID | gm COMMAND | quit");
+            Console.WriteLine("robots " + string.Join(" ", s_robots.Keys) + "; commands: hit ID TYPE ARMOR [SPEED] | fire ID BULLETTYPE SPEED [FREQ] | rfid ID TYPE EFFECT DATA0 [OFFICIAL] | order ID TYPE BUFFID | login ID | silent ID | alive ID | base ID STATUS | heartbeat ID | runehit ID | runeround ID ROUND [BEHIT] | runecard ID RUNE | bullets ID N | magstatus ID PRI SUB | gm COMMAND | quit");
             string line;
             while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
             {
                 try { Console.WriteLine(Do(line.Split(' ', StringSplitOptions.RemoveEmptyEntries))); }
                 catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is KeyNotFoundException) { Console.WriteLine("cannot: " + line); }
             }
-            foreach (FakeRobot r in s_robots.Values) r.Dispose();
+            foreach (FieldPeer r in s_robots.Values) r.Dispose();
         }
 
         private static string Do(string[] w)
@@ -52,7 +53,7 @@ namespace FieldPeers
                 s_ui.Gm(string.Join(" ", w, 1, w.Length - 1));
                 return "sent";
             }
-            FakeRobot r = s_robots[int.Parse(w[1])];
+            FieldPeer r = s_robots[int.Parse(w[1])];
             switch (w[0])
             {
                 case "hit": r.Hit(byte.Parse(w[2]), byte.Parse(w[3]), w.Length > 4 ? ushort.Parse(w[4]) : (ushort)25); break;
@@ -65,6 +66,13 @@ namespace FieldPeers
                 case "order": r.Send(ProtoDef.OrderServerReq, new order_server_event_t { orderServerType = byte.Parse(w[2]), buffid = byte.Parse(w[3]) }); break;
                 case "login": r.Login(); break;
                 case "silent": r.SendStatus = false; break;
+                case "base": r.Send(ProtoDef.BaseRobotDevReq, new baseShellStatus { base_status = byte.Parse(w[2]) }, DeviceType.BASEROBOT_MODULE); break;
+                case "heartbeat": r.Send(ProtoDef.BigAttackHeartBeat, new HeartBeat()); break;
+                case "runeround": r.Send(ProtoDef.BigAttackBuffReq, new tMainBuffUpLinkData { round = byte.Parse(w[2]), beHit = w.Length > 3 ? byte.Parse(w[3]) : (byte)0 }); break;
+                case "runehit": r.Send(ProtoDef.BigAttackBuffHitReq, new AttackRuneHitReq { attackRuneID = (byte)r.Id }); break;
+                case "runecard": r.Send(ProtoDef.RobotOnBigAttackBuffRFIDReq, new tRobotOnAttackRuneRFID { AttackBuffID = byte.Parse(w[2]) }); break;
+                case "bullets": r.Send(ProtoDef.MagazineReq, new tMagazineUpLinkData { bullets = ushort.Parse(w[2]) }); break;
+                case "magstatus": r.Send(ProtoDef.MagazineStatusReq, new tMagazineUpStatus { priManazineStatus = ushort.Parse(w[2]), subManazineStatus = ushort.Parse(w[3]) }); break;
                 case "alive": r.SendStatus = true; break;
                 default: return "unknown command " + w[0];
             }

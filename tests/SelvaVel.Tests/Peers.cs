@@ -21,9 +21,9 @@ public sealed class Peers : IDisposable
     }
 
     /// <summary>A robot logged in and keeping its session.</summary>
-    public (FakeRobot robot, Inbox inbox) Robot(int id, uint cpuId = 0, string address = null, bool login = true)
+    public (FieldPeer robot, Inbox inbox) Robot(int id, uint cpuId = 0, string address = null, bool login = true)
     {
-        var robot = new FakeRobot(id, cpuId, address);
+        var robot = new FieldPeer(id, cpuId, address);
         var inbox = new Inbox();
         robot.Received += inbox.Add;
         m_peers.Add(robot);

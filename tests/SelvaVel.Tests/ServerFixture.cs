@@ -17,6 +17,7 @@ public sealed class ServerProcess : IDisposable
 
     public readonly string WorkDir;
     public readonly Process Process;
+    private readonly bool m_ownDir;
     private readonly UdpClient m_logSink;
     private readonly List<string> m_logs = new List<string>();
     private readonly StringBuilder m_stdout = new StringBuilder();
@@ -25,10 +26,12 @@ public sealed class ServerProcess : IDisposable
     /// prepare may change the copied Config (its folder is the argument) before the start; without
     /// logSink the port is left to a client that listens there.
     /// </summary>
-    public ServerProcess(Action<string> prepare = null, bool logSink = true)
+    public ServerProcess(Action<string> prepare = null, bool logSink = true, string workDir = null)
     {
-        WorkDir = Path.Combine(Path.GetTempPath(), "selvavel-" + Guid.NewGuid().ToString("N"));
-        CopyDir(Path.Combine(AppContext.BaseDirectory, "Config"), Path.Combine(WorkDir, "Config"));
+        m_ownDir = workDir == null;
+        WorkDir = workDir ?? Path.Combine(Path.GetTempPath(), "selvavel-" + Guid.NewGuid().ToString("N"));
+        if (!Directory.Exists(Path.Combine(WorkDir, "Config")))
+            CopyDir(Path.Combine(AppContext.BaseDirectory, "Config"), Path.Combine(WorkDir, "Config"));
         prepare?.Invoke(Path.Combine(WorkDir, "Config", "Standard"));
         if (logSink)
         {
@@ -53,7 +56,7 @@ public sealed class ServerProcess : IDisposable
         Thread.Sleep(300);
     }
 
-    private static void CopyDir(string from, string to)
+    public static void CopyDir(string from, string to)
     {
         Directory.CreateDirectory(to);
         foreach (string file in Directory.GetFiles(from))
@@ -123,6 +126,7 @@ public sealed class ServerProcess : IDisposable
     {
         Stop();
         m_logSink?.Dispose();
-        try { Directory.Delete(WorkDir, true); } catch (IOException) { }
+        if (m_ownDir)
+            try { Directory.Delete(WorkDir, true); } catch (IOException) { }
     }
 }

@@ -1,14 +1,17 @@
-// Stand-in peers of the referee server: a robot's main controller. It logs in, keeps its session
-// with a status every 200 ms and sends what it is told; what the server sends it is reported.
+// Stand-in peers of the referee server: a robot's main controller or a field device (rune
+// controller, supply station, time counter). A robot logs in and keeps its session with a status
+// every 200 ms; each sends what it is told, and what the server sends it is reported.
 using System;
+using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using System.Threading.Tasks;
+using System.Xml;
 
 namespace FieldPeers
 {
-    public sealed class FakeRobot : IDisposable
+    public sealed class FieldPeer : IDisposable
     {
         public static IPEndPoint Server = new IPEndPoint(IPAddress.Loopback, 62101);
 
@@ -21,29 +24,47 @@ namespace FieldPeers
         public robot_status_t Status;
 
         private readonly UdpClient m_udp;
+        private readonly byte m_headerId;
         private readonly Timer m_timer;
 
         /// <summary>
         /// Robot id N listens on 127.0.0.N:60000, the reply port of every robot, unless another
-        /// loopback address is given.
+        /// loopback address is given; a device (user id 21–31) on the end point that the server's
+        /// DeviceAddressConfig.xml gives it.
         /// </summary>
-        public FakeRobot(int id, uint cpuId = 0, string address = null)
+        public FieldPeer(int id, uint cpuId = 0, string address = null)
         {
             Id = id;
             byte type = 0, rid = 0;
             UserIDConvertor.GetRobotTypeAndID(id, ref type, ref rid);
             Type = type;
+            m_headerId = rid;
             CpuId = cpuId != 0 ? cpuId : (uint)(0x10000 + id);
             Status.rssi = 100;
             Status.hwID = CpuId;
-            m_udp = new UdpClient(new IPEndPoint(IPAddress.Parse(address ?? "127.0.0." + id), 60000));
+            IPEndPoint local = id > 20 ? DeviceEndPoint(id) : new IPEndPoint(IPAddress.Parse(address ?? "127.0.0." + id), 60000);
+            m_udp = new UdpClient(local);
+            SendStatus = id <= 20;
             Task.Run(Receive);
             m_timer = new Timer(_ => { if (SendStatus) Send(ProtoDef.RobotStatusReq, new pkg_robot_status_t { status = Status }); }, null, 200, 200);
         }
 
-        public void Send(int protoId, object payload)
+        private static readonly string[] s_deviceNames = { "EP_ATTACKRUNE1", "EP_ATTACKRUNE2", null, null, "EP_MAGZINE1", "EP_MAGZINE2", null, null, "EP_TIMECOUNT1", "EP_TIMECOUNT2" };
+
+        /// <summary>Where the server sends to device userid (22–31), as its setting says.</summary>
+        public static IPEndPoint DeviceEndPoint(int userid)
         {
-            byte[] frame = V3Frame.Encode(Type, (byte)Id, protoId, payload);
+            var doc = new XmlDocument();
+            doc.Load(Path.Combine(AppContext.BaseDirectory, "Config", "DeviceAddressConfig.xml"));
+            foreach (XmlElement e in doc.DocumentElement.GetElementsByTagName("device"))
+                if (e.GetAttribute("name") == s_deviceNames[userid - 22])
+                    return new IPEndPoint(IPAddress.Parse(e.GetAttribute("ip")), int.Parse(e.GetAttribute("port")));
+            throw new ArgumentException("no device " + userid);
+        }
+
+        public void Send(int protoId, object payload, byte senderType = 1)
+        {
+            byte[] frame = V3Frame.Encode(Type, m_headerId, protoId, payload, senderType);
             try { m_udp.Send(frame, frame.Length, Server); } catch (ObjectDisposedException) { }
         }
 
