@@ -92,13 +92,62 @@ namespace FieldPeers
                 catch (ObjectDisposedException) { return; }
                 catch (SocketException) { continue; }
                 object msg = V3Frame.Decode(r.Buffer, out ProtoV3Header header, out int protoId);
-                if (header != null) Received?.Invoke(protoId, msg);
+                if (header == null) continue;
+                Answer(protoId, msg);
+                Received?.Invoke(protoId, msg);
             }
+        }
+
+        private int m_downReceived;
+        private Timer m_upTimer;
+
+        /// <summary>
+        /// What the robot's firmware answers by itself: its versions to a query, and its side of the
+        /// communication delay tests (each downlink packet echoed, the report at its end; on the
+        /// uplink start, count packets at the interval, then the report).
+        /// </summary>
+        private void Answer(int protoId, object msg)
+        {
+            if (protoId == ProtoDef.QueryInfoResult)
+            {
+                Send(ProtoDef.QueryInfoResult, new QueryRobotInfoResult { loader_version = 1, app_version = 2, deviceId = new byte[12] }, DeviceType.MAIN_CONTROLLER);
+            }
+            else if (protoId == ProtoDef.TestTimeDelayDownData && msg is TestTimeDelayDownData down)
+            {
+                m_downReceived++;
+                Send(ProtoDef.TestTimeDelayDownDataAck, down);
+            }
+            else if (protoId == ProtoDef.TestTimeDelayDownComplete && msg is TestTimeDelayDownData end)
+            {
+                Send(ProtoDef.TestTimeDelayDownRecord, Report((int)end.seq - m_downReceived));
+                m_downReceived = 0;
+            }
+            else if (protoId == ProtoDef.TestTimeDelayUpStart && msg is TestTimeDelayUpStartAck start)
+            {
+                uint seq = 0;
+                m_upTimer?.Dispose();
+                m_upTimer = new Timer(_ =>
+                {
+                    if (++seq <= start.count)
+                        Send(ProtoDef.TestTimeDelayUpData, new TestTimeDelayUpData { seq = seq, curTime = (uint)Environment.TickCount, data = new byte[368] });
+                    else
+                    {
+                        m_upTimer.Dispose();
+                        Send(ProtoDef.TestTimeDelayUpRecord, new TestTimeDelayUpRecord { wifiLossTab = new ushort[187] });
+                    }
+                }, null, 0, Math.Max(1, (int)start.interval));
+            }
+        }
+
+        private static TestTimeDelayDownRecord Report(int lost)
+        {
+            return new TestTimeDelayDownRecord { wifiLossCnt = (byte)Math.Max(0, lost), wifiLossTab = new ushort[187] };
         }
 
         public void Dispose()
         {
             m_timer.Dispose();
+            m_upTimer?.Dispose();
             m_udp.Dispose();
         }
     }

@@ -35,7 +35,7 @@ namespace FieldPeers
                 s_robots[robot.Id] = robot;
                 if (robot.Id <= 20) robot.Login();
             }
-            Console.WriteLine("robots " + string.Join(" ", s_robots.Keys) + "; commands: hit ID TYPE ARMOR [SPEED] | fire ID BULLETTYPE SPEED [FREQ] | rfid ID TYPE EFFECT DATA0 [OFFICIAL] | order ID TYPE BUFFID | login ID | silent ID | alive ID | base ID STATUS | heartbeat ID | runehit ID | runeround ID ROUND [BEHIT] | runecard ID RUNE | bullets ID N | magstatus ID PRI SUB | gm COMMAND | quit");
+            Console.WriteLine("robots " + string.Join(" ", s_robots.Keys) + "; commands: hit ID TYPE ARMOR [SPEED] | fire ID BULLETTYPE SPEED [FREQ] | rfid ID TYPE EFFECT DATA0 [OFFICIAL] | order ID TYPE BUFFID | login ID | silent ID | alive ID | base ID STATUS | heartbeat ID | runehit ID | runeround ID ROUND [BEHIT] | runecard ID RUNE | bullets ID N | magstatus ID PRI SUB | custom ID D1 D2 D3 MASK | configtab ID | techdata ID TEXT | gm COMMAND | quit");
             string line;
             while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
             {
@@ -69,6 +69,9 @@ namespace FieldPeers
                 case "base": r.Send(ProtoDef.BaseRobotDevReq, new baseShellStatus { base_status = byte.Parse(w[2]) }, DeviceType.BASEROBOT_MODULE); break;
                 case "heartbeat": r.Send(ProtoDef.BigAttackHeartBeat, new HeartBeat()); break;
                 case "runeround": r.Send(ProtoDef.BigAttackBuffReq, new tMainBuffUpLinkData { round = byte.Parse(w[2]), beHit = w.Length > 3 ? byte.Parse(w[3]) : (byte)0 }); break;
+                case "custom": r.Send(ProtoDef.CustomDataReq, new student_custom { data_0 = Float(w[2]), data_1 = Float(w[3]), data_2 = Float(w[4]), mask = byte.Parse(w[5]) }); break;
+                case "configtab": r.Send(ProtoDef.ConfigTabReq, null); break;
+                case "techdata": r.Send(ProtoDef.TechRobotDeviceUploadReq, new TechDeviceToServer_t { userData = System.Text.Encoding.UTF8.GetBytes(w[2].PadRight(64, '\0')) }); break;
                 case "runehit": r.Send(ProtoDef.BigAttackBuffHitReq, new AttackRuneHitReq { attackRuneID = (byte)r.Id }); break;
                 case "runecard": r.Send(ProtoDef.RobotOnBigAttackBuffRFIDReq, new tRobotOnAttackRuneRFID { AttackBuffID = byte.Parse(w[2]) }); break;
                 case "bullets": r.Send(ProtoDef.MagazineReq, new tMagazineUpLinkData { bullets = ushort.Parse(w[2]) }); break;

@@ -19,7 +19,7 @@ public sealed class ServerProcess : IDisposable
     public readonly Process Process;
     private readonly bool m_ownDir;
     private readonly UdpClient m_logSink;
-    private readonly List<string> m_logs = new List<string>();
+    private readonly List<(string text, int colour)> m_logs = new List<(string, int)>();
     private readonly StringBuilder m_stdout = new StringBuilder();
 
     /// <summary>
@@ -76,7 +76,7 @@ public sealed class ServerProcess : IDisposable
                 // client frame: F1, receiver, sender, u16 protoid, u16 datalen; 152 = ServerLogNotify
                 if (d.Length < 8 || d[0] != 0xF1 || BitConverter.ToUInt16(d, 3) != 152) continue;
                 string text = Encoding.UTF8.GetString(d, 8, d.Length - 8).TrimEnd('\0');
-                lock (m_logs) m_logs.Add(text);
+                lock (m_logs) m_logs.Add((text, d[7]));
             }
         }
         catch (ObjectDisposedException) { }
@@ -104,10 +104,16 @@ public sealed class ServerProcess : IDisposable
         var sw = Stopwatch.StartNew();
         while (sw.ElapsedMilliseconds < timeoutMs)
         {
-            lock (m_logs) if (m_logs.Any(l => l.Contains(text))) return true;
+            lock (m_logs) if (m_logs.Any(l => l.text.Contains(text))) return true;
             Thread.Sleep(20);
         }
         return false;
+    }
+
+    /// <summary>The colour id of the first sink line that contains the text, or -1.</summary>
+    public int LogColour(string text)
+    {
+        lock (m_logs) return m_logs.Where(l => l.text.Contains(text)).Select(l => l.colour).DefaultIfEmpty(-1).First();
     }
 
     /// <summary>SIGTERM, as a user's kill would; returns the exit code.</summary>
