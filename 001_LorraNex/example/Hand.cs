@@ -74,7 +74,7 @@ namespace LorraNexHost
             {
                 switch (c)
                 {
-                    case Text t: sb.Append(" [text \"").Append(t.text).Append("\" ").Append(t.color).Append(']'); break;
+                    case Text t: sb.Append(" [text \"").Append(t.text.Replace("\n", "\\n")).Append("\" ").Append(t.color).Append(']'); break;
                     case Image i: sb.Append(" [image ").Append(i.sprite != null ? i.sprite.name : "-").Append(" fill ").Append(i.fillAmount.ToString("0.##", CultureInfo.InvariantCulture)).Append(' ').Append(i.color).Append(']'); break;
                     case Slider s: sb.Append(" [slider ").Append(s.value.ToString(CultureInfo.InvariantCulture)).Append(']'); break;
                     case Dropdown d: sb.Append(" [dropdown ").Append(d.value).Append(']'); break;

@@ -48,6 +48,9 @@ public class GameManager : MonoBehaviour
         //创建串口管理器
         SerialPortManager spm = SerialPortManager.Instance;
 
+        //buff配置表
+        BuffConfig.LoadConfig(Application.dataPath + "/StreamingAssets/Config/BuffConfig.csv");
+
         //读写是否写视频配置文件
         try
         {

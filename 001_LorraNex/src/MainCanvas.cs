@@ -10,6 +10,7 @@ public class MainCanvas : MonoBehaviour
     [HideInInspector]
     public GameObject gmGroundEntity;
     public GameObject prefGMGround;
+    GameObject tabPanel;
     
     InputField m_field;
     Button sendBtn;
@@ -28,6 +29,13 @@ public class MainCanvas : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
+        // The scoreboard shows while Tab is held.
+        if (tabPanel == null)
+        {
+            tabPanel = UIWidgetFactory.CreateTabPanel();
+        }
+        tabPanel.SetActive(Input.GetKey(KeyCode.Tab));
+
         // Return opens the GM box, and sends its command once the box is open.
         if (bReturnEffect && Input.GetKeyDown(KeyCode.Return))
         {

@@ -178,6 +178,11 @@ namespace UnityEngine
             return default(T);
         }
 
+        public Component GetComponent(Type type)
+        {
+            return m_components.FirstOrDefault(type.IsInstanceOfType);
+        }
+
         public T[] GetComponents<T>()
         {
             return m_components.OfType<T>().ToArray();
@@ -424,8 +429,10 @@ namespace UnityEngine
             return s_roots.ToList().SelectMany(r => r.SelfAndDescendants());
         }
 
+        /// <summary>Builds a scene. The engine's runtime brings the code-page encodings, gb2312 among them.</summary>
         public static void LoadScene(Action build)
         {
+            System.Text.Encoding.RegisterProvider(System.Text.CodePagesEncodingProvider.Instance);
             Loading = true;
             try { build(); }
             finally { Loading = false; }
@@ -435,6 +442,7 @@ namespace UnityEngine
         /// <summary>A template object for Resources and Instantiate, outside the scene.</summary>
         public static GameObject Prefab(string name, params Type[] components)
         {
+            bool loading = Loading;
             Loading = true;
             try
             {
@@ -443,7 +451,7 @@ namespace UnityEngine
                 foreach (Type t in components) g.AddComponent(t);
                 return g;
             }
-            finally { Loading = false; }
+            finally { Loading = loading; }
         }
 
         internal static void Awaken(Component c)
