@@ -61,6 +61,14 @@ namespace LorraNexHost
             Widget<MapPlayerManager>(Node("Map", right)).prefabPlayer = Widget<MapPlayer>(EngineLoop.Prefab("MapPlayer")).gameObject;
             Widget<DeviceStatusManager>(Node("DeviceStatusManager", left)).prefab_device = Widget<DeviceItem>(EngineLoop.Prefab("DeviceItem")).gameObject;
             Node("RobotDevice", left, typeof(Text), typeof(RobotDevice));
+            Node("RobotInput", Canvas, typeof(RobotInput));
+            Widget<DebugWidget>(Node("DebugWidget", Node("DebugPanel", BattlePanelObject))).battlePanel = panel;
+            Resources.Register("Prefabs/SetModulePanel/SetModulePanel", Settings());
+            GameObject helpers = Node("Helpers", Canvas);
+            Widget<LorraNex.RadialFillEffect>(Node("RadialFillEffect", helpers)).timerLimit = 2f;
+            var load = Node("LoadScene", helpers).AddComponent<LorraNex.LoadScene>();
+            load.sceneName = "Main";
+            Button("BtnLoadScene", load.gameObject, "Load").onClick.AddListener(load.LoadSceneOnCLick);
 
             LoginWidget(Canvas);
             ConnectStatusWidget(Node("ConnectStatusWidget", BattlePanelObject.transform.Find("LeftSlice").gameObject), video);
@@ -110,6 +118,47 @@ namespace LorraNexHost
             w.imgBlue = Image("ImgBlue", g, "team_blue");
             w.imgBlue.gameObject.SetActive(false);
             w.textTime = Label("TextTime", g);
+        }
+
+        /// <summary>
+        /// The settings: tab buttons (two levels down, as ButtonClick expects) that show or hide
+        /// their pages: controls, network, devices.
+        /// </summary>
+        private static GameObject Settings()
+        {
+            GameObject p = EngineLoop.Prefab("SetModulePanel");
+            var settings = p.AddComponent<SetModulePanel>();
+            settings.settingPanel = Node("SettingPanel", p);
+            settings.textVersion = Label("TextVersion", settings.settingPanel);
+            GameObject tabs = Node("Tabs", p);
+            GameObject control = Node("ControlPage", settings.settingPanel);
+            Widget<MouseSensitiveWidget>(Node("MouseSensitiveWidget", control));
+            Widget<SoundWidget>(Node("SoundWidget", control));
+            GameObject network = Node("NetworkPage", settings.settingPanel);
+            Widget<UDPWidget>(Node("UDPWidget", network));
+            Label("Text", network.transform.Find("UDPWidget/btnStartListen").gameObject, "StartListen");
+            var custom = Widget<CustomSettingWidget>(Node("CustomSettingWidget", network));
+            Label("Text", custom.btnOpen.gameObject, "Open");
+            var lamps = Widget<CustomWidget>(EngineLoop.Prefab("CustomWidget"));
+            lamps.greenPre = ImagePrefab("GreenLamp", "lamp_green");
+            lamps.redPre = ImagePrefab("RedLamp", "lamp_red");
+            custom.prefabCustomWidget = lamps.gameObject;
+            GameObject devices = Node("DevicePage", settings.settingPanel);
+            Widget<PortWidget>(Node("PortWidget", devices));
+            var video = Widget<VideoCaptureWidget>(Node("VideoCaptureWidget", devices));
+            video.dropdown.captionText = Label("Label", video.dropdown.gameObject);
+            Label("Text", video.btnStart.gameObject, "Open");
+            settings.objList = new[] { control, network, devices };
+            settings.btnList = new UnityEngine.UI.Button[3];
+            for (int i = 0; i < 3; i++)
+            {
+                settings.btnList[i] = Button("Tab" + i, tabs, new[] { "Control", "Network", "Devices" }[i]);
+                settings.btnList[i].gameObject.AddComponent<Image>();
+                var click = settings.btnList[i].gameObject.AddComponent<ButtonClick>();
+                click.buttonID = i;
+                settings.btnList[i].onClick.AddListener(click.OnBtnClick);
+            }
+            return p;
         }
 
         /// <summary>The own robot's HUD.</summary>

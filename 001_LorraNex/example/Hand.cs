@@ -76,6 +76,7 @@ namespace LorraNexHost
                 {
                     case Text t: sb.Append(" [text \"").Append(t.text.Replace("\n", "\\n")).Append("\" ").Append(t.color).Append(']'); break;
                     case Image i: sb.Append(" [image ").Append(i.sprite != null ? i.sprite.name : "-").Append(" fill ").Append(i.fillAmount.ToString("0.##", CultureInfo.InvariantCulture)).Append(' ').Append(i.color).Append(']'); break;
+                    case RawImage r: sb.Append(" [raw ").Append(r.texture != null ? r.texture.name : "-").Append(']'); break;
                     case Slider s: sb.Append(" [slider ").Append(s.value.ToString(CultureInfo.InvariantCulture)).Append(']'); break;
                     case Dropdown d: sb.Append(" [dropdown ").Append(d.value).Append(']'); break;
                     case InputField f: sb.Append(" [input \"").Append(f.text).Append("\"]"); break;

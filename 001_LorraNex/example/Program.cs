@@ -13,8 +13,13 @@ namespace LorraNexHost
     /// </summary>
     public static class Program
     {
+        /// <summary>"--camera NAME" gives the machine a camera of that name; there is none otherwise.</summary>
         public static void Main(string[] args)
         {
+            for (int i = 0; i + 1 < args.Length; i += 2)
+            {
+                if (args[i] == "--camera") WebCamTexture.AddDevice(args[i + 1]);
+            }
             var lines = new BlockingCollection<string>();
             var reader = new Thread(() =>
             {

@@ -14,6 +14,8 @@ public class BattleFightingState : ProgressBaseState
 
         m_fightObj = MonoBehaviour.Instantiate(m_parent.prefabFighting, m_parent.transform, false);
         m_fightObj.transform.SetSiblingIndex(2);
+        // The battle is recorded while it lasts.
+        ThreadPool.MainLoop.SendMessage((int)WSDMessage.VideoRecord, 1);
     }
 
     /// <summary>
@@ -23,6 +25,7 @@ public class BattleFightingState : ProgressBaseState
     public override void OnDestroy()
     {
         MonoBehaviour.Destroy(m_fightObj);
+        ThreadPool.MainLoop.SendMessage((int)WSDMessage.VideoRecord, 0);
 
         if(m_parent.battlePanel.destroySeq != null)
         {

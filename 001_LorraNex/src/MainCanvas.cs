@@ -11,6 +11,7 @@ public class MainCanvas : MonoBehaviour
     public GameObject gmGroundEntity;
     public GameObject prefGMGround;
     GameObject tabPanel;
+    GameObject setModulePanel;
     
     InputField m_field;
     Button sendBtn;
@@ -35,6 +36,16 @@ public class MainCanvas : MonoBehaviour
             tabPanel = UIWidgetFactory.CreateTabPanel();
         }
         tabPanel.SetActive(Input.GetKey(KeyCode.Tab));
+
+        // Escape opens and closes the settings.
+        if (Input.GetKeyDown(KeyCode.Escape))
+        {
+            if (setModulePanel == null)
+            {
+                setModulePanel = UIWidgetFactory.CreateSetModulePanel();
+            }
+            setModulePanel.SetActive(!setModulePanel.activeSelf);
+        }
 
         // Return opens the GM box, and sends its command once the box is open.
         if (bReturnEffect && Input.GetKeyDown(KeyCode.Return))

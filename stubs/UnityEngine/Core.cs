@@ -110,6 +110,9 @@ namespace UnityEngine
                 {
                     if (p.CanRead && p.CanWrite && p.GetIndexParameters().Length == 0 && p.SetMethod.IsPublic)
                         p.SetValue(to, Remap(p.GetValue(from), map));
+                    else if (p.PropertyType.Name.StartsWith("UnityEvent"))
+                        p.PropertyType.GetMethod("CopyFrom", BindingFlags.Instance | BindingFlags.NonPublic)
+                            .Invoke(p.GetValue(to), new object[] { p.GetValue(from), new Func<object, object>(o => Remap(o, map)) });
                 }
             }
         }

@@ -1,5 +1,6 @@
 // Stand-in for the RockVR video-capture asset (RockVR.Common.Singleton, RockVR.Video
-// VideoCaptureCtrl): the recorder keeps its status and records nothing.
+// VideoCaptureCtrl): the recorder keeps its status, says when it starts and stops, and records
+// nothing.
 namespace RockVR.Common
 {
     public class Singleton<T> where T : new()
@@ -17,8 +18,16 @@ namespace RockVR.Video
 
         public StatusType status { get; protected set; } = StatusType.NOT_START;
 
-        public void StartCapture() { status = StatusType.STARTED; }
+        public void StartCapture()
+        {
+            status = StatusType.STARTED;
+            UnityEngine.Debug.Log("VideoCaptureCtrl: capture started");
+        }
 
-        public void StopCapture() { status = StatusType.STOPPED; }
+        public void StopCapture()
+        {
+            status = StatusType.STOPPED;
+            UnityEngine.Debug.Log("VideoCaptureCtrl: capture stopped");
+        }
     }
 }

@@ -9,9 +9,26 @@ namespace UnityEngine.Events
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
 
+    /// <summary>
+    /// What a clone of an event copies: the listeners, each pointed at the clone of its target
+    /// when the target was cloned too, as the engine does with the listeners a scene holds.
+    /// </summary>
+    internal static class Listeners
+    {
+        internal static void Copy<T>(List<T> from, List<T> to, System.Func<object, object> remap) where T : System.Delegate
+        {
+            foreach (T call in from)
+            {
+                object target = remap(call.Target);
+                to.Add(ReferenceEquals(target, call.Target) ? call : (T)System.Delegate.CreateDelegate(typeof(T), target, call.Method));
+            }
+        }
+    }
+
     public class UnityEvent
     {
         private readonly List<UnityAction> m_calls = new List<UnityAction>();
+        internal void CopyFrom(UnityEvent other, System.Func<object, object> remap) { Listeners.Copy(other.m_calls, m_calls, remap); }
         public void AddListener(UnityAction call) { m_calls.Add(call); }
         public void RemoveAllListeners() { m_calls.Clear(); }
         public void Invoke() { foreach (UnityAction a in m_calls.ToArray()) a(); }
@@ -20,6 +37,7 @@ namespace UnityEngine.Events
     public class UnityEvent<T0>
     {
         private readonly List<UnityAction<T0>> m_calls = new List<UnityAction<T0>>();
+        internal void CopyFrom(UnityEvent<T0> other, System.Func<object, object> remap) { Listeners.Copy(other.m_calls, m_calls, remap); }
         public void AddListener(UnityAction<T0> call) { m_calls.Add(call); }
         public void RemoveAllListeners() { m_calls.Clear(); }
         public void Invoke(T0 arg) { foreach (UnityAction<T0> a in m_calls.ToArray()) a(arg); }

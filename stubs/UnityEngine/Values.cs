@@ -120,7 +120,11 @@ namespace UnityEngine
         public static string dataPath { get { return AppContext.BaseDirectory; } }
         /// <summary>The last scene asked for; the stand-in has no scenes to load.</summary>
         public static string loadedLevel { get; private set; }
-        public static void LoadLevel(string name) { loadedLevel = name; }
+        public static void LoadLevel(string name)
+        {
+            loadedLevel = name;
+            Debug.Log("LoadLevel " + name + ": the stand-in has no scenes");
+        }
     }
 
     public class AsyncOperation { public bool isDone { get { return true; } } }

@@ -13,12 +13,12 @@ public sealed class ClientHost : IDisposable
     public readonly Process Process;
     private readonly StringBuilder m_out = new StringBuilder();
 
-    public ClientHost(Action<string> prepare = null)
+    public ClientHost(Action<string> prepare = null, string args = "")
     {
         WorkDir = Path.Combine(Path.GetTempPath(), "lorranex-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(WorkDir);
         prepare?.Invoke(WorkDir);
-        var info = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "LorraNexHost.dll"))
+        var info = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "LorraNexHost.dll") + "\" " + args)
         {
             WorkingDirectory = WorkDir,
             RedirectStandardInput = true,
@@ -66,10 +66,12 @@ public sealed class ClientHost : IDisposable
             int start = Output.Length;
             Do("show");
             var wait = Stopwatch.StartNew();
-            int end;
-            while ((end = Output.IndexOf(Environment.NewLine + Environment.NewLine, start, StringComparison.Ordinal)) < 0 && wait.ElapsedMilliseconds < 5000)
+            int begin, end = -1;
+            // a screen starts at the first root object and ends at the blank line after it
+            while (((begin = Output.IndexOf("GameManager" + Environment.NewLine, start, StringComparison.Ordinal)) < 0
+                || (end = Output.IndexOf(Environment.NewLine + Environment.NewLine, begin, StringComparison.Ordinal)) < 0) && wait.ElapsedMilliseconds < 5000)
                 Thread.Sleep(20);
-            screen = end < 0 ? Output.Substring(start) : Output.Substring(start, end - start);
+            screen = begin < 0 ? "" : end < 0 ? Output.Substring(begin) : Output.Substring(begin, end - begin);
             if (condition(screen)) return screen;
             Thread.Sleep(100);
         } while (sw.ElapsedMilliseconds < timeoutMs);

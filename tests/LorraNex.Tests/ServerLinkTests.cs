@@ -56,7 +56,7 @@ public class ServerLinkTests
         Assert.Contains("client_login  userid : 43", restarted.Stdout);
 
         host.Do("click " + Login + "BtnLogin");
-        Assert.Contains("Text [text \"Login\"", host.ShowUntil(Shows("状态：未登录")));
+        Assert.Contains("Text [text \"Login\"", host.ShowUntil(Shows("状态：未登录", "Text [text \"Login\"")));
         Thread.Sleep(4000);
         Assert.Contains("状态：未登录", host.ShowUntil(Shows("状态：未登录")));
     }
