@@ -39,4 +39,26 @@ public sealed class Peers : IDisposable
     {
         foreach (IDisposable p in m_peers) p.Dispose();
     }
+
+    /// <summary>
+    /// GM "-mode N" in a fresh working folder, which ends the server; returns the folder and the
+    /// tables folder the mode file now names, filled with the standard tables.
+    /// </summary>
+    public static (string dir, string config) SwitchMode(int mode)
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "selvavel-" + Guid.NewGuid().ToString("N"));
+        using (var first = new ServerProcess(workDir: dir))
+        using (var peers = new Peers())
+        {
+            var (ui, _) = peers.Client(UserID.ServerUI);
+            ui.Gm("-mode " + mode);
+            Assert.True(first.Process.WaitForExit(5000));
+        }
+        var doc = new System.Xml.XmlDocument();
+        doc.Load(Path.Combine(dir, "Config", "GameModeConfigPath.xml"));
+        string name = ((System.Xml.XmlElement)doc.GetElementsByTagName("configPath")[0]).GetAttribute("path");
+        string config = Path.Combine(dir, "Config", name);
+        ServerProcess.CopyDir(Path.Combine(dir, "Config", "Standard"), config);
+        return (dir, config);
+    }
 }

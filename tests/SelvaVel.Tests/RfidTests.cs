@@ -61,23 +61,12 @@ public class RfidTests
     [Fact]
     public void InModeTwoTheRuneCardHeldForFiveSecondsGivesTheTeamBuffs()
     {
-        string dir = Path.Combine(Path.GetTempPath(), "selvavel-" + Guid.NewGuid().ToString("N"));
+        var (dir, config) = Peers.SwitchMode(2);
         try
         {
-            using (var first = new ServerProcess(workDir: dir))
-            using (var peers = new Peers())
-            {
-                var (ui, _) = peers.Client(UserID.ServerUI);
-                ui.Gm("-mode 2");
-                Assert.True(first.Process.WaitForExit(5000));
-            }
             // the mode-2 tables: the standard ones with the two buffs of its rune card
-            var doc = new XmlDocument();
-            doc.Load(Path.Combine(dir, "Config", "GameModeConfigPath.xml"));
-            string mode = ((XmlElement)doc.GetElementsByTagName("configPath")[0]).GetAttribute("path");
+            string mode = Path.GetFileName(config);
             Assert.NotEqual("Standard", mode);
-            string config = Path.Combine(dir, "Config", mode);
-            ServerProcess.CopyDir(Path.Combine(dir, "Config", "Standard"), config);
             Encoding gb = CodePagesEncodingProvider.Instance.GetEncoding("gb2312");
             File.AppendAllText(Path.Combine(config, "BuffConfig.csv"),
                 mode + "小能量正符,30,SubADPCTBuff,buff_rune,255;128;0,TRUE,0,-1,0.25,,,\r\n" +

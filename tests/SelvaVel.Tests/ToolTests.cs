@@ -124,22 +124,10 @@ public class ToolTests
     [Fact]
     public void ModeSwitchRestartsIntoTheTechChallengeWhichRelaysBetweenRobotsAndItsClients()
     {
-        string dir = Path.Combine(Path.GetTempPath(), "selvavel-" + Guid.NewGuid().ToString("N"));
+        var (dir, config) = Peers.SwitchMode(3);
         try
         {
-            using (var first = new ServerProcess(workDir: dir))
-            using (var peers = new Peers())
-            {
-                var (ui, _) = peers.Client(UserID.ServerUI);
-                ui.Gm("-mode 3");
-                Assert.True(first.Process.WaitForExit(5000));
-            }
-            var doc = new XmlDocument();
-            doc.Load(Path.Combine(dir, "Config", "GameModeConfigPath.xml"));
-            string mode = ((XmlElement)doc.GetElementsByTagName("configPath")[0]).GetAttribute("path");
-            Assert.Equal("Tech", mode);
-            ServerProcess.CopyDir(Path.Combine(dir, "Config", "Standard"), Path.Combine(dir, "Config", mode));
-
+            Assert.Equal("Tech", Path.GetFileName(config));
             using var server = new ServerProcess(workDir: dir);
             using var peers2 = new Peers();
             var (challenge, inbox) = peers2.Client(UserID.ChallengeClient_Red);
