@@ -178,10 +178,7 @@ namespace LorraNexHost
             var info = Widget<RobotInfo>(Node("RobotInfo", left));
             info.LevelUp = EngineLoop.Prefab("LevelUp", typeof(Text), typeof(LevelUpShow));
             info.LevelUp.GetComponent<Text>().text = "Level Up";
-            var identifier = Widget<RobotIdentifierWidget>(Node("RobotIdentifierWidget", left));
-            identifier.prefab_level1 = ImagePrefab("Level1", "level1");
-            identifier.prefab_level2 = ImagePrefab("Level2", "level2");
-            identifier.prefab_level3 = ImagePrefab("Level3", "level3");
+            Widget<RobotIdentifierWidget>(Node("RobotIdentifierWidget", left));
             Widget<HPDetailManager>(Node("HPDetailManager", left)).prefab_item = Widget<HPDetailItem>(EngineLoop.Prefab("HPDetailItem")).gameObject;
             Widget<LowBloodAlarm>(Node("LowBloodAlarm", left)).LowBloodAlarmPre = ImagePrefab("LowBloodAlarmPre", "low_blood");
             var custom = Widget<CustomWidget>(Node("CustomWidget", left));
@@ -193,8 +190,8 @@ namespace LorraNexHost
         private static void Teams(GameObject battle, GameObject left)
         {
             var top = Widget<TopWidget>(Node("TopWidget", battle));
-            top.prefab_red_headshoot = HeadShoot("RedHeadShoot");
-            top.prefab_blue_headshoot = HeadShoot("BlueHeadShoot");
+            top.prefab_red_headshoot = Widget<HeadShootInfo>(EngineLoop.Prefab("RedHeadShoot")).gameObject;
+            top.prefab_blue_headshoot = Widget<HeadShootInfo>(EngineLoop.Prefab("BlueHeadShoot")).gameObject;
             var mates = Widget<TeamatesHP>(Node("TeamatesHP", left));
             for (int id = 2; id <= 4; id++) Widget<TeamateHeadHP>(Node("TeamateHeadHP" + id, mates.gameObject)).robotid = id;
             for (byte team = 1; team <= 2; team++)
@@ -204,27 +201,9 @@ namespace LorraNexHost
                 bar.sentry = Widget<HeadShootInfo>(Node("Sentry", bar.gameObject));
             }
             var tab = Widget<TabPanel>(EngineLoop.Prefab("TabPanel"));
-            tab.prefab_red = TabRow("TabRowRed");
-            tab.prefab_blue = TabRow("TabRowBlue");
+            tab.prefab_red = Widget<TabRobotInfo>(EngineLoop.Prefab("TabRowRed")).gameObject;
+            tab.prefab_blue = Widget<TabRobotInfo>(EngineLoop.Prefab("TabRowBlue")).gameObject;
             Resources.Register("Prefabs/TabPanel/TabPanel", tab.gameObject);
-        }
-
-        private static GameObject HeadShoot(string name)
-        {
-            var h = Widget<HeadShootInfo>(EngineLoop.Prefab(name));
-            h.prefab_level1 = ImagePrefab("Level1", "level1");
-            h.prefab_level2 = ImagePrefab("Level2", "level2");
-            h.prefab_level3 = ImagePrefab("Level3", "level3");
-            return h.gameObject;
-        }
-
-        private static GameObject TabRow(string name)
-        {
-            var row = Widget<TabRobotInfo>(EngineLoop.Prefab(name));
-            row.prefab_level1 = ImagePrefab("Level1", "level1");
-            row.prefab_level2 = ImagePrefab("Level2", "level2");
-            row.prefab_level3 = ImagePrefab("Level3", "level3");
-            return row.gameObject;
         }
 
         /// <summary>The buff bar, the status masks, the popups and the death and result screens.</summary>
@@ -339,7 +318,7 @@ namespace LorraNexHost
         /// <summary>
         /// Adds T to g and fills its unset inspector fields of the engine's kinds: a child object
         /// named after the field for a widget or a Transform, a blank sprite named after the field,
-        /// a colour by the name.
+        /// a colour by the name, and the level badges prefab_level1..3.
         /// </summary>
         public static T Widget<T>(GameObject g) where T : MonoBehaviour
         {
@@ -357,6 +336,8 @@ namespace LorraNexHost
                         f.SetValue(widget, new Sprite(f.Name));
                     else if (f.FieldType == typeof(Color))
                         f.SetValue(widget, ColorOf(f.Name));
+                    else if (f.FieldType == typeof(GameObject) && f.Name.StartsWith("prefab_level") && value == null)
+                        f.SetValue(widget, ImagePrefab("Level" + f.Name.Substring(12), "level" + f.Name.Substring(12)));
                     else if (f.FieldType == typeof(Color[]) && value == null)
                         f.SetValue(widget, Enumerable.Range(0, 9).Select(i => new Color(i / 8f, 1 - i / 8f, 0.5f)).ToArray());
                 }

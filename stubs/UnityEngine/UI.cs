@@ -30,7 +30,6 @@ namespace UnityEngine.Events
         private readonly List<UnityAction> m_calls = new List<UnityAction>();
         internal void CopyFrom(UnityEvent other, System.Func<object, object> remap) { Listeners.Copy(other.m_calls, m_calls, remap); }
         public void AddListener(UnityAction call) { m_calls.Add(call); }
-        public void RemoveAllListeners() { m_calls.Clear(); }
         public void Invoke() { foreach (UnityAction a in m_calls.ToArray()) a(); }
     }
 
@@ -39,7 +38,6 @@ namespace UnityEngine.Events
         private readonly List<UnityAction<T0>> m_calls = new List<UnityAction<T0>>();
         internal void CopyFrom(UnityEvent<T0> other, System.Func<object, object> remap) { Listeners.Copy(other.m_calls, m_calls, remap); }
         public void AddListener(UnityAction<T0> call) { m_calls.Add(call); }
-        public void RemoveAllListeners() { m_calls.Clear(); }
         public void Invoke(T0 arg) { foreach (UnityAction<T0> a in m_calls.ToArray()) a(arg); }
     }
 }
@@ -83,18 +81,15 @@ namespace UnityEngine.UI
     public class Slider : Selectable
     {
         private float m_value;
-        public float minValue { get; set; } = 0f;
-        public float maxValue { get; set; } = 1f;
         public UnityEvent<float> onValueChanged { get; } = new UnityEvent<float>();
         public float value
         {
             get { return m_value; }
             set
             {
-                float v = Math.Max(minValue, Math.Min(maxValue, value));
-                if (v == m_value) return;
-                m_value = v;
-                onValueChanged.Invoke(v);
+                if (value == m_value) return;
+                m_value = value;
+                onValueChanged.Invoke(value);
             }
         }
     }
@@ -110,7 +105,6 @@ namespace UnityEngine.UI
         private int m_value;
         public List<OptionData> options { get; set; } = new List<OptionData>();
         public Text captionText { get; set; }
-        public UnityEvent<int> onValueChanged { get; } = new UnityEvent<int>();
 
         public int value
         {
@@ -120,7 +114,6 @@ namespace UnityEngine.UI
                 if (m_value == value) return;
                 m_value = value;
                 if (captionText != null && value >= 0 && value < options.Count) captionText.text = options[value].text;
-                onValueChanged.Invoke(value);
             }
         }
 
