@@ -1,5 +1,6 @@
 /// <summary>
-/// Scales both cooling rates on start and divides them back on destroy; a zero percent yields
+/// Scales both cooling rates on start and divides them back on destroy (a buff destroyed before it
+/// started, as one that found no slot, changes nothing); a zero percent yields
 /// infinity on removal, and any other change to the rates in between is scaled too.
 /// </summary>
 public class AccCoolRatePCTBuff : BattleRobotBuff
@@ -15,6 +16,7 @@ public class AccCoolRatePCTBuff : BattleRobotBuff
     }
     public override void OnDestroy()
     {
+        if (!m_started) return;
         m_rdata.curSmallHeatEnergyCoolRate /= m_coolPercent;
         m_rdata.curBigHeatEnergyCoolRate /= m_coolPercent;
     }

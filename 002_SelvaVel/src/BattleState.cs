@@ -7,10 +7,11 @@ public class BattleState : ProgressBaseState
 
     public BattleState()
     {
-        // Entering battle resets the warnings and starts a new game id and start time. The record
-        // service is also told to clear its data.
+        // Entering battle resets the warnings and the winner and starts a new game id and start
+        // time. The record service is also told to clear its data.
         m_data.progress = 5;
         m_data.isPaused = false;
+        m_data.Winner = Winner.TIE;
         for (int i = 0; i < 2; i++)
         {
             m_data.teamInfo[i].warning1Count = 0;

@@ -25,7 +25,6 @@ class BigAttackRuneAchieved : BaseRuneState
     }
     public override void Update()
     {
-        remain_time -= Shell.deltaTime;
     }
 
     public override void OnDestroy()

@@ -33,7 +33,7 @@ public class ClientLoginHandler : GateServiceObject
 		else
 		 	ack.result = 1;
 		sendEv.proto = ack;
-		m_gate.SendClientTcp_Force(ev.userid, ProtoClientEncoder.Encode(sendEv));
+		ev.channel.WriteAndFlushAsync(ProtoClientEncoder.Encode(sendEv));
 
 		if(lockResult)
 		{

@@ -397,7 +397,6 @@ public class EnvManager:GameServiceObject
         }
     }
 
-    // 收到机器人基地状态响应
     /// <summary>
     /// A hit on a rune's target: an available rune starts activating, an activating one keeps on.
     /// </summary>
@@ -413,6 +412,7 @@ public class EnvManager:GameServiceObject
         }
     }
 
+    // 收到机器人基地状态响应
     public void OnBaseRobotDevReq(RecvProtoEvent ev)
     {
         baseShellStatus proto = (baseShellStatus)ev.proto;

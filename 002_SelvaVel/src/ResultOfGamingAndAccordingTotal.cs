@@ -16,7 +16,7 @@ public class ResultOfGamingAndAccordingTotal : BaseResultCondition
         {
             teamTwoAllHp += m_data.robots[i].curhp;
         }
-        // If both teams still have HP, Winner is left as it was.
+        // If both teams still have HP, Winner keeps the tie that the battle started with.
         if (teamOneAllHp == 0 && teamTwoAllHp == 0)
         {
             m_data.Winner = Winner.TIE;

@@ -235,8 +235,8 @@ public class Robot : GameServiceObject
 
     public void AddBuff(BattleRobotBuff buff)
     {
-        // A buff takes the first free slot of eight. When all are full it is dropped with only a
-        // log entry, and it is not destroyed here.
+        // A buff takes the first free slot of eight. When all are full it is logged and destroyed,
+        // so it never acts.
         for(int i= 0; i < buffSlots.Length; i++)
         {
             if(buffSlots[i] == null)
@@ -246,6 +246,7 @@ public class Robot : GameServiceObject
             }
         }
         Shell.LogError("BUFF过多,BUFF槽溢出");
+        ServiceObject.Destroy(buff);
     }
 
     //删除对应

@@ -46,6 +46,20 @@ public class RobotStatusMachine : GameServiceObject
         m_joinState = false;
         m_survivalState = false;
         m_rdata.curhp = 0;
+        CopyToRobotData();
+    }
+
+    // RobotData keeps the same facts for its readers: joinStatus is non-zero once joined, and
+    // surviveStatus is 0 alive, 1 waiting for rebirth, 2 dead (punished or with no rebirth).
+    private void CopyToRobotData()
+    {
+        m_rdata.joinStatus = (byte)(m_joinState ? 1 : 0);
+        if (m_survivalState)
+            m_rdata.surviveStatus = 0;
+        else if (m_deathSubState == RobotDeathType.Normal || m_deathSubState == RobotDeathType.DeathByServerKill || m_rdata.curRebornCD == -1)
+            m_rdata.surviveStatus = 2;
+        else
+            m_rdata.surviveStatus = 1;
     }
 
     public void ManualUpdateRtMachineByGameProgress()
@@ -184,6 +198,7 @@ public class RobotStatusMachine : GameServiceObject
     //状态刷新，立即推送
     public void UpdateRobotStatus()
     {
+        CopyToRobotData();
         SendRobotStatusProto();
     }
 

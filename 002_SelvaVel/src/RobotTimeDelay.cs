@@ -98,6 +98,6 @@ public class RobotTimeDelay : GameServiceObject
     private static string LossSeq(ushort[] tab, int count)
     {
         if (tab == null) return "";
-        return string.Join(" ", tab, 0, Math.Min(count, tab.Length));
+        return string.Join(" ", new ArraySegment<ushort>(tab, 0, Math.Min(count, tab.Length)));
     }
 }

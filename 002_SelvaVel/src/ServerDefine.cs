@@ -22,7 +22,7 @@ public static class UtilityDefine
     public enum ControlState { powerOn, powerOff }
     public enum ControlPower { full }
     public enum ControlCatchType { killBot }
-    public enum ControlLedStatus { LED_TINY_BLINK_REP }
+    public enum ControlLedStatus { LED_TINY_BLINK_REP = 1 }
     public enum RFID_CARD_TYPE { IS_OFFICIAL = 1, ICRA_BIG_RUNE = 3 }
     public enum RFID_CARD_EFFECT { BUFF = 2 }
     public enum ICRA_IMFORMATION { buffAddInfo = 7 }

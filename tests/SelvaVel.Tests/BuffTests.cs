@@ -40,8 +40,15 @@ public class BuffTests
         inbox.Clear();
         Assert.True(inbox.Has<ServerSync>(ProtoDef.ServerSyncAck, s => !HasBuff(s, 0, 10)));
 
-        for (int i = 0; i < 9; i++) { ui.Gm("-addbuff 1 14"); Thread.Sleep(50); }
+        for (int i = 0; i < 5; i++) robot.Hit(1, 0);
+        Thread.Sleep(300);
+        for (int i = 0; i < 8; i++) { ui.Gm("-addbuff 1 14"); Thread.Sleep(50); }
+        Thread.Sleep(300);
+        ui.Gm("-addbuff 1 1");                       // a ninth buff finds no slot and does not heal
         Assert.True(server.WaitLog("BUFF过多,BUFF槽溢出"));
+        Thread.Sleep(300);
+        inbox.Clear();
+        Assert.True(inbox.Has<ServerSync>(ProtoDef.ServerSyncAck, s => s.robotsSyncData[0].curhp == 150));
         robot.Send(ProtoDef.OrderServerReq, new order_server_event_t { orderServerType = (byte)OrderServerType.RemoveAllBuff });
         inbox.Clear();
         Assert.True(inbox.Has<ServerSync>(ProtoDef.ServerSyncAck, s => !HasBuff(s, 0, 14)));
@@ -76,19 +83,19 @@ public class BuffTests
         robot.Hit(1, 0);
         Assert.True(hpIs(195));
         ui.Gm("-rmbuff 1 10");
-        ui.Gm("-addbuff 1 15");                      // damage factor 0.5
+        ui.Gm("-addbuff 1 15");                      // damage taken up by half
         Thread.Sleep(200);
         robot.Hit(1, 0);
-        Assert.True(hpIs(190));
+        Assert.True(hpIs(180));
         ui.Gm("-rmbuff 1 15");
         Thread.Sleep(200);
         for (int i = 0; i < 10; i++) robot.Hit(1, 0);
-        Assert.True(hpIs(90));
+        Assert.True(hpIs(80));
         ui.Gm("-addbuff 1 1");                       // heal 50 once
-        Assert.True(hpIs(140));
+        Assert.True(hpIs(130));
         ui.Gm("-addbuff 1 3");                       // heal 20 % of 200 once
-        Assert.True(hpIs(180));
-        for (int i = 0; i < 8; i++) robot.Hit(1, 0);
+        Assert.True(hpIs(170));
+        for (int i = 0; i < 7; i++) robot.Hit(1, 0);
         Assert.True(hpIs(100));
         ui.Gm("-addbuff 1 6");                       // 10 HP every second
         Assert.True(hpIs(110));

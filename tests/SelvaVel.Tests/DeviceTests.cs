@@ -24,7 +24,7 @@ public class DeviceTests
         using var server = new ServerProcess(config =>
         {
             string file = Path.Combine(config, "BigAttackRuneConfig.xml");
-            File.WriteAllText(file, File.ReadAllText(file).Replace("<smallFirstCD time=\"60\"", "<smallFirstCD time=\"1\""));
+            File.WriteAllText(file, File.ReadAllText(file).Replace("<smallFirstCD time=\"60\"", "<smallFirstCD time=\"1\"").Replace("<bigResetCD time=\"60\"", "<bigResetCD time=\"2\""));
         });
         using var peers = new Peers();
         var (ui, inbox) = peers.Client(UserID.ServerUI);
@@ -45,6 +45,14 @@ public class DeviceTests
         Assert.True(server.WaitLog("Team 1 Achieved SmallBuff22"));
         Assert.True(inbox.Has<ServerSync>(ProtoDef.ServerSyncAck, s => HasBuff(s, 0, 24) && HasBuff(s, 8, 27)));
         Assert.True(inbox.Has<AttackRuneStatusSyncData>(ProtoDef.RuneSyncAck, s => s.attackRuneStatus[0].status == 3 && s.attackRuneStatus[0].round == 5));
+
+        // the big rune stays achieved for the whole BigResetCD (2 s) before it is disabled
+        ui.Gm("-rune 1 7");
+        Assert.True(server.WaitLog("Team 1 Achieved BigBuff22"));
+        var achieved = System.Diagnostics.Stopwatch.StartNew();
+        runeInbox.Clear();
+        Assert.True(runeInbox.Has<tMainBuffDownLinkData>(ProtoDef.BigAttackBuffAck, a => a.version == 1 && a.status == 0, 4000));
+        Assert.InRange(achieved.ElapsedMilliseconds, 1600, 3000);
 
         ui.Gm("-rune 2 6");
         Assert.True(inbox.Has<AttackRuneStatusSyncData>(ProtoDef.RuneSyncAck, s => s.attackRuneStatus[1].status == 6));
@@ -94,6 +102,8 @@ public class DeviceTests
         ui.Gm("-basedev 1 2");
         Assert.True(baseInbox.Has<baseShellControl>(ProtoDef.BaseRobotDevAck, c => c.base_shell_control == 2));
         redBase.Send(ProtoDef.BaseRobotDevReq, new baseShellStatus { base_status = 2 }, DeviceType.BASEROBOT_MODULE);
-        Assert.True(inbox.Has<BaseRobotDevStatusSyncData>(ProtoDef.BaseRobotDevSyncAck, s => s.baseRobotDevStatus[0].status == 2));
+        Assert.True(inbox.Has<BaseRobotDevStatusSyncData>(ProtoDef.BaseRobotDevSyncAck, s => s.baseRobotDevStatus[0].status == 2 && s.baseRobotDevStatus[0].online == 1));
+        ui.Gm("-kill 7");                            // the guard's death reaches the base robot
+        Assert.True(baseInbox.Has<robots_data_sync>(ProtoDef.RobotDataSyncAck, s => s.robot.guardstatus == 2));
     }
 }

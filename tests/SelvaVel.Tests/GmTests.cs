@@ -17,8 +17,8 @@ public class GmTests
         var (_, r1) = peers.Robot(1);
         var (robot11, r11) = peers.Robot(11);
 
-        ui.Gm("-find 1");
-        Assert.True(r1.Has<CONTROL_CMD_T>(ProtoDef.RobotControlAck));
+        ui.Gm("-find 1");                            // a blink, not the power-on's data
+        Assert.True(r1.Has<CONTROL_CMD_T>(ProtoDef.RobotControlAck, c => c.opt_code == (ushort)UtilityDefine.ControlState.powerOn && c.data == (byte)UtilityDefine.ControlLedStatus.LED_TINY_BLINK_REP && c.data != (byte)UtilityDefine.ControlPower.full));
         ui.Gm("-findall");
         Assert.True(r11.Has<CONTROL_CMD_T>(ProtoDef.RobotControlAck));
 

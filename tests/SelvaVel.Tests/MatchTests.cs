@@ -142,21 +142,27 @@ public class MatchTests
         Assert.True(server.WaitLog("比赛结果获胜方 2"));
         Assert.True(server.WaitLog("结算饼状图已从服务器发送"));
 
+        ResultDataInfo Play(string command)
+        {
+            inbox.Clear();
+            ui.Gm("-battle");
+            Assert.True(Stage(inbox, 5));
+            ui.Gm(command);
+            return inbox.WaitFor<ResultDataInfo>(ProtoDef.ResultDataAck);
+        }
+
         // a ruling during battle
-        inbox.Clear();
-        ui.Gm("-battle");
-        Assert.True(Stage(inbox, 5));
-        ui.Gm("-win 1");
-        result = inbox.WaitFor<ResultDataInfo>(ProtoDef.ResultDataAck);
+        result = Play("-win 1");
         Assert.Equal(Winner.RED, result.winner);
         Assert.Equal("裁判直接判胜", Reason(result));
 
+        // the next match starts with no winner: validated with both sides alive, it is a tie
+        result = Play("-validate");
+        Assert.Equal(Winner.TIE, result.winner);
+        Assert.Equal(1, result.ScoreRed);
+
         // battle cut short: all of one side's robots down
-        inbox.Clear();
-        ui.Gm("-battle");
-        Assert.True(Stage(inbox, 5));
-        ui.Gm("-kill 11");
-        result = inbox.WaitFor<ResultDataInfo>(ProtoDef.ResultDataAck);
+        result = Play("-kill 11");
         Assert.Equal(Winner.RED, result.winner);
         Assert.Equal("一方机器人全部阵亡", Reason(result));
         Assert.Equal(2, result.ScoreRed);

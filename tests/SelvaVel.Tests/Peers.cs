@@ -42,7 +42,7 @@ public sealed class Peers : IDisposable
 
     /// <summary>
     /// GM "-mode N" in a fresh working folder, which ends the server; returns the folder and the
-    /// tables folder the mode file now names, filled with the standard tables.
+    /// tables folder the mode file now names, as the server ships it.
     /// </summary>
     public static (string dir, string config) SwitchMode(int mode)
     {
@@ -57,8 +57,6 @@ public sealed class Peers : IDisposable
         var doc = new System.Xml.XmlDocument();
         doc.Load(Path.Combine(dir, "Config", "GameModeConfigPath.xml"));
         string name = ((System.Xml.XmlElement)doc.GetElementsByTagName("configPath")[0]).GetAttribute("path");
-        string config = Path.Combine(dir, "Config", name);
-        ServerProcess.CopyDir(Path.Combine(dir, "Config", "Standard"), config);
-        return (dir, config);
+        return (dir, Path.Combine(dir, "Config", name));
     }
 }

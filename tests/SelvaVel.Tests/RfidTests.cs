@@ -64,14 +64,7 @@ public class RfidTests
         var (dir, config) = Peers.SwitchMode(2);
         try
         {
-            // the mode-2 tables: the standard ones with the two buffs of its rune card
-            string mode = Path.GetFileName(config);
-            Assert.NotEqual("Standard", mode);
-            Encoding gb = CodePagesEncodingProvider.Instance.GetEncoding("gb2312");
-            File.AppendAllText(Path.Combine(config, "BuffConfig.csv"),
-                mode + "小能量正符,30,SubADPCTBuff,buff_rune,255;128;0,TRUE,0,-1,0.25,,,\r\n" +
-                mode + "小能量反符,31,SubDEFDebuff,buff_rune,128;0;255,TRUE,0,-1,0.75,,,\r\n", gb);
-
+            Assert.Equal("ICRA", Path.GetFileName(config));
             using var server = new ServerProcess(workDir: dir);
             using var peers2 = new Peers();
             var (ui2, inbox) = peers2.Client(UserID.ServerUI);

@@ -53,11 +53,14 @@ public class RobotAndClientTests
         Assert.InRange(ui.Count(ProtoDef.ServerSyncAck) - syncs, 7, 13);
 
         using var second = new FakeClient(UserID.ServerUI);
+        var secondInbox = new Inbox();
+        second.Received += secondInbox.Add;
         var closed = new ManualResetEventSlim();
         second.Closed += closed.Set;
         second.Login("second");
-        Assert.True(ui.Has<ClientLoginAck>(ProtoDef.LoginClientAck, a => a.result == 1));
+        Assert.True(secondInbox.Has<ClientLoginAck>(ProtoDef.LoginClientAck, a => a.result == 1));
         Assert.True(closed.Wait(3000));
+        Assert.False(ui.Has<ClientLoginAck>(ProtoDef.LoginClientAck, a => a.result == 1, 0));
     }
 
     [Fact]

@@ -17,7 +17,7 @@ public class ToolTests
         using var server = new ServerProcess();
         using var peers = new Peers();
         var (ui, _) = peers.Client(UserID.ServerUI);
-        var (_, robotInbox) = peers.Robot(1);
+        var (robot, robotInbox) = peers.Robot(1);
 
         ui.Gm("-down 3 0.1");
         Assert.True(robotInbox.Has<TestTimeDelayDownData>(ProtoDef.TestTimeDelayDownComplete, d => d.seq == 3));
@@ -28,6 +28,11 @@ public class ToolTests
         while (robotInbox.Count(ProtoDef.TestTimeDelayUpDataAck) < 3 && sw.ElapsedMilliseconds < 5000) Thread.Sleep(50);
         Assert.Equal(3, robotInbox.Count(ProtoDef.TestTimeDelayUpDataAck));
         Thread.Sleep(500);
+        ushort[] lossTab = new ushort[187];
+        lossTab[0] = 2;
+        lossTab[1] = 3;
+        robot.Send(ProtoDef.TestTimeDelayUpRecord, new TestTimeDelayUpRecord { wifiLossCnt = 2, wifiLossTab = lossTab });
+        Thread.Sleep(500);
 
         string[] down = File.ReadAllLines(Directory.GetFiles(server.WorkDir, "down-(3c 0.1i)*.csv").Single());
         Assert.Equal(2, down.Length);
@@ -35,8 +40,9 @@ public class ToolTests
         Assert.Equal("3", down[1].Split(',')[2]);
         Assert.Equal("0", down[1].Split(',')[7]);
         string[] up = File.ReadAllLines(Directory.GetFiles(server.WorkDir, "up-(3c 0.1i)*.csv").Single());
-        Assert.Equal(2, up.Length);
+        Assert.Equal(3, up.Length);
         Assert.StartsWith("1,", up[1]);
+        Assert.Equal("2 3", up[2].Split(',')[10]);   // the lost sequence numbers of a report
     }
 
     [Fact]
