@@ -41,10 +41,10 @@ public sealed class Peers : IDisposable
     }
 
     /// <summary>
-    /// GM "-mode N" in a fresh working folder, which ends the server; returns the folder and the
-    /// tables folder the mode file now names, as the server ships it.
+    /// GM "-mode N" in a fresh working folder, which ends the server; the mode file then names the
+    /// mode's tables folder, as the server ships it. Returns the working folder.
     /// </summary>
-    public static (string dir, string config) SwitchMode(int mode)
+    public static string SwitchMode(int mode, string folder)
     {
         string dir = Path.Combine(Path.GetTempPath(), "selvavel-" + Guid.NewGuid().ToString("N"));
         using (var first = new ServerProcess(workDir: dir))
@@ -57,6 +57,7 @@ public sealed class Peers : IDisposable
         var doc = new System.Xml.XmlDocument();
         doc.Load(Path.Combine(dir, "Config", "GameModeConfigPath.xml"));
         string name = ((System.Xml.XmlElement)doc.GetElementsByTagName("configPath")[0]).GetAttribute("path");
-        return (dir, Path.Combine(dir, "Config", name));
+        Assert.Equal(folder, name);
+        return dir;
     }
 }

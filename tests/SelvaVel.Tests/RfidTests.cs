@@ -61,10 +61,9 @@ public class RfidTests
     [Fact]
     public void InModeTwoTheRuneCardHeldForFiveSecondsGivesTheTeamBuffs()
     {
-        var (dir, config) = Peers.SwitchMode(2);
+        string dir = Peers.SwitchMode(2, "ICRA");
         try
         {
-            Assert.Equal("ICRA", Path.GetFileName(config));
             using var server = new ServerProcess(workDir: dir);
             using var peers2 = new Peers();
             var (ui2, inbox) = peers2.Client(UserID.ServerUI);

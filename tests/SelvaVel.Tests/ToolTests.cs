@@ -130,10 +130,9 @@ public class ToolTests
     [Fact]
     public void ModeSwitchRestartsIntoTheTechChallengeWhichRelaysBetweenRobotsAndItsClients()
     {
-        var (dir, config) = Peers.SwitchMode(3);
+        string dir = Peers.SwitchMode(3, "Tech");
         try
         {
-            Assert.Equal("Tech", Path.GetFileName(config));
             using var server = new ServerProcess(workDir: dir);
             using var peers2 = new Peers();
             var (challenge, inbox) = peers2.Client(UserID.ChallengeClient_Red);
