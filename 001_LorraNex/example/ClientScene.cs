@@ -58,7 +58,10 @@ namespace LorraNexHost
             OwnRobot(left);
             Teams(BattlePanelObject, left);
             Effects(panel);
-            Widget<MapPlayerManager>(Node("Map", right)).prefabPlayer = Widget<MapPlayer>(EngineLoop.Prefab("MapPlayer")).gameObject;
+            var map = Widget<MapPlayerManager>(Node("Map", right));
+            map.prefabPlayer = Widget<MapPlayer>(EngineLoop.Prefab("MapPlayer")).gameObject;
+            // The field's 28 x 15 m, with room for the markers' start corners (33, 33) and (313, 150).
+            ((RectTransform)map.transform).sizeDelta = new Vector2(346, 183);
             Widget<DeviceStatusManager>(Node("DeviceStatusManager", left)).prefab_device = Widget<DeviceItem>(EngineLoop.Prefab("DeviceItem")).gameObject;
             Node("RobotDevice", left, typeof(Text), typeof(RobotDevice));
             Node("RobotInput", Canvas, typeof(RobotInput));
@@ -225,6 +228,7 @@ namespace LorraNexHost
             var destroyed = Widget<DestroyedPanel>(EngineLoop.Prefab("DestroyedPanel"));
             destroyed.pieWidget = Widget<PieWidget>(Node("PieWidget", destroyed.gameObject));
             destroyed.pieWidget.prefabImgPie = ImagePrefab("Pie", "pie");
+            destroyed.pieWidget.prefabImgPie.GetComponent<Image>().fillAmount = 0;
             destroyed.pieWidget.piesView = Node("PiesView", destroyed.pieWidget.gameObject);
             Resources.Register("Prefabs/DestroyedPanel/DestroyedPanel", destroyed.gameObject);
             Resources.Register("Prefabs/WarningPanel/WarningPanel_Level3", WarningPanel("WarningPanel_Level3"));

@@ -70,6 +70,8 @@ namespace LorraNexHost
         {
             if (!g.activeInHierarchy) return;
             sb.Append(new string(' ', depth * 2)).Append(g.name);
+            Vector2 at = ((RectTransform)g.transform).anchoredPosition;
+            if (at.x != 0 || at.y != 0) sb.Append(string.Format(CultureInfo.InvariantCulture, " @({0:0.#}, {1:0.#})", at.x, at.y));
             foreach (Component c in g.GetComponents<Component>())
             {
                 switch (c)

@@ -209,37 +209,55 @@ public class DebugWidget : MonoBehaviour {
 
     void OnBloodAirport()
     {
-        
+        AddBuff(6); // 持续回血符
     }
 
     void OnBloodRFID()
     {
-        
+        AddBuff(8); // 补血点回血符
     }
 
     void OnBloodSapper()
     {
-        
+        AddBuff(9); // 工程车提供回血符
     }
 
     void OnBullet()
     {
-        
+        // Shown for 2.5 s by BuffWidget, as a refill from the server is.
+        ThreadPool.MainLoop.SendMessage(ProtoDef.AddBulletNotify, new AddBulletNotify());
     }
 
     void OnSpirit()
     {
-        
+        AddBuff(24); // 小能量正符
     }
 
     void OnShield()
     {
-        
+        AddBuff(10); // 碉堡防御符
     }
 
     void OnAttack()
     {
-        
+        AddBuff(25); // 大能量正符
+    }
+
+    /// <summary>
+    /// Puts the buff into the first empty slot of the own robot, with the table's remaining time,
+    /// for BuffWidget to show; nothing happens when all eight slots are taken.
+    /// </summary>
+    void AddBuff(int buffId)
+    {
+        for (int i = 0; i < m_data.rdata.buffSlots.Length; i++)
+        {
+            if (m_data.rdata.buffSlots[i].buffId == 0)
+            {
+                m_data.rdata.buffSlots[i].buffId = (byte)buffId;
+                m_data.rdata.buffSlots[i].cdTime = BuffConfig.GetBuffItem(buffId).remainTime;
+                return;
+            }
+        }
     }
 
     void OnAddPower()

@@ -141,17 +141,17 @@ public class DestroyedPanel : MonoBehaviour {
             textByCrash.color = red;
         }
 
-        // Nine values in a fixed order. Slice i takes colors[i], so this order fixes each slice's
-        // color.
-        pieWidget.AddData(detail.byattack * 100);
-        pieWidget.AddData(detail.byoverspeed * 100);
-        pieWidget.AddData(detail.byoverfreq * 100);
-        pieWidget.AddData(detail.byoverpower * 100);
-        pieWidget.AddData(detail.byoverheat * 100);
-        pieWidget.AddData(detail.bymoduleoffline * 100);
-        pieWidget.AddData(detail.bypunish * 100);
-        pieWidget.AddData(detail.bykill * 100);
-        pieWidget.AddData(detail.bycrash * 100);
+        // Nine shares in the legend's order (Awake). Slice i takes colors[i], so this order fixes
+        // each slice's color.
+        pieWidget.AddData(detail.byattack);
+        pieWidget.AddData(detail.byoverspeed);
+        pieWidget.AddData(detail.byoverfreq);
+        pieWidget.AddData(detail.byoverpower);
+        pieWidget.AddData(detail.bymoduleoffline);
+        pieWidget.AddData(detail.bypunish);
+        pieWidget.AddData(detail.bykill);
+        pieWidget.AddData(detail.bycrash);
+        pieWidget.AddData(detail.byoverheat);
     }
 
     private void UpdateRbDeathType()

@@ -12,9 +12,10 @@ public class SoundWidget : MonoBehaviour
     }
 
     /// <summary>
-    /// Slider changes arrive here but have no effect.
+    /// The slider sets the master volume.
     /// </summary>
     void OnSliderValueChange(float newVal)
     {
+        AudioListener.volume = newVal;
     }
 }

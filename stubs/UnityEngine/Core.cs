@@ -117,13 +117,32 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>
+        /// A copied value as the engine's clone holds it: an engine object inside the cloned tree
+        /// becomes its clone and any other stays; arrays, lists and serialisable classes are copied
+        /// for the clone, element by element and public field by field; other values are shared.
+        /// </summary>
         private static object Remap(object value, Dictionary<Object, Object> map)
         {
             if (value is Object o) return map.TryGetValue(o, out Object c) ? c : o;
-            if (value is Array arr && (typeof(Object).IsAssignableFrom(arr.GetType().GetElementType())))
+            if (value is Array arr)
             {
                 Array copy = (Array)arr.Clone();
                 for (int i = 0; i < copy.Length; i++) copy.SetValue(Remap(copy.GetValue(i), map), i);
+                return copy;
+            }
+            Type t = value?.GetType();
+            if (value is IList list && t.IsGenericType)
+            {
+                var copy = (IList)Activator.CreateInstance(t);
+                foreach (object item in list) copy.Add(Remap(item, map));
+                return copy;
+            }
+            if (t != null && t.IsClass && t.IsDefined(typeof(SerializableAttribute), false) && t.Assembly != typeof(string).Assembly)
+            {
+                object copy = Activator.CreateInstance(t, true);
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public))
+                    if (!f.IsInitOnly && !f.IsNotSerialized) f.SetValue(copy, Remap(f.GetValue(value), map));
                 return copy;
             }
             return value;
@@ -138,8 +157,6 @@ namespace UnityEngine
         internal readonly List<Component> m_components = new List<Component>();
         private bool m_active = true;
         internal bool m_isPrefab;
-
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name, params Type[] components)
         {
@@ -268,8 +285,6 @@ namespace UnityEngine
         public GameObject gameObject { get { return m_gameObject; } }
 
         public Transform transform { get { return m_gameObject.transform; } }
-
-        public new string name { get { return m_gameObject.name; } set { m_gameObject.name = value; } }
 
         public T GetComponent<T>()
         {

@@ -59,7 +59,9 @@ namespace UnityEngine.UI
     public class Image : Graphic
     {
         public Sprite sprite { get; set; }
-        public float fillAmount { get; set; } = 1f;
+        private float m_fillAmount = 1f;
+        /// <summary>Kept within 0..1, as the engine does.</summary>
+        public float fillAmount { get { return m_fillAmount; } set { m_fillAmount = Math.Max(0f, Math.Min(1f, value)); } }
         public void SetNativeSize() { }
     }
 

@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine's value types and static services (vectors, colours, Mathf,
-// Random, Time, Input, Debug, Application, Resources) and its asset types (Sprite, Texture,
-// WebCamTexture, Material, Renderer, CanvasGroup). Input is what the host says the user holds;
-// Resources.Load reads a registry the host fills; no camera device exists unless the host adds one.
+// Random, Time, Input, Debug, Application, AudioListener, Resources) and its asset types (Sprite,
+// Texture, WebCamTexture, Material, Renderer, CanvasGroup). Input is what the host says the user
+// holds; Resources.Load reads a registry the host fills; no camera device exists unless the host
+// adds one.
 using System;
 using System.Collections.Generic;
 
@@ -12,7 +13,6 @@ namespace UnityEngine
         public float x, y;
         public Vector2(float x, float y) { this.x = x; this.y = y; }
         public static Vector2 zero { get { return new Vector2(0, 0); } }
-        public override string ToString() { return "(" + x + ", " + y + ")"; }
     }
 
     public struct Vector3
@@ -25,7 +25,6 @@ namespace UnityEngine
         public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
         public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
         public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
-        public override string ToString() { return "(" + x + ", " + y + ", " + z + ")"; }
     }
 
     public struct Vector4
@@ -68,7 +67,6 @@ namespace UnityEngine
         /// <summary>The real time the last frame took, set by EngineLoop.Tick.</summary>
         public static float deltaTime { get; internal set; }
         public static float time { get; internal set; }
-        public static float timeScale { get; set; } = 1f;
     }
 
     public enum KeyCode
@@ -114,16 +112,20 @@ namespace UnityEngine
     public static class Application
     {
         public static string dataPath { get { return AppContext.BaseDirectory; } }
-        /// <summary>The last scene asked for; the stand-in has no scenes to load.</summary>
-        public static string loadedLevel { get; private set; }
+        /// <summary>The stand-in has no scenes to load.</summary>
         public static void LoadLevel(string name)
         {
-            loadedLevel = name;
             Debug.Log("LoadLevel " + name + ": the stand-in has no scenes");
         }
     }
 
     public class AsyncOperation { }
+
+    /// <summary>The master volume; nothing is played.</summary>
+    public static class AudioListener
+    {
+        public static float volume { get; set; } = 1f;
+    }
 
     /// <summary>Load returns what the host registered under the path, or null.</summary>
     public static class Resources

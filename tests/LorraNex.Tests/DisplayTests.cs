@@ -73,8 +73,12 @@ public class DisplayTests
         using var match = new Match(1, 2, 11);
         var robot = match.Robot(1);
         match.Gm("-battle", "Fighting(Clone)");
-        for (int i = 0; i < 20; i++) robot.Hit(1, 0);
-        match.Shows("DestroyedPanel(Clone)", "ByAttack: 100.0%", "WaitRebirthMask(Clone)", "秒后你将可以在复活区复活");
+        for (int i = 0; i < 5; i++) robot.Hit(1, 0);
+        Thread.Sleep(500);
+        for (int i = 0; i < 9; i++) robot.Fire(1, 29);
+        match.Shows("DestroyedPanel(Clone)", "ByAttack: 25.0%", "OverHeat: 75.0%", "WaitRebirthMask(Clone)", "秒后你将可以在复活区复活");
+        // Each slice grows to its share, in its legend's colour.
+        match.Shows("Pie(Clone) [image pie fill 0.25 RGBA(0, 1, 0.5, 1)]", "Pie(Clone) [image pie fill 0.75 RGBA(1, 0, 0.5, 1)]");
         match.Gm("-resurgence 1", "RebirthMask(Clone)", "textNowHP [text \"0040\"");
         match.Gm("-kill 1", "FoulOutWidget(Clone)");
     }

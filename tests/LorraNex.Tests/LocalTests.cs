@@ -19,16 +19,18 @@ public class LocalTests
     public void DebugButtonsChangeTheLocalValuesAndPlayTheirEffects()
     {
         using var host = new ClientHost();
-        foreach (string button in new[] { "btnAddSpeed", "btnAddPower", "btnHitUp", "btnWarningHintTest", "btnAddMessageTest", "btnMiddleFirstBlood", "btnMiddlePopupBonus" })
+        foreach (string button in new[] { "btnAddSpeed", "btnAddPower", "btnHitUp", "btnWarningHintTest", "btnAddMessageTest", "btnMiddleFirstBlood", "btnMiddlePopupBonus", "btnBuffBloodRFID", "btnBuffBullet" })
             host.Do("click " + Debug + button);
         const string speed = "ProgressWidget1\\s+textValue \\[text \"5.0\"", power = "ProgressWidget3\\s+textValue \\[text \"5.0\"";
-        string screen = host.ShowUntil(s => Shows("HitUp(Clone)", "textWarning [text \"模块离线\"", "MessageItem(Clone)", "PopupFirstBlood(Clone)", "PopupItem(Clone)")(s)
+        string screen = host.ShowUntil(s => Shows("HitUp(Clone)", "textWarning [text \"模块离线\"", "MessageItem(Clone)", "PopupFirstBlood(Clone)", "PopupItem(Clone)", "BuffWithCD(Clone)", "BuffWithSpine(Clone)")(s)
             && System.Text.RegularExpressions.Regex.IsMatch(s, speed) && System.Text.RegularExpressions.Regex.IsMatch(s, power));
         Assert.Contains("HitUp(Clone)", screen);
         Assert.Contains("textWarning [text \"模块离线\"", screen);
         Assert.Contains("PopupFirstBlood(Clone)", screen);
         Assert.Contains("PopupItem(Clone) [image sp", screen);
         Assert.Contains("MessageItem(Clone)", screen);
+        Assert.Matches("BuffWithCD\\(Clone\\)\\s+BuffImg \\[image buff_hp", screen);
+        Assert.Matches("BuffWithSpine\\(Clone\\)\\s+BuffImg \\[image buff_bullet", screen);
         Assert.Matches(speed, screen);
         Assert.Matches(power, screen);
     }
