@@ -115,6 +115,10 @@ public class DisplayTests
         using var match = new Match(1, 11);
         string screen = match.Shows("MapPlayer(Clone)", "m_textID [text \"R1\"", "ImgRobotSig [image connect", "txt_label [text \"WIFI1\"");
         Assert.DoesNotContain("m_textID [text \"B1\"", screen);
+        var robot = match.Robot(1);
+        robot.Status.gps.x = 14;   // mid-field, on the scene's 346 x 183 map
+        robot.Status.gps.y = 7.5f;
+        match.Shows("MapPlayer(Clone) @(173, 91.5)");
         match.Gm("-kickrobot 1", "ImgRobotSig [image disconnect", "RobotDevice [text \"未");
     }
 }
