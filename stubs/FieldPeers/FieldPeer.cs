@@ -2,7 +2,9 @@
 // controller, supply station, time counter). A robot logs in and keeps its session with a status
 // every 200 ms; each sends what it is told, and what the server sends it is reported.
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
@@ -98,13 +100,16 @@ namespace FieldPeers
             }
         }
 
-        private int m_downReceived;
+        private readonly HashSet<uint> m_downSeen = new HashSet<uint>();
+        private readonly Dictionary<uint, uint> m_upEchoes = new Dictionary<uint, uint>();
         private Timer m_upTimer;
 
         /// <summary>
         /// What the robot's firmware answers by itself: its versions to a query, and its side of the
-        /// communication delay tests (each downlink packet echoed, the report at its end; on the
-        /// uplink start, count packets at the interval, then the report).
+        /// communication delay tests. Down: each packet echoed, and at the end the report of the
+        /// sequence numbers that never came. Up: count packets at the interval; once all are echoed,
+        /// or a second after the last, the report of those never echoed and the mean round trip of
+        /// the others. The stand-in has no serial link, so its serial delay and loss stay 0.
         /// </summary>
         private void Answer(int protoId, object msg)
         {
@@ -114,34 +119,63 @@ namespace FieldPeers
             }
             else if (protoId == ProtoDef.TestTimeDelayDownData && msg is TestTimeDelayDownData down)
             {
-                m_downReceived++;
+                lock (m_downSeen) m_downSeen.Add(down.seq);
                 Send(ProtoDef.TestTimeDelayDownDataAck, down);
             }
             else if (protoId == ProtoDef.TestTimeDelayDownComplete && msg is TestTimeDelayDownData end)
             {
-                Send(ProtoDef.TestTimeDelayDownRecord, Report((int)end.seq - m_downReceived));
-                m_downReceived = 0;
+                List<uint> missed;
+                lock (m_downSeen)
+                {
+                    missed = Enumerable.Range(1, (int)end.seq).Select(i => (uint)i).Where(i => !m_downSeen.Contains(i)).ToList();
+                    m_downSeen.Clear();
+                }
+                Send(ProtoDef.TestTimeDelayDownRecord, new TestTimeDelayDownRecord { wifiLossCnt = LossCount(missed), wifiLossTab = LossTable(missed) });
             }
             else if (protoId == ProtoDef.TestTimeDelayUpStart && msg is TestTimeDelayUpStartAck start)
             {
                 uint seq = 0;
+                bool reported = false;
+                int interval = Math.Max(1, (int)start.interval);
+                lock (m_upEchoes) m_upEchoes.Clear();
                 m_upTimer?.Dispose();
                 m_upTimer = new Timer(_ =>
                 {
                     if (++seq <= start.count)
-                        Send(ProtoDef.TestTimeDelayUpData, new TestTimeDelayUpData { seq = seq, curTime = (uint)Environment.TickCount, data = new byte[368] });
-                    else
                     {
-                        m_upTimer.Dispose();
-                        Send(ProtoDef.TestTimeDelayUpRecord, new TestTimeDelayUpRecord { wifiLossTab = new ushort[187] });
+                        Send(ProtoDef.TestTimeDelayUpData, new TestTimeDelayUpData { seq = seq, curTime = (uint)Environment.TickCount, data = new byte[368] });
+                        return;
                     }
-                }, null, 0, Math.Max(1, (int)start.interval));
+                    TestTimeDelayUpRecord report;
+                    lock (m_upEchoes)
+                    {
+                        if (reported || m_upEchoes.Count < start.count && (seq - start.count) * interval < 1000) return;
+                        reported = true;
+                        var missed = Enumerable.Range(1, (int)start.count).Select(i => (uint)i).Where(i => !m_upEchoes.ContainsKey(i)).ToList();
+                        report = new TestTimeDelayUpRecord { wifiLossCnt = LossCount(missed), wifiLossTab = LossTable(missed),
+                            globalDelay = m_upEchoes.Count > 0 ? (uint)m_upEchoes.Values.Average(t => t) : 0 };
+                    }
+                    m_upTimer.Dispose();
+                    Send(ProtoDef.TestTimeDelayUpRecord, report);
+                }, null, 0, interval);
+            }
+            else if (protoId == ProtoDef.TestTimeDelayUpDataAck && msg is TestTimeDelayUpData echo)
+            {
+                lock (m_upEchoes) m_upEchoes[echo.seq] = (uint)Environment.TickCount - echo.curTime;
             }
         }
 
-        private static TestTimeDelayDownRecord Report(int lost)
+        private static byte LossCount(List<uint> missed)
         {
-            return new TestTimeDelayDownRecord { wifiLossCnt = (byte)Math.Max(0, lost), wifiLossTab = new ushort[187] };
+            return (byte)Math.Min(byte.MaxValue, missed.Count);
+        }
+
+        /// <summary>The first 187 missed sequence numbers, as the report's table holds them.</summary>
+        private static ushort[] LossTable(List<uint> missed)
+        {
+            var tab = new ushort[187];
+            for (int i = 0; i < Math.Min(tab.Length, missed.Count); i++) tab[i] = (ushort)missed[i];
+            return tab;
         }
 
         public void Dispose()

@@ -18,31 +18,37 @@ public class ToolTests
         using var peers = new Peers();
         var (ui, _) = peers.Client(UserID.ServerUI);
         var (robot, robotInbox) = peers.Robot(1);
+        var (gap, _) = peers.Robot(2);
 
-        ui.Gm("-down 3 0.1");
-        Assert.True(robotInbox.Has<TestTimeDelayDownData>(ProtoDef.TestTimeDelayDownComplete, d => d.seq == 3));
-        Assert.Equal(3, robotInbox.Count(ProtoDef.TestTimeDelayDownData));
+        gap.Dispose();   // robot 2 is away for the first two downlink packets
+        ui.Gm("-down 4 0.2");
+        Assert.True(robotInbox.Has<TestTimeDelayDownData>(ProtoDef.TestTimeDelayDownData, d => d.seq == 2));
+        peers.Robot(2, login: false);
+        Assert.True(robotInbox.Has<TestTimeDelayDownData>(ProtoDef.TestTimeDelayDownComplete, d => d.seq == 4));
+        Assert.Equal(4, robotInbox.Count(ProtoDef.TestTimeDelayDownData));
+        string[] down = Rows(server.WorkDir, "down-(4c 0.2i)*.csv", 3);
+        string[] full = down.Single(r => r.StartsWith("1,")).Split(','), missed = down.Single(r => r.StartsWith("2,")).Split(',');
+        Assert.Equal(("4", "0", ""), (full[2], full[7], full[11]));
+        // robot 2 reports the numbers it missed: all that the server lost, none lost on the way up
+        Assert.Equal(("0.5", "0", "2", "1 2"), (missed[5], missed[6], missed[7], missed[11]));
+
         ui.Gm("-up 3 0.1");
         Assert.True(robotInbox.Has<TestTimeDelayUpStartAck>(ProtoDef.TestTimeDelayUpStart, a => a.count == 3 && a.interval == 100));
-        var sw = System.Diagnostics.Stopwatch.StartNew();
-        while (robotInbox.Count(ProtoDef.TestTimeDelayUpDataAck) < 3 && sw.ElapsedMilliseconds < 5000) Thread.Sleep(50);
+        string[] up = Rows(server.WorkDir, "up-(3c 0.1i)*.csv", 3).Single(r => r.StartsWith("1,")).Split(',');
         Assert.Equal(3, robotInbox.Count(ProtoDef.TestTimeDelayUpDataAck));
-        Thread.Sleep(500);
-        ushort[] lossTab = new ushort[187];
-        lossTab[0] = 2;
-        lossTab[1] = 3;
-        robot.Send(ProtoDef.TestTimeDelayUpRecord, new TestTimeDelayUpRecord { wifiLossCnt = 2, wifiLossTab = lossTab });
-        Thread.Sleep(500);
+        Assert.Equal(("3", "0", ""), (up[2], up[8], up[10]));   // every packet echoed
+        Assert.InRange(int.Parse(up[4]), 1, 1000);              // the mean round trip the robot timed
+    }
 
-        string[] down = File.ReadAllLines(Directory.GetFiles(server.WorkDir, "down-(3c 0.1i)*.csv").Single());
-        Assert.Equal(2, down.Length);
-        Assert.StartsWith("1,", down[1]);
-        Assert.Equal("3", down[1].Split(',')[2]);
-        Assert.Equal("0", down[1].Split(',')[7]);
-        string[] up = File.ReadAllLines(Directory.GetFiles(server.WorkDir, "up-(3c 0.1i)*.csv").Single());
-        Assert.Equal(3, up.Length);
-        Assert.StartsWith("1,", up[1]);
-        Assert.Equal("2 3", up[2].Split(',')[10]);   // the lost sequence numbers of a report
+    /// <summary>The rows after the header of the delay report, once there are count lines.</summary>
+    private static string[] Rows(string dir, string pattern, int count)
+    {
+        var sw = System.Diagnostics.Stopwatch.StartNew();
+        string[] lines = Array.Empty<string>();
+        while (sw.ElapsedMilliseconds < 5000 && (lines = Directory.GetFiles(dir, pattern).Select(File.ReadAllLines).SingleOrDefault() ?? lines).Length < count)
+            Thread.Sleep(50);
+        Assert.Equal(count, lines.Length);
+        return lines.Skip(1).ToArray();
     }
 
     [Fact]
