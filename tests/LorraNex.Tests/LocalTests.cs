@@ -142,6 +142,12 @@ public class LocalTests
             match.Gm("-validate", "ResultPanel(Clone)");
             Assert.True(match.Host.WaitFor("VideoCaptureCtrl: capture stopped"));
         }
+        using (var match = new Match("0", 1, 11))
+        {
+            match.Gm("-battle", "Fighting(Clone)");
+            match.Gm("-validate", "ResultPanel(Clone)");
+            Assert.DoesNotContain("VideoCaptureCtrl: capture", match.Host.Output);
+        }
     }
 
     [Fact]

@@ -16,12 +16,19 @@ public sealed class Match : IDisposable
     public readonly ClientHost Host;
     private readonly Dictionary<int, FieldPeer> m_robots = new Dictionary<int, FieldPeer>();
 
-    public Match(params int[] robots)
+    public Match(params int[] robots) : this(null, robots) { }
+
+    /// <summary>A match whose client finds record in its Record.txt, when it is given.</summary>
+    public Match(string record, params int[] robots)
     {
         Ui = new FakeClient(60);
         Ui.Login("ServerUI");
         foreach (int id in robots) Robot(id);
-        Host = new ClientHost(dir => File.WriteAllBytes(Path.Combine(dir, "Login.bin"), new byte[] { 1 }));
+        Host = new ClientHost(dir =>
+        {
+            File.WriteAllBytes(Path.Combine(dir, "Login.bin"), new byte[] { 1 });
+            if (record != null) File.WriteAllText(Path.Combine(dir, "Record.txt"), record);
+        });
         Assert.Contains("状态：登录成功", Host.ShowUntil(s => s.Contains("状态：登录成功")));
     }
 

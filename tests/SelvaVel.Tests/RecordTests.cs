@@ -7,9 +7,11 @@ namespace SelvaVel.Tests;
 [Collection("server")]
 public class RecordTests
 {
-    private static long Count(SQLiteConnection db, string sql)
+    /// <summary>The count the query gives, its ? parameters bound to the values in order.</summary>
+    private static long Count(SQLiteConnection db, string sql, params object[] values)
     {
         using var cmd = new SQLiteCommand(sql, db);
+        foreach (object v in values) cmd.Parameters.Add(new SQLiteParameter { Value = v });
         return (long)cmd.ExecuteScalar();
     }
 
@@ -37,10 +39,10 @@ public class RecordTests
         }
         using var db = new SQLiteConnection("Data Source=" + dbFile);
         db.Open();
-        Assert.Equal(1, Count(db, "select count(*) from gameinfo where red_team_name = 'Red Team' and win_reason = '一方机器人全部阵亡'"));
-        Assert.Equal(1, Count(db, "select count(*) from hpchange where userId = 1 and hpChangeType = 1 and hpChange = -10"));
-        Assert.Equal(1, Count(db, "select count(*) from weaponfire where userId = 1 and hitType = 1"));
+        Assert.Equal(1, Count(db, "select count(*) from gameinfo where red_team_name = ? and win_reason = ?", "Red Team", "一方机器人全部阵亡"));
+        Assert.Equal(1, Count(db, "select count(*) from hpchange where userId = ? and hpChangeType = ? and hpChange = ?", 1, 1, -10));
+        Assert.Equal(1, Count(db, "select count(*) from weaponfire where userId = ? and hitType = ?", 1, 1));
         Assert.Equal(1, Count(db, "select count(*) from punishment"));
-        Assert.True(Count(db, "select count(*) from robotstatus where userId = 1") >= 1);
+        Assert.True(Count(db, "select count(*) from robotstatus where userId = ?", 1) >= 1);
     }
 }

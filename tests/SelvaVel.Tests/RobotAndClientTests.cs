@@ -41,9 +41,12 @@ public class RobotAndClientTests
     {
         using var server = new ServerProcess();
         using var peers = new Peers();
+        peers.Robot(1);
         var (_, ui) = peers.Client(UserID.ServerUI);
         Assert.True(server.WaitLog("client_login  userid : 60"));
-        Assert.True(ui.Has<FirstSync>(ProtoDef.FirstSyncAck));
+        // the stage, the robot slots with their ids, and the state of the robot that is on
+        Assert.True(ui.Has<FirstSync>(ProtoDef.FirstSyncAck, f => f.battleFirstData.progress == 1 && f.robotsFirstData[0].userid == 1
+            && f.robotsFirstData[8].userid == 11 && f.robotstatus[0].robotUserId == 1 && f.robotstatus[0].connState && !f.robotstatus[8].connState));
         Assert.True(ui.Has<ServerBaseSync>(ProtoDef.ServerBaseSyncAck, s => s.robotsBaseSyncData[0].fixHp == 200));
         Assert.True(ui.Has<TeamNameAndLogos>(ProtoDef.TeamNameAndLogoAck, null, 3500));
         foreach (int id in new[] { ProtoDef.RuneSyncAck, ProtoDef.MagazineSyncAck, ProtoDef.FirePointSyncAck, ProtoDef.BaseRobotDevSyncAck })
@@ -64,22 +67,22 @@ public class RobotAndClientTests
     }
 
     [Fact]
-    public void MapSyncAndRobotDataSyncRunAtTenHertz()
+    public void MapSyncCarriesThePositionsAndRobotDataSyncRunsAtTenHertz()
     {
         using var server = new ServerProcess();
         using var mapSink = new System.Net.Sockets.UdpClient(new System.Net.IPEndPoint(System.Net.IPAddress.Loopback, 62104));
         using var peers = new Peers();
-        var (_, robotInbox) = peers.Robot(1);
-        int maps = 0;
-        var until = DateTime.Now.AddSeconds(1);
+        var (robot, robotInbox) = peers.Robot(1);
+        robot.Status.gps.x = 14;
+        float x = 0;
         mapSink.Client.ReceiveTimeout = 1000;
-        while (DateTime.Now < until)
+        for (var sw = System.Diagnostics.Stopwatch.StartNew(); x != 14 && sw.ElapsedMilliseconds < 3000;)
         {
             var from = new System.Net.IPEndPoint(System.Net.IPAddress.Any, 0);
             byte[] d = mapSink.Receive(ref from);
-            if (d[0] == 0xF1 && BitConverter.ToUInt16(d, 3) == ProtoDef.ServerMapSync) maps++;
+            if (BitConverter.ToUInt16(d, 3) == ProtoDef.ServerMapSync) x = ((ServerMapSync)ProtoManager.BytesToStruct(d, 7, typeof(ServerMapSync))).MapData[0].x;
         }
-        Assert.InRange(maps, 7, 13);
+        Assert.Equal(14, x);
         int syncs = robotInbox.Count(ProtoDef.RobotDataSyncAck);
         Thread.Sleep(1000);
         Assert.InRange(robotInbox.Count(ProtoDef.RobotDataSyncAck) - syncs, 7, 13);

@@ -1,4 +1,3 @@
-using System.Net.Sockets;
 using Xunit;
 
 namespace SelvaVel.Tests;
@@ -12,9 +11,11 @@ public class StartTests
         using var server = new ServerProcess();
         Assert.True(server.WaitLog("Networking Start"), server.Stdout);
 
-        using var client = new TcpClient();
-        client.Connect("127.0.0.1", 15862);
-        Assert.True(client.Connected);
+        using (var peers = new Peers())
+        {
+            peers.Client(UserID.ServerUI);   // TCP 15862 answers the login with result 0
+            peers.Robot(1);                  // UDP 62101 likewise
+        }
 
         Assert.Equal(0, server.Stop());
         Assert.Contains("服务器退出", server.Stdout);

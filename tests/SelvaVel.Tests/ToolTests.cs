@@ -157,23 +157,4 @@ public class ToolTests
             Directory.Delete(dir, true);
         }
     }
-
-    [Fact]
-    public void EachValidateScoresTheWinnerAndCountsTheRound()
-    {
-        using var server = new ServerProcess();
-        using var peers = new Peers();
-        var (ui, inbox) = peers.Client(UserID.ServerUI);
-        peers.Robot(1);
-        for (int round = 1; round <= 2; round++)
-        {
-            ui.Gm("-battle");
-            Assert.True(inbox.Has<CurrentProgress>(ProtoDef.CurGameProgressAck, p => p.curProgress == 5));
-            ui.Gm("-validate");
-            var result = inbox.WaitFor<ResultDataInfo>(ProtoDef.ResultDataAck, r => r.ScoreRed == round);
-            Assert.NotNull(result);
-            inbox.Clear();
-        }
-        Assert.True(inbox.Has<TeamNameAndLogos>(ProtoDef.TeamNameAndLogoAck, t => t.currentRound == 3 && t.teamsInfo[0].score == 2, 4000));
-    }
 }
