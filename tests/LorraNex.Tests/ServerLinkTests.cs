@@ -31,15 +31,24 @@ public class ServerLinkTests
         Assert.Contains("client_login  userid : 53", server.Stdout);
         Assert.Equal(new byte[] { 13 }, File.ReadAllBytes(Path.Combine(host.WorkDir, "Login.bin")));
 
-        // logged out, the same robot's PC logs in from elsewhere; the client's own login is refused
+        // logged out, the same robot's PC logs in from elsewhere (again while the server still holds
+        // the client's session: the ack's result is refused); the client's own login is refused
         host.Do("click " + Login + "BtnLogin");
         host.ShowUntil(Shows("状态：未登录"));
-        using var other = new TcpClient("127.0.0.1", 15862);
-        byte[] frame = new byte[28];
+        byte[] frame = new byte[28], ack = new byte[64];
         new byte[] { 0xF1, 0, 53, 101, 0, 21, 0 }.CopyTo(frame, 0);
         frame[27] = 53;
-        other.GetStream().Write(frame);
-        Assert.True(other.GetStream().Read(new byte[64]) > 0);
+        TcpClient other = null;
+        for (int i = 0; i < 20 && (other == null || ack[7] != 0); i++)
+        {
+            other?.Dispose();
+            Thread.Sleep(100);
+            other = new TcpClient("127.0.0.1", 15862);
+            other.GetStream().Write(frame);
+            Assert.True(other.GetStream().Read(ack) > 7);
+        }
+        using var taken = other;
+        Assert.Equal(0, ack[7]);
         host.Do("click " + Login + "BtnLogin");
         Assert.Contains("状态：登录角色已存在", host.ShowUntil(Shows("状态：登录角色已存在")));
     }
