@@ -129,19 +129,13 @@ public class Robot : GameServiceObject
     {
         var state = true;
         var armorOnLine = 0;
-        if (m_rdata.strike0) armorOnLine += 1;
-        if (m_rdata.strike1) armorOnLine += 1;
-        if (m_rdata.strike2) armorOnLine += 1;
-        if (m_rdata.strike3) armorOnLine += 1;
-        if (m_rdata.strike4) armorOnLine += 1;
-        if (m_rdata.strike5) armorOnLine += 1;
-        if (m_rdata.strike6) armorOnLine += 1;
-        if (m_rdata.strike7) armorOnLine += 1;
-        if (m_rdata.strike8) armorOnLine += 1;
-        if (m_rdata.strike9) armorOnLine += 1;
+        for (int i = 0; i < m_rdata.amorNum; i++)
+        {
+            if (m_rdata.amorOnline[i]) armorOnLine += 1;
+        }
 
-        // Fewer online armor flags than amorNum marks the modules offline. Flags beyond the
-        // required count make no difference.
+        // The robot's plates are its first amorNum flags, as the offline penalty reads them; any
+        // of them offline marks the modules offline.
         if (armorOnLine < m_rdata.amorNum)
         {
             state = false;

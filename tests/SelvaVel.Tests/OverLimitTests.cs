@@ -55,20 +55,18 @@ public class OverLimitTests
     {
         var (server, peers, ui, inbox, robot, pc) = Battle(config =>
         {
-            string modules = Path.Combine(config, "RobotModuleConfig.csv");
-            var lines = File.ReadAllLines(modules);
-            lines[1] = "1,0,4,1,0,0,0,0,0,步兵";
-            File.WriteAllLines(modules, lines);
             string globe = Path.Combine(config, "GlobeConfig.xml");
             File.WriteAllText(globe, File.ReadAllText(globe).Replace("checktime=\"3\"", "checktime=\"1\""));
         });
         using var s = server;
         using var p = peers;
 
+        inbox.Clear();
         var status = robot.Status;
         status.status.weak0 = 1;            // one armour plate offline: 10 HP each check
         robot.Status = status;
         Assert.True(server.WaitLog("扣血值:-10 扣血类型:模块离线"));
+        Assert.True(inbox.Has<RobotStatusNotify>(ProtoDef.RobotStatusNotifiy, n => n.robotUserId == 1 && !n.moduleOnline));
 
         robot.SendStatus = false;           // 20 s without a link in battle: all HP
         Assert.True(server.WaitLog("扣血类型:Wifi离线", 26000));

@@ -121,7 +121,7 @@ public class ToolTests
         var (robot, robotInbox) = peers.Robot(1);
 
         robot.Send(ProtoDef.ConfigTabReq, null);
-        Assert.True(robotInbox.Has<RobotInitCfgTab>(ProtoDef.ConfigTabAck, t => t.healthCalc.healthPointStart == 200 && t.moudleNum.smallStrikeNum == 0));
+        Assert.True(robotInbox.Has<RobotInitCfgTab>(ProtoDef.ConfigTabAck, t => t.healthCalc.healthPointStart == 200 && t.moudleNum.smallStrikeNum == 4));
         Assert.True(server.WaitLog("SendRototConfig [robotid : 1] [robotType : 1]"));
 
         ui.Gm("-query 1");
