@@ -1,5 +1,6 @@
 using System.Threading;
 using System.Threading.Tasks;
+using DotNetty.Transport.Channels.Sockets;
 
 public class ClientLoginHandler : GateServiceObject
 {
@@ -17,7 +18,8 @@ public class ClientLoginHandler : GateServiceObject
 	void OnClientLoginReq(ClientLoginReqEvent ev)
 	{
 		bool lockResult = false;
-		if(m_gate.m_session.AddLockedSession(ev.userid, null, ev.channel))
+		// A client on the UDP channel, which every client shares, is kept by its address.
+		if(m_gate.m_session.AddLockedSession(ev.userid, ev.endPoint, ev.endPoint == null ? ev.channel : null))
 		{
 			lockResult = true;
         }
@@ -33,7 +35,10 @@ public class ClientLoginHandler : GateServiceObject
 		else
 		 	ack.result = 1;
 		sendEv.proto = ack;
-		ev.channel.WriteAndFlushAsync(ProtoClientEncoder.Encode(sendEv));
+		if (ev.endPoint != null)
+			ev.channel.WriteAndFlushAsync(new DatagramPacket(ProtoClientEncoder.Encode(sendEv), ev.endPoint));
+		else
+			ev.channel.WriteAndFlushAsync(ProtoClientEncoder.Encode(sendEv));
 
 		if(lockResult)
 		{
@@ -47,9 +52,11 @@ public class ClientLoginHandler : GateServiceObject
 		}
 		else
 		{
+			// Only a TCP link is cut; the UDP channel stays for the other clients.
 			Task taskCutChannel = new Task(() => {
 				Thread.Sleep(300);
-				ev.channel.CloseAsync();
+				if (ev.endPoint == null)
+					ev.channel.CloseAsync();
 			});
 			taskCutChannel.Start();
         }

@@ -23,6 +23,7 @@ public class ClientUdpHandler : ChannelHandlerAdapter
 			{
 				ClientLoginReqEvent clientLoginReq = new ClientLoginReqEvent(ev.userid);
                 clientLoginReq.channel = context.Channel;
+                clientLoginReq.endPoint = packet.Sender;
 				gate.PostEvent(gate.GetEventServiceID(EventDef.ClientLoginReq), clientLoginReq);
 			}
 			else

@@ -109,9 +109,7 @@ public class DataSyncManager : GameServiceObject
             syncData.teamsInfo[i].team_id = m_data.teamInfo[i].team_id;
             if(m_data.teamInfo[i].team_name != null) CopyUtf8(m_data.teamInfo[i].team_name, syncData.teamsInfo[i].team_name);
             if (m_data.teamInfo[i].team_draw != null) CopyUtf8(m_data.teamInfo[i].team_draw, syncData.teamsInfo[i].team_draw);
-            // Unlike the other fields this replaces the 64-byte buffer with the raw encoded bytes,
-            // so its length follows the string.
-            if (m_data.teamInfo[i].emblem != null) syncData.teamsInfo[i].emblem = Encoding.UTF8.GetBytes(m_data.teamInfo[i].emblem);
+            if (m_data.teamInfo[i].emblem != null) CopyUtf8(m_data.teamInfo[i].emblem, syncData.teamsInfo[i].emblem);
             if (m_data.teamInfo[i].college_name != null) CopyUtf8(m_data.teamInfo[i].college_name, syncData.teamsInfo[i].college_name);
             if (m_data.teamInfo[i].college_logo != null) CopyUtf8(m_data.teamInfo[i].college_logo, syncData.teamsInfo[i].college_logo);
             syncData.teamsInfo[i].score = m_data.teamInfo[i].score;
@@ -289,9 +287,7 @@ public class DataSyncManager : GameServiceObject
 
         //红方机器人数据
         int idx;
-        // The bound is < 8, so red id 8 and slot 7 are never filled and stay null, unlike the <= 8
-        // loop in OnSendDataToClients.
-        for (int userIdx = 1; userIdx < 8; userIdx++)
+        for (int userIdx = 1; userIdx <= 8; userIdx++)
         {
             idx = userIdx - 1;
             syncData.MapData[idx] = new RobotMapData();
@@ -305,7 +301,7 @@ public class DataSyncManager : GameServiceObject
         }
 
         //蓝方机器人数据
-        for (int userIdx = 11; userIdx < 18; userIdx++)
+        for (int userIdx = 11; userIdx <= 18; userIdx++)
         {
             idx = userIdx - 3;
             syncData.MapData[idx] = new RobotMapData();

@@ -59,6 +59,7 @@ public class RemoveSessionEvent : BaseEvent
 public class ClientLoginReqEvent : BaseEvent
 {
     public DotNetty.Transport.Channels.IChannel channel;
+    public System.Net.EndPoint endPoint;
 
     public ClientLoginReqEvent(int _userid) : base(EventDef.ClientLoginReq, _userid)
     {

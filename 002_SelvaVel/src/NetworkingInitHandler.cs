@@ -101,8 +101,9 @@ public class NetworkingInitHandler
                     .Channel<SocketDatagramChannel>()
                     .Option(ChannelOption.SoBroadcast, true)
                     .Handler(new ActionChannelInitializer<IChannel>(OnRobotUdpInitComplete));
-            // This bind is not awaited, so a bind failure on 62101 does not reach the catch block.
+            // Waiting here means a failed bind on 62101 throws into the catch below.
             var task = bootstrap.BindAsync(62101);
+            task.Wait();
         }
         catch (Exception ex)
         {
@@ -121,6 +122,7 @@ public class NetworkingInitHandler
                     .Option(ChannelOption.SoBroadcast, true)
                     .Handler(new ActionChannelInitializer<IChannel>(OnClientUdpInitComplete));
             var task = bootstrap.BindAsync(62102);
+            task.Wait();
         }
         catch (Exception ex)
         {

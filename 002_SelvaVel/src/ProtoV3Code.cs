@@ -65,7 +65,7 @@ public static class ProtoV3Decoder
         int packagelen = headerlen + proto.datalen + 2;
         if (proto.crc8 != CRCCheck.GetCRC8(input.Array, input.ArrayOffset + startIndex, headerlen - 1))
         {
-            input.SkipBytes(packagelen);
+            input.SkipBytes(Math.Min(packagelen, input.ReadableBytes));
             Shell.LogError("crc8 failed");
             return null;
         }

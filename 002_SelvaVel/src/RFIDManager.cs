@@ -265,12 +265,11 @@ public class RFIDManager : GameServiceObject
     //碉堡冷却点
     private void BlockHousePosition_Card(int effect, byte[] data, int robotuid)
     {
-        // Fills slot 1 first and slot 2 only when slot 1 is held by another robot. A robot that
-        // already holds slot 2 while slot 1 is free gets slot 1 as well and is granted the buffs
-        // again.
+        // Fills slot 1 first and slot 2 only when slot 1 is held by another robot; a robot that
+        // already holds slot 2 keeps it.
         if(effect == 2)
         {
-            if (m_data.robotOnBlockHousePos1 == null)
+            if (m_data.robotOnBlockHousePos1 == null && m_data.robotOnBlockHousePos2 != m_RobotMgr.robots[robotuid])
             {
                 m_data.robotOnBlockHousePos1 = m_RobotMgr.robots[robotuid];
                 passTime_holdBlockHouse1 = 0;
@@ -319,11 +318,11 @@ public class RFIDManager : GameServiceObject
     {
         if(effect == 2)
         {
-            // Scans slots in order. A robot already in a later slot takes the first free earlier
-            // slot instead of refreshing its own, which grants the buff again.
+            // Scans slots in order. A robot already in a later slot refreshes its own and takes no
+            // earlier free slot.
             for(int i = 0; i < 4; i++)
             {
-                if(m_data.robotOnHotCoolPoses[i] == null)
+                if(m_data.robotOnHotCoolPoses[i] == null && Array.IndexOf(m_data.robotOnHotCoolPoses, m_RobotMgr.robots[robotuid]) < 0)
                 {
                     m_data.robotOnHotCoolPoses[i] = m_RobotMgr.robots[robotuid];
                     passTime_HotCooling[i] = 0;

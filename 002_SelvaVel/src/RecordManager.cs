@@ -145,11 +145,13 @@ public class RecordManager : RecordServiceObject
             // to the last hit in the 10 s window.
             if (ev.hpchangeType == (int)RobotHpChangeType.MODULE || ev.hpchangeType == (int)RobotHpChangeType.OUT_ENEGYPOWER 
                 || ev.hpchangeType == (int)RobotHpChangeType.CRASH || ev.hpchangeType == (int)RobotHpChangeType.OUT_PROJ_SPEED
-                || ev.hpchangeType == (int)RobotHpChangeType.OUT_REAL_POWER || ev.hpchangeType == (int)RobotHpChangeType.RFID)
+                || ev.hpchangeType == (int)RobotHpChangeType.OUT_REAL_POWER || ev.hpchangeType == (int)RobotHpChangeType.RFID
+                || ev.hpchangeType == (int)RobotHpChangeType.PUNISH || ev.hpchangeType == (int)RobotHpChangeType.OUT_FREQ
+                || ev.hpchangeType == (int)RobotHpChangeType.SELF_KILL)
             {
-                // The killer search runs on the thread pool and reads the list snapshots taken
-                // above, not the live container.
-                ThreadPool.QueueUserWorkItem(CalculateCrashSrc, checkdata);
+                // This search reads the live container for the last hit's window, so it runs here
+                // and not on the thread pool.
+                CalculateCrashSrc(checkdata);
             }
             else
             {
@@ -185,11 +187,11 @@ public class RecordManager : RecordServiceObject
             {
                 continue;
             }
-            SetInjuryDetailVal(ref detail, m_container.DmgSrcList[i]);
             if (m_container.DmgSrcList[i].bFatal)
             {
                 break;
             }
+            SetInjuryDetailVal(ref detail, m_container.DmgSrcList[i]);
         }
         float sum = detail.byattack + detail.bycrash + detail.bykill + detail.bymoduleoffline + detail.byoverfreq + detail.byoverheat
             + detail.byoverpower + detail.byoverspeed + detail.bypunish + detail.bywifioffline;

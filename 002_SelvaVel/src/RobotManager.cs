@@ -868,6 +868,12 @@ public class RobotManager : GameServiceObject
 
     void OnLoginFaied(RobotLoginInitEvent ev)
     {
+        // A robot with no slot in this match has nothing to kick; its session is dropped alone.
+        if (robots[ev.userid] == null)
+        {
+            PostEvent(ServiceEvents.REMOVEROBOTSESSION, new RemoveRobotSessionEvent(ev.userid));
+            return;
+        }
         robots[ev.userid].m_sessionTime = 0;
         robots[ev.userid].robotOfflineTime = 0;
         robots[ev.userid].Kick();

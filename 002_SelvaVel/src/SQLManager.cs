@@ -52,17 +52,24 @@ public class SQLManager:SQLServiceObject
         DateTime s = DateTime.Now;
         MyContainer data = ev.data;
 
-        // All five tables are written inside one transaction. If any insert throws, the commit
-        // below is never reached.
+        // All five tables are written inside one transaction. If any insert throws, it is rolled
+        // back, so the connection is free for the next record.
         sql.OpenTransaction();
+        try
+        {
+            WriteTableGameInfo(data.gameInfoData);
+            WriteTableHPChange(data.DmgSrcList);
+            WriteTableRobotStatus(data.robotStatusDataList);
+            WriteTableDmgSrc(data.AtkSrcList);
+            WriteWarningData(data.warningData);
 
-        WriteTableGameInfo(data.gameInfoData);
-        WriteTableHPChange(data.DmgSrcList);
-        WriteTableRobotStatus(data.robotStatusDataList);
-        WriteTableDmgSrc(data.AtkSrcList);
-        WriteWarningData(data.warningData);
-
-        sql.CommitTransaction();
+            sql.CommitTransaction();
+        }
+        catch
+        {
+            sql.RollbackTransaction();
+            throw;
+        }
 
         // Wall-clock time of the whole write, logged in whole milliseconds.
         TimeSpan s2 = DateTime.Now - s;

@@ -117,8 +117,6 @@ public class ServerProgressConfig
     /// </summary>
     public static void WriteConfig()
     {
-        // WriteConfig only writes the four time elements, not end_condition1 or end_condition2. A
-        // file it produces makes LoadConfig fail at node5.
         XmlDocument doc = new XmlDocument();
         //加入xml的声明段落,会包括生面这个XML文档的XML版本
         XmlDeclaration xmldecl;
@@ -149,6 +147,24 @@ public class ServerProgressConfig
         el4.SetAttribute("descripe", "对战时间");
         el4.SetAttribute("time", "420");
         rootElem.AppendChild(el4);
+
+        //结束条件: 未超时的 1 和 2, 超时后的 3 到 5
+        XmlElement el5 = doc.CreateElement("end_condition1");
+        el5.SetAttribute("choose", "2");
+        rootElem.AppendChild(el5);
+
+        XmlElement el6 = doc.CreateElement("end_condition2");
+        el6.SetAttribute("choose", "4");
+        rootElem.AppendChild(el6);
+
+        string[] conditions = { "基地被摧毁", "一方机器人全部阵亡", "时间结束基地血量多者获胜", "时间结束总血量多者获胜", "时间结束先比基地血量再比伤害" };
+        for (int i = 0; i < conditions.Length; i++)
+        {
+            XmlElement item = doc.CreateElement("condition");
+            item.SetAttribute("id", (i + 1).ToString());
+            item.SetAttribute("describe", conditions[i]);
+            (i < 2 ? el5 : el6).AppendChild(item);
+        }
 
         if (!Directory.Exists("./Config"))
         {

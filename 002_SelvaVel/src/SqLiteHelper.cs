@@ -34,12 +34,12 @@ public class SqLiteHelper
     /// <returns>if success, return true; otherwise return false</returns>
     public bool InitOperation()
     {
-        // OpenConnection logs its own errors and does not rethrow, so this returns false only when
-        // CreateFile throws.
+        // OpenConnection logs its own errors and does not rethrow, so the result is whether the
+        // connection it left is open.
         try
         {
             CreateConnection(DBPath);
-            return true;
+            return m_dbConnection != null && m_dbConnection.State == ConnectionState.Open;
         }
         catch
         {
@@ -125,6 +125,11 @@ public class SqLiteHelper
     {
         // Only valid after OpenTransaction. m_transaction is not cleared afterwards.
         m_transaction.Commit();
+    }
+
+    public void RollbackTransaction()
+    {
+        m_transaction.Rollback();
     }
 
     /// <summary>
@@ -215,10 +220,10 @@ public class SqLiteHelper
     {
         System.Data.SQLite.SQLiteCommand dbCommand = new System.Data.SQLite.SQLiteCommand(command, m_dbConnection);
 
-        int state = dbCommand.ExecuteNonQuery();
+        dbCommand.ExecuteNonQuery();
 
-        // Returns true only when at least one row was affected.
-        return state == 0 ? false : true;
+        // Statements such as CREATE and DROP affect no rows; a failure throws instead.
+        return true;
     }
 
     /// <summary>

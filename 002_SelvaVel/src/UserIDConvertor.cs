@@ -103,6 +103,8 @@ public static class UserIDConvertor
                 return 24 + _id - 1;
             case 51:
                 return 26 + _id - 1;
+            case 52:
+                return 28 + _id - 1;
             case 53:
                 return 30 + _id - 1;
         }

@@ -83,7 +83,7 @@ public class MatchTests
         using var peers = new Peers();
         var (ui, inbox) = peers.Client(UserID.ServerUI);
         var (victim, _) = peers.Robot(1);
-        peers.Robot(4);
+        var (other, _) = peers.Robot(4);
         var (killer, _) = peers.Robot(11);
         ui.Gm("-battle");
         Assert.True(Stage(inbox, 5));
@@ -107,6 +107,18 @@ public class MatchTests
         }
         Assert.True(inbox.Has<ServerSync>(ProtoDef.ServerSyncAck, s => s.robotsSyncData[0].curhp == 40));
         Assert.True(inbox.Has<RobotStatusNotify>(ProtoDef.RobotStatusNotifiy, s => s.robotUserId == 1 && s.survivalState, 2000));
+
+        // the second death's report counts only the losses since the first
+        ui.Gm("-kill 1");
+        Assert.True(inbox.Has<RobotDeathNotify>(ProtoDef.RobotDeathAck, d => d.robotId == 1 && d.detail.bykill == 1 && d.detail.byattack == 0));
+
+        // a death with no shot behind it goes to the last robot that hit it
+        killer.Fire(1, 15);
+        Thread.Sleep(100);
+        other.Hit(1, 0);
+        Thread.Sleep(200);
+        ui.Gm("-kill 4");
+        Assert.True(server.WaitLog("Robot[4] is killed by Robot[11], the true one is Robot[11]"));
     }
 
     private static string ReplaceColumn(string line, int column, string value)

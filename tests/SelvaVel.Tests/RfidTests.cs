@@ -56,6 +56,20 @@ public class RfidTests
 
         robot.Send(ProtoDef.RobotOnBigAttackBuffRFIDReq, new tRobotOnAttackRuneRFID { AttackBuffID = 22 });
         Assert.True(server.WaitLog("robots 1 on Mainbuff 1's RFID"));
+
+        // the hero keeps its second place at the bridge and the block house when the first frees
+        for (int i = 0; i < 12; i++)
+        {
+            foreach (var r in i < 3 ? new[] { robot, hero } : new[] { hero })
+            {
+                r.Send(ProtoDef.RfidReq, Card(RfidInfo.CARDINFO_TYPE_TRACE, 2, 0));
+                r.Send(ProtoDef.RfidReq, Card(wifiAp, 2, (byte)WIFI_AP_DATA_TYPE.WIFITYPE_COOLING_POS));
+            }
+            Thread.Sleep(400);
+        }
+        Assert.True(server.WaitLog("robots 1 quit BridgePos 0's RFID"));
+        Assert.False(inbox.Has<ServerSync>(ProtoDef.ServerSyncAck, s => s.robotsSyncData[1].buffSlot.buffArray.Count(b => b.buffId == 17) > 2
+            || s.robotsSyncData[1].buffSlot.buffArray.Count(b => b.buffId == 10) > 1, 0));
     }
 
     [Fact]

@@ -13,7 +13,7 @@ public class RobotAndClientTests
     {
         using var server = new ServerProcess();
         using var peers = new Peers();
-        var (_, ui) = peers.Client(UserID.ServerUI);
+        var (gm, ui) = peers.Client(UserID.ServerUI);
         var (robot, robotInbox) = peers.Robot(1);
         Assert.True(server.WaitLog("robot_login  userid : 1 type:1"));
 
@@ -34,6 +34,24 @@ public class RobotAndClientTests
         Assert.True(robotInbox.Has<RobotLoginAck>(ProtoDef.RobotLoginAck, a => a.result == 1));
         Assert.True(ui.Has<RobotStatusNotify>(ProtoDef.RobotStatusNotifiy, s => s.robotUserId == 1 && s.idConflict));
         Assert.False(thiefInbox.Has<RobotLoginAck>(ProtoDef.RobotLoginAck, null, 300));
+
+        // a frame whose header check fails, shorter than the length it claims, is dropped as such
+        byte[] frame = V3Frame.Encode(1, 1, ProtoDef.RobotStatusReq, new pkg_robot_status_t());
+        frame[ProtoManager.GetV3HeaderLen() - 1] ^= 0xFF;
+        using (var udp = new System.Net.Sockets.UdpClient()) udp.Send(frame, ProtoManager.GetV3HeaderLen(), FieldPeer.Server);
+        Assert.True(server.WaitLog("crc8 failed"));
+
+        // a robot with no slot in the match is turned away in battle, and may log in once it is over
+        UserIDConvertor.SetRobotType(9, 1);
+        var (late, lateInbox) = peers.Robot(9, login: false);
+        gm.Gm("-battle");
+        Assert.True(ui.Has<CurrentProgress>(ProtoDef.CurGameProgressAck, p => p.curProgress == 5));
+        late.Login();
+        Assert.False(lateInbox.Has<RobotLoginAck>(ProtoDef.RobotLoginAck, null, 500));
+        gm.Gm("-free");
+        Assert.True(ui.Has<CurrentProgress>(ProtoDef.CurGameProgressAck, p => p.curProgress == 1));
+        late.Login();
+        Assert.True(lateInbox.Has<RobotLoginAck>(ProtoDef.RobotLoginAck, a => a.result == 0));
     }
 
     [Fact]
@@ -64,6 +82,18 @@ public class RobotAndClientTests
         Assert.True(secondInbox.Has<ClientLoginAck>(ProtoDef.LoginClientAck, a => a.result == 1));
         Assert.True(closed.Wait(3000));
         Assert.False(ui.Has<ClientLoginAck>(ProtoDef.LoginClientAck, a => a.result == 1, 0));
+
+        // over the clients' UDP port a taken id is refused and the next login answered there
+        using var udp = new System.Net.Sockets.UdpClient(new System.Net.IPEndPoint(System.Net.IPAddress.Loopback, 0));
+        udp.Client.ReceiveTimeout = 3000;
+        foreach (int id in new[] { UserID.ServerUI, 41 })
+        {
+            byte[] login = FakeClient.Frame(id, ProtoDef.LoginClientReq, new ClientLoginReq { client_name = new byte[16], user_id = (byte)id });
+            udp.Send(login, login.Length, new System.Net.IPEndPoint(System.Net.IPAddress.Loopback, GateManager.UDP_PORT_CLIENT));
+            var from = new System.Net.IPEndPoint(System.Net.IPAddress.Any, 0);
+            byte[] ack = udp.Receive(ref from);
+            Assert.Equal(id == 41 ? 0u : 1u, ((ClientLoginAck)ProtoManager.BytesToStruct(ack, 7, typeof(ClientLoginAck))).result);
+        }
     }
 
     [Fact]
@@ -74,15 +104,18 @@ public class RobotAndClientTests
         using var peers = new Peers();
         var (robot, robotInbox) = peers.Robot(1);
         robot.Status.gps.x = 14;
-        float x = 0;
+        var (blueBase, _) = peers.Robot(18);
+        blueBase.Status.gps.x = 18;
+        RobotMapData[] map = null;
         mapSink.Client.ReceiveTimeout = 1000;
-        for (var sw = System.Diagnostics.Stopwatch.StartNew(); x != 14 && sw.ElapsedMilliseconds < 3000;)
+        for (var sw = System.Diagnostics.Stopwatch.StartNew(); !(map?[0].x == 14 && map[15].x == 18) && sw.ElapsedMilliseconds < 3000;)
         {
             var from = new System.Net.IPEndPoint(System.Net.IPAddress.Any, 0);
             byte[] d = mapSink.Receive(ref from);
-            if (BitConverter.ToUInt16(d, 3) == ProtoDef.ServerMapSync) x = ((ServerMapSync)ProtoManager.BytesToStruct(d, 7, typeof(ServerMapSync))).MapData[0].x;
+            if (BitConverter.ToUInt16(d, 3) == ProtoDef.ServerMapSync) map = ((ServerMapSync)ProtoManager.BytesToStruct(d, 7, typeof(ServerMapSync))).MapData;
         }
-        Assert.Equal(14, x);
+        Assert.Equal(14, map[0].x);
+        Assert.Equal(18, map[15].x);
         int syncs = robotInbox.Count(ProtoDef.RobotDataSyncAck);
         Thread.Sleep(1000);
         Assert.InRange(robotInbox.Count(ProtoDef.RobotDataSyncAck) - syncs, 7, 13);

@@ -20,4 +20,12 @@ public class StartTests
         Assert.Equal(0, server.Stop());
         Assert.Contains("服务器退出", server.Stdout);
     }
+
+    [Fact]
+    public void ARobotPortInUseIsReported()
+    {
+        using var taken = new System.Net.Sockets.UdpClient(new System.Net.IPEndPoint(System.Net.IPAddress.Any, 62101));
+        using var server = new ServerProcess();
+        Assert.True(server.WaitLog("Address already in use"), server.Stdout);
+    }
 }
