@@ -61,7 +61,7 @@ public class BuffConfig
                 vector4.a = 1;
                 configItem.color = vector4;
             }
-            else if (bkColor.Count() < 3)
+            else
             {
                 configItem.color = null;
                 throw new Exception("Buff BkColor Parse failed");

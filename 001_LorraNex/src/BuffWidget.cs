@@ -34,6 +34,11 @@ public class BuffWidget : MonoBehaviour
         ThreadPool.MainLoop.RegisterMessage(ProtoDef.AddBulletNotify, new System.Action<AddBulletNotify>(OnAddBulletNotify));
     }
 
+    void OnDestroy()
+    {
+        ThreadPool.MainLoop.RemoveMessage(ProtoDef.AddBulletNotify);
+    }
+
     void Update()
     {
         time += Time.deltaTime;

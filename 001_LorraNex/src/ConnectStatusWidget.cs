@@ -43,14 +43,14 @@ public class ConnectStatusWidget : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // 登录连接只有未连接和已连接两种状态
+        // 登录连接显示未连接和已连接两种图标，断开连接也显示未连接
         if (m_LoginStatus != m_data.LoginStatus)
         {
             m_LoginStatus = m_data.LoginStatus;
            
             // m_LoginStatus starts at 0, so a first value of 0 never sets the sprite, and the icon
             // keeps whatever the prefab shows.
-            if (m_LoginStatus == 0)
+            if (m_LoginStatus == 0 || m_LoginStatus == 2)
             {
                 // Copies the sprite from the prefab templates rather than loading it by name.
                 imgLoginSig.sprite = prefabImgDisconnect.GetComponent<Image>().sprite;

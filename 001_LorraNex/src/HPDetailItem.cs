@@ -116,6 +116,7 @@ public class HPDetailItem : MonoBehaviour {
 
 	private void Reset()
 	{
+		all = 0;
 		txt_value.text = "0";
 		slider_value.fillAmount = 0;
 	}

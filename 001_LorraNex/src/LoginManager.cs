@@ -136,9 +136,8 @@ public class LoginManager : MonoBehaviour
         ClientLoginReq login = new ClientLoginReq();
         login.client_name = new byte[16];
         byte[] byte_name = System.Text.Encoding.ASCII.GetBytes(m_robotName);
-        // The name is zero-padded into a 16-byte field. Array.Copy throws if the ASCII name is
-        // longer than 16 bytes.
-        Array.Copy(byte_name, login.client_name, byte_name.Length);
+        // The name is zero-padded into a 16-byte field; a longer ASCII name is cut at 16 bytes.
+        Array.Copy(byte_name, login.client_name, Math.Min(byte_name.Length, login.client_name.Length));
         login.user_id = DataManager.Instance.ClientUserID;
         login.client_version = DataManager.Instance.ClientVersion;
         if (m_data.rdata.robotID >= 1 && m_data.rdata.robotID <= 8)

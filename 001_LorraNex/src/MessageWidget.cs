@@ -24,7 +24,7 @@ public class MessageWidget : MonoBehaviour
     void Start()
     {
         // Subscribes to message id 502 from the main loop; messages arrive through OnAddMessage.
-        ThreadPool.MainLoop.RegisterMessage(502, OnAddMessage);
+        ThreadPool.MainLoop.RegisterMessage(502, (System.Action<string, int>)OnAddMessage);
     }
 
     void OnAddMessage(string msg, int color)

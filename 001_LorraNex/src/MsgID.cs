@@ -50,7 +50,7 @@ public class MsgID {
     public const int CMD_LOGIN = 314;
     public const int CMD_RESET_ALL = 315;//重置游戏
     public const int CMD_VIDEO_RECORD = 316;
-    public const int CMD_NETTHREADCONNECT_RESULT = 315;
+    public const int CMD_NETTHREADCONNECT_RESULT = 317;
 
 
     /// <summary>

@@ -34,15 +34,11 @@ public class OverHeatMask : MonoBehaviour {
     public void PlayEffect()
     {
         // A running fade is killed before restarting so two tweens never fight over the alpha.
-        if (m_time > 0f)
-        {
-            imgOverHeat.DOKill();
-        }
+        imgOverHeat.DOKill();
 
         transform.SetAsFirstSibling();
         imgOverHeat.color = new Color(1f, 1f, 1f, 1f);
-        // The fade runs 2 s, but bPlaying clears after 1.1 s, so a replay after that does not kill
-        // the tween.
+        // The fade runs 2 s, though bPlaying clears after 1.1 s.
         imgOverHeat.DOFade(0f, 2f);
         m_time = 0f;
         bPlaying = true;

@@ -77,7 +77,7 @@ public class ResultPanel : MonoBehaviour
         string str = System.Text.Encoding.UTF8.GetString(resultData.gameOverReason);
 
         int strIndex = str.IndexOf('\0');
-        if (strIndex > 0) {
+        if (strIndex >= 0) {
             str = str.Substring(0, strIndex);
         }
         textWinerDescription.text = str;

@@ -17,6 +17,7 @@ public class RobotDeathSequence
 
     private GameObject warningLevel3;
     private GameObject destroyPanel;
+    private Sequence m_seq;
 
     public RobotDeathSequence(Transform parent)
     {
@@ -25,7 +26,7 @@ public class RobotDeathSequence
         prefabWarningLevel3 = Resources.Load(prefabWarningPath) as GameObject;
         prefabDestroyPanel = Resources.Load(prefabDeathPath) as GameObject;
 
-        Sequence seq = DOTween.Sequence();
+        Sequence seq = m_seq = DOTween.Sequence();
         // The level-3 warning plays once. The flag is cleared when the warning is scheduled, so a
         // later death shows the panel straight away.
         if (m_data.rdata.sigWarningLevel3)
@@ -40,6 +41,7 @@ public class RobotDeathSequence
 
     public void Release()
     {
+        m_seq.Kill();
         // Either object may not have been created yet if the sequence is cut short.
         if(warningLevel3 != null)
         {

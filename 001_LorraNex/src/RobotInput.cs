@@ -72,8 +72,6 @@ public class RobotInput : MonoBehaviour
         if (Input.GetKey(KeyCode.Mouse0))
         {
             obj.left_button_down = 1;
-
-            NetManager.Instance.SendProto(ProtoDef.ShootTestSeq, ProtoManager.StructToBytes(new ShootTestSeq()));
         }
 
         if (Input.GetKey(KeyCode.Mouse1))
@@ -173,13 +171,12 @@ public class RobotInput : MonoBehaviour
 
         //发送鼠标位置信息
         //每次调用Update,timer增加Time.deltaTime
-        sendMoveTime += Time.deltaTime;
+        sendMoveTime = m_data.IsSettingPanelOpening ? 0f : sendMoveTime + Time.deltaTime;
         //33毫秒发送一次鼠标位置，为了防止发送频率过快
         if (!m_data.IsSettingPanelOpening && sendMoveTime > 0.033f)
         {
             // Subtracting the interval instead of zeroing keeps the average rate near 33 ms when
-            // frames run long. Time keeps accumulating while the settings panel is open, so after
-            // it closes a frame is sent on every Update until the backlog drains.
+            // frames run long. The timer stays at zero while the settings panel is open.
             sendMoveTime -= 0.033f;
 
 

@@ -44,7 +44,7 @@ public class SerialPortManager
     {
         Debug.Log("SerialPortManager");
         m_isConnected = false;
-        ThreadPool.MainLoop.RegisterMessage((int)MsgID.PortStatus, OnUpdatePortStatus);
+        ThreadPool.MainLoop.RegisterMessage((int)MsgID.PortStatus, (System.Action<string>)OnUpdatePortStatus);
     }
     public void OpenPort(string portname)
     {

@@ -37,10 +37,10 @@ public class SerialPortThread : WorkerThread
     {
         m_protoMgr = ProtoManager.Instance;
 
-        m_loop.RegisterMessage((int)MsgID.OpenPort, OnOpenPort);
-        m_loop.RegisterMessage((int)MsgID.ClosePort, OnClosePort);
-        m_loop.RegisterMessage((int)MsgID.SendProto, OnSendProto);
-        m_loop.RegisterMessage((int)MsgID.SendInputStatus, OnSendInputStatus);
+        m_loop.RegisterMessage((int)MsgID.OpenPort, (System.Action<string>)OnOpenPort);
+        m_loop.RegisterMessage((int)MsgID.ClosePort, (System.Action)OnClosePort);
+        m_loop.RegisterMessage((int)MsgID.SendProto, (System.Action<byte[]>)OnSendProto);
+        m_loop.RegisterMessage((int)MsgID.SendInputStatus, (System.Action<Input_Device_Status>)OnSendInputStatus);
         
 
         Message msg = null;

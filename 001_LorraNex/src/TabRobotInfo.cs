@@ -156,6 +156,8 @@ public class TabRobotInfo : MonoBehaviour
     /// </summary>
     private void UpdateHead()
     {
+        // A disconnected robot keeps the portrait UpdateFrame cleared.
+        if (!m_data.robotsData[robotid].robotStatus.connState) return;
         // Grey portraits at 0 HP, team portraits otherwise; type 0x80 and unlisted types keep the
         // current sprite.
         if (m_data.robotsData[robotid].curHP == 0)

@@ -126,7 +126,8 @@ public class TimerManager : MonoBehaviour
 		void Update ()
 		{
 
-				for (int i = 0; i < list.Count; i++)
+				// Backwards, so a timer that removes itself skips none of the others.
+				for (int i = list.Count - 1; i >= 0; i--)
 						list [i].Update ();
 		}
 

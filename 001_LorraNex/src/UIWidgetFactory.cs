@@ -118,7 +118,7 @@ public class UIWidgetFactory
 		public GameObject CreateIdentifierWidget ()
 		{
 				var prefab = (GameObject)Resources.Load (prefabPath_Identifier);
-				GameObject widget = (GameObject)GameObject.Instantiate (prefab, m_battlePanel, false);
+				GameObject widget = (GameObject)GameObject.Instantiate (prefab, m_leftSlice, false);
 				return widget;
 		}
 

@@ -125,6 +125,8 @@ public static class UserIDConvertor
                 return 24 + _id - 1;
             case 51: //补给站 
                 return 26 + _id - 1;
+            case 52: //火力点
+                return 28 + _id - 1;
             case 53: //加时赛
                 return 30 + _id - 1;
             default:

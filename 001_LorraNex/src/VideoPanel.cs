@@ -30,8 +30,8 @@ public class VideoPanel : MonoBehaviour
 		void Start ()
 		{
 				
-				ThreadPool.MainLoop.RegisterMessage ((int)WSDMessage.ResetAll, OnResetAll);
-				ThreadPool.MainLoop.RegisterMessage ((int)WSDMessage.VideoRecord, OnVideoRecord);
+				ThreadPool.MainLoop.RegisterMessage ((int)WSDMessage.ResetAll, (System.Action)OnResetAll);
+				ThreadPool.MainLoop.RegisterMessage ((int)WSDMessage.VideoRecord, (System.Action<int>)OnVideoRecord);
 				
 				bPlaying = false;
 
@@ -70,6 +70,7 @@ public class VideoPanel : MonoBehaviour
 		void OnDestroy ()
 		{
 				ThreadPool.MainLoop.RemoveMessage ((int)WSDMessage.ResetAll);
+				ThreadPool.MainLoop.RemoveMessage ((int)WSDMessage.VideoRecord);
 		}
 	
 		/// <summary>
@@ -107,6 +108,7 @@ public class VideoPanel : MonoBehaviour
 		{
 				if (webTexture != null && webTexture.isPlaying) {
 						webTexture.Stop ();
+						Destroy (webTexture);
 				}
 				
 				rawImage.texture = saveTexture;

@@ -38,6 +38,7 @@ public class TransitionalObject : MonoBehaviour
     public Renderer[] affectedRenderers = new Renderer[0];
     public float[] childrenMaxAlpha;
     public int imageStartIndex;
+    public int canvasGroupStartIndex;
     public float transitionInTime = 0.5f;
     public float transitionOutTime = 0.5f;
     /// <summary>Seconds shown before fading out by itself; negative stays shown.</summary>
@@ -51,9 +52,15 @@ public class TransitionalObject : MonoBehaviour
     {
         if (childrenMaxAlpha == null)
         {
-            childrenMaxAlpha = new float[Math.Max(affectedImages.Length, Math.Max(affectedCanvasGroups.Length, affectedRenderers.Length))];
+            // the renderers' maxima first, then the images' from imageStartIndex, then the canvas
+            // groups' from canvasGroupStartIndex
+            imageStartIndex = affectedRenderers.Length;
+            canvasGroupStartIndex = imageStartIndex + affectedImages.Length;
+            childrenMaxAlpha = new float[canvasGroupStartIndex + affectedCanvasGroups.Length];
             for (int i = 0; i < childrenMaxAlpha.Length; i++)
-                childrenMaxAlpha[i] = i < affectedImages.Length && affectedImages[i] != null ? affectedImages[i].color.a : 1f;
+                childrenMaxAlpha[i] = i < imageStartIndex ? affectedRenderers[i].material.color.a
+                    : i < canvasGroupStartIndex ? (affectedImages[i - imageStartIndex] != null ? affectedImages[i - imageStartIndex].color.a : 1f)
+                    : affectedCanvasGroups[i - canvasGroupStartIndex].alpha;
         }
         foreach (var t in transitions)
         {

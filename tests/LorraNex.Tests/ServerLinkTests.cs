@@ -49,6 +49,7 @@ public class ServerLinkTests
         }
         using var taken = other;
         Assert.Equal(0, ack[7]);
+        host.Do("type " + Login + "InputRobotName " + new string('R', 20));   // cut to the 16 bytes the request holds
         host.Do("click " + Login + "BtnLogin");
         Assert.Contains("状态：登录角色已存在", host.ShowUntil(Shows("状态：登录角色已存在")));
     }

@@ -40,7 +40,7 @@ namespace TransitionalObjects
 
 			for (int i = 0; i < parent.affectedCanvasGroups.Length; ++i) {
 				parent.affectedCanvasGroups [i].alpha = transitionPercentage *
-          parent.childrenMaxAlpha [parent.imageStartIndex + i];
+          parent.childrenMaxAlpha [parent.canvasGroupStartIndex + i];
 			}
 
 			for (int i = 0; i < parent.affectedRenderers.Length; ++i) {
