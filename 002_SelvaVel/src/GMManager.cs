@@ -74,7 +74,7 @@ public class GMManager : GameServiceObject
         m_gmDic.Add("-rune", new Action<string[]>(Rune));
         m_gmDic.Add("-basedev", new Action<string[]>(BaseDevControl));
         m_gmDic.Add("-mode", new Action<string[]>(OnGameMode));
-        m_gmDic.Add("winmode", new Action<string[]>(OnGameWinMode));
+        m_gmDic.Add("-winmode", new Action<string[]>(OnGameWinMode));
         m_gmDic.Add("-down", new Action<string[]>(OnTestDownDelay));
         m_gmDic.Add("-up", new Action<string[]>(OnTestUpDelay));
         m_gmDic.Add("-resetround", new Action<string[]>(OnResetRound));
@@ -131,7 +131,7 @@ public class GMManager : GameServiceObject
     /// </summary>
     private void KillRobotDel(string[] paramArr)
     {
-        if (paramArr.Length < 1)
+        if (paramArr.Length < 2)
             return;
         int robotID = int.Parse(paramArr[1]);
 
@@ -166,7 +166,7 @@ public class GMManager : GameServiceObject
     /// </summary>
     private void ReSetRobotDel(string[] paramArr)
     {
-        if (paramArr.Length < 1)
+        if (paramArr.Length < 2)
             return;
         int robotID = int.Parse(paramArr[1]);
         m_robotMgr.InitRobotByID(robotID);
@@ -187,6 +187,8 @@ public class GMManager : GameServiceObject
     {
         if (paramArr.Length < 2) return;
         int robotID = int.Parse(paramArr[1]);
+        if (robotID < 0 || robotID >= 20 || m_robotMgr.robots[robotID] == null)
+            return;
 
         if(m_robotMgr.robots[robotID].m_rdata.m_robotStateMachine.DEATHSUBSTATE == 8)
         {
@@ -203,7 +205,7 @@ public class GMManager : GameServiceObject
     /// </summary>
     private void FindRobotDel(string[] paramArr)
     {
-        if (paramArr.Length < 1)
+        if (paramArr.Length < 2)
             return;
         int robotID = int.Parse(paramArr[1]);
         m_robotMgr.FindRobot(robotID);
@@ -234,7 +236,7 @@ public class GMManager : GameServiceObject
     /// </summary>
     private void KickRobotDel(string[] paramArr)
     {
-        if (paramArr.Length < 1)
+        if (paramArr.Length < 2)
             return;
         int robotID = int.Parse(paramArr[1]);
         m_robotMgr.KickRobot(robotID);
@@ -253,7 +255,7 @@ public class GMManager : GameServiceObject
     /// </summary>
     private void KickClient(string[] paramArr)
     {
-        if (paramArr.Length < 1)
+        if (paramArr.Length < 2)
         {
             return;
         }
@@ -274,7 +276,7 @@ public class GMManager : GameServiceObject
     /// </summary>
     private void AddBuffToRobotDel(string[] paramArr)
     {
-        if (paramArr.Length < 2)
+        if (paramArr.Length < 3)
         {
             return;
         }
@@ -288,7 +290,7 @@ public class GMManager : GameServiceObject
     /// </summary>
     private void RemoveBuffToRobotDel(string[] paramArr)
     {
-        if (paramArr.Length < 2)
+        if (paramArr.Length < 3)
         {
             return;
         }
@@ -302,7 +304,7 @@ public class GMManager : GameServiceObject
     /// </summary>
     private void RemoveAllBuffToRobotDel(string[] paramArr)
     {
-        if (paramArr.Length < 1)
+        if (paramArr.Length < 2)
         {
             return;
         }
@@ -315,7 +317,7 @@ public class GMManager : GameServiceObject
     /// </summary>
     private void StartSimulateHitDel(string[] paramArr)
     {
-        if (paramArr.Length < 2)
+        if (paramArr.Length < 3)
             return;
         int robotID = int.Parse(paramArr[1]);
         int hitNum = int.Parse(paramArr[2]);
@@ -327,7 +329,7 @@ public class GMManager : GameServiceObject
     /// </summary>
     private void StartSimulateBigHitDel(string[] paramArr)
     {
-        if (paramArr.Length < 2)
+        if (paramArr.Length < 3)
             return;
         int robotID = int.Parse(paramArr[1]);
         int hitNum = int.Parse(paramArr[2]);
@@ -339,7 +341,7 @@ public class GMManager : GameServiceObject
     /// </summary>
     private void QueryRobotInfo(string[] paramArr)
     {
-        if (paramArr.Length < 1)
+        if (paramArr.Length < 2)
         {
             return;
         }
@@ -450,7 +452,7 @@ public class GMManager : GameServiceObject
     /// </summary>
     private void JudgeWinDirect(string[] paramArr)
     {
-        if (paramArr.Length < 1)
+        if (paramArr.Length < 2)
             return;
         GameJudgeWinDirectEvent ev = new GameJudgeWinDirectEvent();
         ev.teamId = int.Parse(paramArr[1]);
@@ -476,7 +478,7 @@ public class GMManager : GameServiceObject
     /// </summary>
     private void Warning(string[] paramArr)
     {
-        if (paramArr.Length < 2)
+        if (paramArr.Length < 3)
             return;
         string team = paramArr[1];
         int level = int.Parse(paramArr[2]);
@@ -493,7 +495,7 @@ public class GMManager : GameServiceObject
     /// </summary>
     private void SendMsgToAll(string[] paramArr)
     {
-        if (paramArr.Length < 1)
+        if (paramArr.Length < 2)
         {
             return;
         }
@@ -506,7 +508,7 @@ public class GMManager : GameServiceObject
     /// </summary>
     private void SendMsgToTeam(string[] paramArr)
     {
-        if (paramArr.Length < 2)
+        if (paramArr.Length < 3)
         {
             return;
         }
@@ -525,7 +527,7 @@ public class GMManager : GameServiceObject
     /// </summary>
     private void SendMsgToClient(string[] paramArr)
     {
-        if (paramArr.Length < 2)
+        if (paramArr.Length < 3)
         {
             return;
         }
@@ -540,7 +542,7 @@ public class GMManager : GameServiceObject
     /// </summary>
     private void Magazine(string[] paramArr)
     {
-        if (paramArr.Length < 2)
+        if (paramArr.Length < 3)
         {
             return;
         }
@@ -561,7 +563,7 @@ public class GMManager : GameServiceObject
     /// </summary>
     private void Rune(string[] paramArr)
     {
-        if (paramArr.Length < 2)
+        if (paramArr.Length < 3)
         {
             return;
         }
@@ -582,7 +584,7 @@ public class GMManager : GameServiceObject
     /// </summary>
     private void BaseDevControl(string[] paramArr)
     {
-        if (paramArr.Length < 2)
+        if (paramArr.Length < 3)
         {
             return;
         }
@@ -619,8 +621,8 @@ public class GMManager : GameServiceObject
         m_dateMgr.GameMode = mode;
         ConfigManager.Instance.WriteGameMode(mode);
 
-        CloseServer();
         Shell.LogSuc("赛制切换成功： " + mode);
+        CloseServer();
     }
 
     private void CloseServer()

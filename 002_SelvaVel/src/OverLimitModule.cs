@@ -108,8 +108,6 @@ public class OverLimitModule : GameServiceObject
         if (weaponFireEvent.bullet_type == 2)
         {
             overSpeed = weaponFireEvent.speed - m_rdata.fixBigSpeed  ;
-            // Firing at exactly the limit still passes this check. It then matches no tier, and a
-            // zero-health change is still applied and announced.
             if(overSpeed <0) return;
             // 计算超速比
             overSpeedPercent = overSpeed / m_rdata.fixBigSpeed;
@@ -138,8 +136,10 @@ public class OverLimitModule : GameServiceObject
             damageHp = Proc_OnOverSpeed(overSpeed);
         }
 
-        // ChangeBlood takes negative values as health loss. The value it returns is the one that
-        // is reported and recorded.
+        // A shot at exactly the limit, or one that matches no tier, costs nothing and is not
+        // reported. ChangeBlood takes negative values as health loss. The value it returns is the
+        // one that is reported and recorded.
+        if (damageHp <= 0) return;
         realDamage = -(int)Math.Round(damageHp);
         realDamage = m_robot.ChangeBlood(realDamage, (int)HpChangeType.ST_OVERSPEED);
         OverLimitNotify notify = new OverLimitNotify();

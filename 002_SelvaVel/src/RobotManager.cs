@@ -270,7 +270,7 @@ public class RobotManager : GameServiceObject
         }
         else
         {
-            if (id < 1 || id > 20)
+            if (id < 1 || id >= 20)
                 return;
 
             if (robots[id] == null)
@@ -307,7 +307,7 @@ public class RobotManager : GameServiceObject
         }
         else
         {
-            if (id < 1 || id > 20)
+            if (id < 1 || id >= 20)
                 return;
 
             if (robots[id] == null)

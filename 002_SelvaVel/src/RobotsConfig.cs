@@ -178,10 +178,10 @@ public class RobotsConfig
         string text = "";
         sr.ReadLine();  //第一行不读
         List<RobotDataConfigItem> tmpList = new List<RobotDataConfigItem>();
-        // Blank lines are not skipped here. A trailing empty line fails at Convert.ToInt32 and
-        // aborts the load.
+        // Blank lines are skipped, as in the module loader.
         while ((text = sr.ReadLine()) != null)
         {
+            if (text == "") { continue; }
             string[] strAry = text.Split(',');
             m_robotsDataConfigItems.Add(ParseRobotDataEntityString(strAry));
         }

@@ -214,11 +214,10 @@ public class ServerProgressConfig
 
 
         m_conditionTimeNotOver = int.Parse(node5.GetAttribute("choose"));
-        XmlNodeList node5_list = node5.ChildNodes;
+        XmlNodeList node5_list = node5.GetElementsByTagName("condition");
 
         for (int i = 0; i < node5_list.Count; i++)
         {
-            // The cast throws if a comment or other non-element node sits among the children.
             XmlElement node_item = (XmlElement)node5_list[i];
             int item_id = int.Parse(node_item.GetAttribute("id"));
             string item_descripe = node_item.GetAttribute("describe");
@@ -228,7 +227,7 @@ public class ServerProgressConfig
         }
 
         m_conditionTimeOver = int.Parse(node6.GetAttribute("choose"));
-        XmlNodeList node6_list = node6.ChildNodes;
+        XmlNodeList node6_list = node6.GetElementsByTagName("condition");
 
         for (int i = 0; i < node6_list.Count; i++)
         {

@@ -218,7 +218,7 @@ public class SqLiteHelper
     /// <returns></returns>
     private bool ExecuteNonQuery(string command)
     {
-        System.Data.SQLite.SQLiteCommand dbCommand = new System.Data.SQLite.SQLiteCommand(command, m_dbConnection);
+        using System.Data.SQLite.SQLiteCommand dbCommand = new System.Data.SQLite.SQLiteCommand(command, m_dbConnection);
 
         dbCommand.ExecuteNonQuery();
 
@@ -234,7 +234,7 @@ public class SqLiteHelper
     /// <returns></returns>
     private bool ExecuteNonQuery(string command, string[] values)
     {
-        System.Data.SQLite.SQLiteCommand dbCommand = new System.Data.SQLite.SQLiteCommand(command, m_dbConnection);
+        using System.Data.SQLite.SQLiteCommand dbCommand = new System.Data.SQLite.SQLiteCommand(command, m_dbConnection);
 
         for (int i = 0; i < values.Length; i++)
         {
