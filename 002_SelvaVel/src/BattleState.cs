@@ -1,5 +1,4 @@
 using System;
-using CommunicationStruct;
 
 public class BattleState : ProgressBaseState
 {

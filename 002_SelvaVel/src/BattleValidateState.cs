@@ -1,6 +1,5 @@
 using System;
 using System.Text;
-using CommunicationStruct;
 
 /// <summary>
 /// The settlement stage. It asks the record service for hit values, and the result is computed only

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using RaldaNor;
 using System.Text;
 using System.Diagnostics;
 

@@ -1,4 +1,3 @@
-using RMDebug;
 using System;
 using System.Threading;
 

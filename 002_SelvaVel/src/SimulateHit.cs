@@ -1,5 +1,3 @@
-using RaldaNor;
-
 /// <summary>
 /// 机器人受击模拟（GM命令状态下）
 /// </summary>
