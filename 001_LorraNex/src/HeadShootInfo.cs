@@ -142,11 +142,11 @@ public class HeadShootInfo : MonoBehaviour {
                     img_alive = topwidget.red_sapper;
                     img_dead = topwidget.gray_sapper;
                     break;
-                case (int)RobotType.HERO_GUARD:
+                case RobotType.GUARD:
                     img_alive = topwidget.red_guard;
                     img_dead = topwidget.gray_guard;
                     break;
-                case (int)RobotType.DRONE:
+                case RobotType.AIRPLANE:
                     img_alive = topwidget.red_airPlane;
                     img_dead = topwidget.gray_airPlane;
                     break;
@@ -167,11 +167,11 @@ public class HeadShootInfo : MonoBehaviour {
                     img_alive = topwidget.blue_sapper;
                     img_dead = topwidget.gray_sapper;
                     break;
-                case (int)RobotType.DRONE:
+                case RobotType.AIRPLANE:
                     img_alive = topwidget.blue_airPlane;
                     img_dead = topwidget.gray_airPlane;
                     break;
-                case (int)RobotType.HERO_GUARD:
+                case RobotType.GUARD:
                     img_alive = topwidget.blue_guard;
                     img_dead = topwidget.gray_guard;
                     break;

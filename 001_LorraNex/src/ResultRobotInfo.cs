@@ -86,7 +86,7 @@ public class ResultRobotInfo : MonoBehaviour
     void Start()
     {
         // Rows of type DEAD keep the prefab's name text.
-        if (m_robotType != (byte)RobotType.DEAD)
+        if (m_robotType != (byte)RobotType.INVALID)
         {
             // 设置机器人名字
             if (RobotID >= 1 && RobotID <= 8)

@@ -20,7 +20,7 @@ public class BattleState : ProgressBaseState
         m_data.game_id = Environment.TickCount;
         m_data.gameStartTime = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
         ClearRecordEvent ev = new ClearRecordEvent(0);
-        PostEvent(ServiceDef.RECORD, ev);
+        PostEvent(ServiceID.Record, ev);
     }
 
     public override void Update()

@@ -38,7 +38,7 @@ public class BattleValidateState : ProgressBaseState
     public override void Start()
     {
         RobotsHitValReqEvent ev = new RobotsHitValReqEvent(101);
-        PostEvent(ServiceDef.RECORD, ev);
+        PostEvent(ServiceID.Record, ev);
     }
 
     public override void OnDestroy()
@@ -176,7 +176,7 @@ public class BattleValidateState : ProgressBaseState
         // The duration recorded here is the battle clock, unlike gameLast, which is wall-clock
         // time.
         ev.gameInfoData.game_duration = (int)m_data.passTime;
-        PostEvent(ServiceDef.RECORD, ev);
+        PostEvent(ServiceID.Record, ev);
     }
 
     private void BattleAccount()

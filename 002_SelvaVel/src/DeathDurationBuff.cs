@@ -37,7 +37,7 @@ public class DeathDurationBuff : BattleRobotBuff
 
     public override void OnDestroy()
     {
-        m_robot.m_rdata.m_robotStateMachine.SetSubStateInDeath((int)RobotStateCode.deathCountNorm);
+        m_robot.m_rdata.m_robotStateMachine.SetSubStateInDeath(RobotDeathType.Normal);
     }
 
     bool CheckCanReborn()
@@ -45,7 +45,7 @@ public class DeathDurationBuff : BattleRobotBuff
         m_CountTime += GameService.deltaTime;
         if (m_CountTime >= recoverNeedTime)
         {
-            m_robot.m_rdata.m_robotStateMachine.SetSubStateInDeath((int)RobotStateCode.deathAllowBackToBase);
+            m_robot.m_rdata.m_robotStateMachine.SetSubStateInDeath(RobotDeathType.CanRelive);
             return true;
         }
         return false;
@@ -79,7 +79,7 @@ public class DeathDurationBuff : BattleRobotBuff
                 canReborn = true;
             }
             if(CheckCanReborn())
-                m_robot.m_rdata.m_robotStateMachine.SetSubStateInDeath((int)RobotStateCode.deathCanReborn);
+                m_robot.m_rdata.m_robotStateMachine.SetSubStateInDeath(RobotDeathType.Reliving);
         } else {
             // Leaving the pad resets the on-pad timer, so the 5 s must be spent on the pad in one
             // continuous stay.

@@ -29,7 +29,7 @@ public class DeviceModule : GameServiceObject
     {
         // Penalties apply only during a started match, and only to a robot that has joined, is
         // alive and is connected.
-        if (m_data.progress != (int)ProgressState.START) return;
+        if (m_data.progress != GameProgressType.BATTLE) return;
         if (!m_rdata.m_robotStateMachine.JOINSTATE|| !m_rdata.m_robotStateMachine.SURVIVALSTATE ||
             !m_rdata.m_robotStateMachine.CONNCETSTATE) return;
         int armorOfflineNum = 0;//装甲模块离线个数
@@ -64,9 +64,9 @@ public class DeviceModule : GameServiceObject
         int damage = armorOfflineNum * GlobeConfig.StrikeOfflineSubHp + shooterOfflineNum * GlobeConfig.SpeedOfflineSubHp;
         if (damage > 0)
         {
-            var realValue = m_robot.ChangeBlood(-damage, (int)HpChangeType.ST_TIMEOUT);
-            var die = m_robot.Proc_OnDeath((int)HpChangeType.ST_TIMEOUT);
-            m_robot.Proc_HitRecord((int)CoreRecordType.Maim, realValue, (int)HpChangeType.ST_TIMEOUT, die);
+            var realValue = m_robot.ChangeBlood(-damage, HpChangeType.MODULE_OFFLINE);
+            var die = m_robot.Proc_OnDeath(HpChangeType.MODULE_OFFLINE);
+            m_robot.Proc_HitRecord((int)CoreRecordType.Maim, realValue, HpChangeType.MODULE_OFFLINE, die);
         }
     }
 

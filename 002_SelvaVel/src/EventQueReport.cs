@@ -14,8 +14,8 @@ public class EventQueReport : GameServiceObject
 
     public override void Start()
     {
-        m_gameSvc = ServiceManager.GetService(ServiceDef.GAME);
-        m_gateSvc = ServiceManager.GetService(ServiceDef.GATE);
+        m_gameSvc = ServiceManager.GetService(ServiceID.Game);
+        m_gateSvc = ServiceManager.GetService(ServiceID.Gate);
     }
 
     public override void Update()

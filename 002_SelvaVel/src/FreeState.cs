@@ -14,7 +14,7 @@ public class FreeState : ProgressBaseState
             m_data.teamInfo[i].warning2Count = 0;
         }
         ClearRecordEvent ev = new ClearRecordEvent(104);
-        PostEvent(ServiceDef.RECORD, ev);
+        PostEvent(ServiceID.Record, ev);
     }
 
     public override void Update()

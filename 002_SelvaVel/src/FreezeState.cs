@@ -10,7 +10,7 @@ public class FreezeState : ProgressBaseState
         m_data.progress = 4;
         m_data.isPaused = false;
         ClearRecordEvent ev = new ClearRecordEvent(104);
-        PostEvent(ServiceDef.RECORD, ev);
+        PostEvent(ServiceID.Record, ev);
     }
 
     public override void Update()

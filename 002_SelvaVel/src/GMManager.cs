@@ -614,7 +614,7 @@ public class GMManager : GameServiceObject
         if (mode < 1 || mode > 6)
             return;
 
-        if (m_dateMgr.progress != (int)GAME_PROGROSS.FREE)
+        if (m_dateMgr.progress != GameProgressType.FREE)
             return;
 
         m_dateMgr.GameMode = mode;

@@ -88,9 +88,9 @@ public class ICRA_RFIDManager : GameServiceObject
 
     private void OnNotifyGameProgress(NotifyGameProgressEvent ev)
     {
-        if (ev.progress == (int)GAME_PROGROSS.FREE || ev.progress == (int)GAME_PROGROSS.PREPARE ||
-            ev.progress == (int)GAME_PROGROSS.FREEZE || ev.progress == (int)GAME_PROGROSS.SELFCHECK ||
-            ev.progress == (int)GAME_PROGROSS.END)
+        if (ev.progress == GameProgressType.FREE || ev.progress == GameProgressType.PREPARE ||
+            ev.progress == GameProgressType.FREEZE || ev.progress == GameProgressType.SELFCHECK ||
+            ev.progress == GameProgressType.BATTLE_VALIDATE)
         {
             m_RobotIdHoldOnICRABigRune = 0;
             m_RobotIdAchieveICRABigRune = 0;

@@ -141,13 +141,13 @@ public class OverLimitModule : GameServiceObject
         // one that is reported and recorded.
         if (damageHp <= 0) return;
         realDamage = -(int)Math.Round(damageHp);
-        realDamage = m_robot.ChangeBlood(realDamage, (int)HpChangeType.ST_OVERSPEED);
+        realDamage = m_robot.ChangeBlood(realDamage, HpChangeType.OVER_SPEED);
         OverLimitNotify notify = new OverLimitNotify();
-        notify.type = (int)HpChangeType.ST_OVERSPEED;
+        notify.type = HpChangeType.OVER_SPEED;
         notify.value = realDamage;
         PostProto(ProtoDef.OverLimit, notify, 40 + m_rdata.userid);
-        bool die = m_robot.Proc_OnDeath((int)HpChangeType.ST_OVERSPEED);
-        m_robot.Proc_HitRecord((int)CoreRecordType.Maim, realDamage, (int)HpChangeType.ST_OVERSPEED, die);
+        bool die = m_robot.Proc_OnDeath(HpChangeType.OVER_SPEED);
+        m_robot.Proc_HitRecord((int)CoreRecordType.Maim, realDamage, HpChangeType.OVER_SPEED, die);
     }
 
     /// <summary>
@@ -203,9 +203,9 @@ public class OverLimitModule : GameServiceObject
     {
        
         int realDamage = (int)Math.Round(damageHp);
-        realDamage = m_robot.ChangeBlood(realDamage, (int)HpChangeType.ST_OVERFREQ);
-        bool die = m_robot.Proc_OnDeath((int)HpChangeType.ST_OVERFREQ);
-        m_robot.Proc_HitRecord((int)CoreRecordType.Maim, realDamage, (int)HpChangeType.ST_OVERFREQ, die);
+        realDamage = m_robot.ChangeBlood(realDamage, HpChangeType.OVER_FREQ);
+        bool die = m_robot.Proc_OnDeath(HpChangeType.OVER_FREQ);
+        m_robot.Proc_HitRecord((int)CoreRecordType.Maim, realDamage, HpChangeType.OVER_FREQ, die);
 
     }
     /// <summary>
@@ -239,13 +239,13 @@ public class OverLimitModule : GameServiceObject
         realDamage =  -(int) Math.Round(damageHp);
         // If no tier matched or the damage rounds to zero, nothing is changed or announced.
         if (realDamage >= 0) return;
-        realDamage = m_robot.ChangeBlood(realDamage, (int)HpChangeType.ST_OVERPOWER);
+        realDamage = m_robot.ChangeBlood(realDamage, HpChangeType.OVER_POWER);
         OverLimitNotify notify = new OverLimitNotify();
-        notify.type = (int)HpChangeType.ST_OVERPOWER;
+        notify.type = HpChangeType.OVER_POWER;
         notify.value = realDamage;
         PostProto(ProtoDef.OverLimit, notify, 40 + m_rdata.userid);
-        bool die = m_robot.Proc_OnDeath((int)HpChangeType.ST_OVERPOWER);
-        m_robot.Proc_HitRecord((int)CoreRecordType.Maim, realDamage, (int)HpChangeType.ST_OVERPOWER, die);       
+        bool die = m_robot.Proc_OnDeath(HpChangeType.OVER_POWER);
+        m_robot.Proc_HitRecord((int)CoreRecordType.Maim, realDamage, HpChangeType.OVER_POWER, die);       
     }
     /// <summary>
     /// 小枪散热处理
@@ -345,13 +345,13 @@ public class OverLimitModule : GameServiceObject
     public void Proc_OnOverHeatEnergyDesHP(float damageHp)
     {
         int realDamage = 0;
-        realDamage = m_robot.ChangeBlood((int)Math.Round(damageHp), (int)HpChangeType.ST_HEAT);
+        realDamage = m_robot.ChangeBlood((int)Math.Round(damageHp), HpChangeType.OVER_HEAT);
         OverLimitNotify notify = new OverLimitNotify();
-        notify.type = (int)HpChangeType.ST_HEAT;
+        notify.type = HpChangeType.OVER_HEAT;
         notify.value = realDamage;
         PostProto(ProtoDef.OverLimit, notify, 40 + m_rdata.userid);
-        bool die = m_robot.Proc_OnDeath((int)HpChangeType.ST_HEAT);
-        m_robot.Proc_HitRecord((int)CoreRecordType.Maim, realDamage, (int)HpChangeType.ST_HEAT, die);
+        bool die = m_robot.Proc_OnDeath(HpChangeType.OVER_HEAT);
+        m_robot.Proc_HitRecord((int)CoreRecordType.Maim, realDamage, HpChangeType.OVER_HEAT, die);
     }
 
 };

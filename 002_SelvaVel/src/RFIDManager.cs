@@ -181,8 +181,8 @@ public class RFIDManager : GameServiceObject
                 m_data.robotOnAttackRuneRFID1 = m_RobotMgr.robots[robotuid];
                 passTime_holdAttackRune1 = 0;
                 Shell.LogInfo("robots " + robotuid + " on Mainbuff 1's RFID");
-                RobotManager.Instance.AddBuffInTop((byte)GameBuff.Type_big_mana_card_blue, "大能量正符");
-                RobotManager.Instance.AddBuffInTop((byte)GameBuff.Type_big_mana_card_red, "大能量反符");
+                RobotManager.Instance.AddBuffInTop((byte)UserID.ROBOTS_BLUE_ALL, "大能量正符");
+                RobotManager.Instance.AddBuffInTop((byte)UserID.ROBOTS_RED_ALL, "大能量反符");
             }
             else if (m_data.robotOnAttackRuneRFID1 == m_RobotMgr.robots[robotuid])
             {
@@ -197,8 +197,8 @@ public class RFIDManager : GameServiceObject
                 m_data.robotOnAttackRuneRFID2 = m_RobotMgr.robots[robotuid];
                 passTime_holdAttackRune2 = 0;
                 Shell.LogInfo("robots " + robotuid + " on Mainbuff 2's RFID");
-                RobotManager.Instance.AddBuffInTop((byte)GameBuff.Type_big_mana_card_blue, "大能量反符");
-                RobotManager.Instance.AddBuffInTop((byte)GameBuff.Type_big_mana_card_red, "大能量正符");
+                RobotManager.Instance.AddBuffInTop((byte)UserID.ROBOTS_BLUE_ALL, "大能量反符");
+                RobotManager.Instance.AddBuffInTop((byte)UserID.ROBOTS_RED_ALL, "大能量正符");
             }
             else if (m_data.robotOnAttackRuneRFID2 == m_RobotMgr.robots[robotuid])
             {
@@ -344,7 +344,7 @@ public class RFIDManager : GameServiceObject
     {
         // Only hero and engineer robot types may use this card; every other type returns before
         // the team range check.
-        if (m_RobotMgr.robots[robotuid].m_rdata.type != (int)RobotType.Type_0_hero && m_RobotMgr.robots[robotuid].m_rdata.type != (int)RobotType.Type_1_engineer)
+        if (m_RobotMgr.robots[robotuid].m_rdata.type != RobotType.HERO && m_RobotMgr.robots[robotuid].m_rdata.type != RobotType.SAPPER)
             return;
         if(effect == 0)
         {
@@ -406,8 +406,8 @@ public class RFIDManager : GameServiceObject
         if (passTime_holdAttackRune1 >= 2 && m_data.robotOnAttackRuneRFID1 != null)
         {
             Shell.LogInfo("robots " + m_data.robotOnAttackRuneRFID1.m_rdata.userid + " quit Mainbuff 1's RFID");
-            RobotManager.Instance.RemoveBuffInTop((byte)GameBuff.Type_big_mana_card_blue, "大能量正符");
-            RobotManager.Instance.RemoveBuffInTop((byte)GameBuff.Type_big_mana_card_red, "大能量反符");
+            RobotManager.Instance.RemoveBuffInTop((byte)UserID.ROBOTS_BLUE_ALL, "大能量正符");
+            RobotManager.Instance.RemoveBuffInTop((byte)UserID.ROBOTS_RED_ALL, "大能量反符");
             m_data.robotOnAttackRuneRFID1 = null;
         }
 
@@ -415,8 +415,8 @@ public class RFIDManager : GameServiceObject
         if (passTime_holdAttackRune2 >= 2 && m_data.robotOnAttackRuneRFID2 != null)
         {
             Shell.LogInfo("robots " + m_data.robotOnAttackRuneRFID2.m_rdata.userid + " quit Mainbuff 2's RFID");
-            RobotManager.Instance.RemoveBuffInTop((byte)GameBuff.Type_big_mana_card_blue, "大能量反符");
-            RobotManager.Instance.RemoveBuffInTop((byte)GameBuff.Type_big_mana_card_red, "大能量正符");
+            RobotManager.Instance.RemoveBuffInTop((byte)UserID.ROBOTS_BLUE_ALL, "大能量反符");
+            RobotManager.Instance.RemoveBuffInTop((byte)UserID.ROBOTS_RED_ALL, "大能量正符");
             m_data.robotOnAttackRuneRFID2 = null;
         }
     }

@@ -130,7 +130,7 @@ public class RecordManager : RecordServiceObject
         if (m_container == null) return;
         RecordHp(ev);
 
-        if (ev.mainType == (int)RobotMainStatus.DEAD)
+        if (ev.mainType == RecordType.ROBOT_DEATH)
         {
             // The window values below are not used, because FillSrcCheckData hard-codes 10 s for
             // damage and 2 s for attacks.
@@ -143,11 +143,11 @@ public class RecordManager : RecordServiceObject
             FillSrcCheckData(checkdata, _dmgdata, foretimeDmgSrc, backtimeDmgSrc, foretimeAtkSrc, backtimeAtkSrc);
             // Deaths with no shot behind them, such as a crash, a penalty or RFID, are traced back
             // to the last hit in the 10 s window.
-            if (ev.hpchangeType == (int)RobotHpChangeType.MODULE || ev.hpchangeType == (int)RobotHpChangeType.OUT_ENEGYPOWER 
-                || ev.hpchangeType == (int)RobotHpChangeType.CRASH || ev.hpchangeType == (int)RobotHpChangeType.OUT_PROJ_SPEED
-                || ev.hpchangeType == (int)RobotHpChangeType.OUT_REAL_POWER || ev.hpchangeType == (int)RobotHpChangeType.RFID
-                || ev.hpchangeType == (int)RobotHpChangeType.PUNISH || ev.hpchangeType == (int)RobotHpChangeType.OUT_FREQ
-                || ev.hpchangeType == (int)RobotHpChangeType.SELF_KILL)
+            if (ev.hpchangeType == HpChangeType.MODULE_OFFLINE || ev.hpchangeType == HpChangeType.OVER_POWER 
+                || ev.hpchangeType == HpChangeType.HIT_CRASH || ev.hpchangeType == HpChangeType.OVER_HEAT
+                || ev.hpchangeType == HpChangeType.OVER_SPEED || ev.hpchangeType == HpChangeType.WIFI_OFFLINE
+                || ev.hpchangeType == HpChangeType.WARNING || ev.hpchangeType == HpChangeType.OVER_FREQ
+                || ev.hpchangeType == HpChangeType.SERVER_KILL)
             {
                 // This search reads the live container for the last hit's window, so it runs here
                 // and not on the thread pool.
@@ -214,44 +214,40 @@ public class RecordManager : RecordServiceObject
     }
 
 
-    /// <summary>
-    /// The field names do not match the causes. OUT_PROJ_SPEED adds to byoverheat and
-    /// OUT_REAL_POWER adds to byoverspeed.
-    /// </summary>
     private void SetInjuryDetailVal(ref hp_change_detail_pct detail, DamageSrcData dmgData)
     {
         switch (dmgData.hpChangeType)
         {
-            case (int)RobotHpChangeType.BULLET:
-            case (int)RobotHpChangeType.LUITEAMSTART:
-            case (int)RobotHpChangeType.BIGWEAPON:
+            case HpChangeType.HIT_BULLET:
+            case HpChangeType.HIT_GOLF:
+            case HpChangeType.HIT_GUN:
                 detail.byattack += dmgData.hpChange;
                 break;
-            case (int)RobotHpChangeType.CRASH:
+            case HpChangeType.HIT_CRASH:
                 detail.bycrash += dmgData.hpChange;
                 break;
-            case (int)RobotHpChangeType.MODULE:
+            case HpChangeType.MODULE_OFFLINE:
                 detail.bymoduleoffline += dmgData.hpChange;
                 break;
-            case (int)RobotHpChangeType.OUT_FREQ:
+            case HpChangeType.OVER_FREQ:
                 detail.byoverfreq += dmgData.hpChange;
                 break;
-            case (int)RobotHpChangeType.OUT_PROJ_SPEED:
+            case HpChangeType.OVER_HEAT:
                 detail.byoverheat += dmgData.hpChange;
                 break;
-            case (int)RobotHpChangeType.OUT_ENEGYPOWER:
+            case HpChangeType.OVER_POWER:
                 detail.byoverpower += dmgData.hpChange;
                 break;
-            case (int)RobotHpChangeType.OUT_REAL_POWER:
+            case HpChangeType.OVER_SPEED:
                 detail.byoverspeed += dmgData.hpChange;
                 break;
-            case (int)RobotHpChangeType.SELF_KILL:
+            case HpChangeType.SERVER_KILL:
                 detail.bykill += dmgData.hpChange;
                 break;
-            case (int)RobotHpChangeType.PUNISH:
+            case HpChangeType.WARNING:
                 detail.bypunish += dmgData.hpChange;
                 break;
-            case (int)RobotHpChangeType.RFID:
+            case HpChangeType.WIFI_OFFLINE:
                 detail.bywifioffline += dmgData.hpChange;
                 break;
         }
@@ -303,7 +299,7 @@ public class RecordManager : RecordServiceObject
         dmgSrcData.hpChange = ev.hpchange;
         dmgSrcData.dir = ev.dir;
         dmgSrcData.gps = ev.gps;
-        dmgSrcData.bFatal = ev.mainType == (int)RobotMainStatus.DEAD;
+        dmgSrcData.bFatal = ev.mainType == RecordType.ROBOT_DEATH;
         RecordDamageSrc(dmgSrcData);
     }
     private void RecordDamageSrc(DamageSrcData data)
@@ -386,8 +382,8 @@ public class RecordManager : RecordServiceObject
         {
             if (listDmg[i].userId == deathRobotId)
             {
-                if (listDmg[i].hpChangeType == (int)RobotHpChangeType.BULLET || listDmg[i].hpChangeType == (int)RobotHpChangeType.LUITEAMSTART ||
-                    listDmg[i].hpChangeType == (int)RobotHpChangeType.BIGWEAPON)
+                if (listDmg[i].hpChangeType == HpChangeType.HIT_BULLET || listDmg[i].hpChangeType == HpChangeType.HIT_GOLF ||
+                    listDmg[i].hpChangeType == HpChangeType.HIT_GUN)
                 {
                     _data_ = listDmg[i];
                     break;
@@ -602,9 +598,9 @@ public class RecordManager : RecordServiceObject
         List<DamageSrcData> dataSrc = m_container.DmgSrcList;
         for (int i = 0; i < dataSrc.Count; ++i)
         {
-            if (!(dataSrc[i].hpChangeType == (int)RobotHpChangeType.BULLET
-               || dataSrc[i].hpChangeType == (int)RobotHpChangeType.LUITEAMSTART
-               || dataSrc[i].hpChangeType == (int)RobotHpChangeType.BIGWEAPON))
+            if (!(dataSrc[i].hpChangeType == HpChangeType.HIT_BULLET
+               || dataSrc[i].hpChangeType == HpChangeType.HIT_GOLF
+               || dataSrc[i].hpChangeType == HpChangeType.HIT_GUN))
             {
                 continue;
             }

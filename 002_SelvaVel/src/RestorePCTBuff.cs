@@ -36,7 +36,7 @@ public class RestorePCTBuff : BattleRobotBuff
     }
 
     void OnNotifyGameProgress(NotifyGameProgressEvent ev) {
-        if (ev.progress == (int)E_SERVER_PROGRESS.PROGRESS_Gaming) {
+        if (ev.progress == GameProgressType.BATTLE) {
             Reset();
         }
     }
@@ -45,7 +45,7 @@ public class RestorePCTBuff : BattleRobotBuff
     {
         // Nothing counts outside the gaming progress or while the robot is not joined, so time
         // spent in those states never reaches m_limitTime.
-        if(m_data.progress != ((int)E_SERVER_PROGRESS.PROGRESS_Gaming) 
+        if(m_data.progress != (GameProgressType.BATTLE) 
             || !m_parent.m_rdata.m_robotStateMachine.JOINSTATE) {
             return;
         }
@@ -79,7 +79,7 @@ public class RestorePCTBuff : BattleRobotBuff
             // m_restorePerSec is a fraction of fixHp. For example, 0.02 of 500 gives 10 hp per
             // tick.
             int changeVal = (int)Math.Round(m_rdata.fixHp * m_restorePerSec);
-            m_parent.ChangeBlood(changeVal, (int)HurtState.fall, 0);
+            m_parent.ChangeBlood(changeVal, HpChangeType.RECOVER_SAPPER, 0);
         }
     }
 

@@ -86,7 +86,7 @@ public class Robot : GameServiceObject
     {
         // Offline time counts only while progress is START or DOUBLE_KILL, for a robot that has
         // joined but is not connected.
-        if (m_data.progress != GameProgressConfig.START && m_data.progress != GameProgressConfig.DOUBLE_KILL) return;
+        if (m_data.progress != GameProgressType.BATTLE && m_data.progress != GameProgressType.BATTLE_CONFIRM) return;
         if (!m_rdata.m_robotStateMachine.CONNCETSTATE && m_rdata.m_robotStateMachine.JOINSTATE)
         {
             robotOfflineTime += GameService.deltaTime;
@@ -221,7 +221,7 @@ public class Robot : GameServiceObject
     public void Kick()
     {
         RemoveRobotSessionEvent e = new RemoveRobotSessionEvent(m_rdata.userid);
-        PostEvent(ServiceEvents.REMOVEROBOTSESSION, e);
+        PostEvent(ServiceID.Gate, e);
 
         m_rdata.m_robotStateMachine.SetConnectionState(false);
         Shell.LogInfo("Robot " + m_rdata.userid + "  has Offline");
@@ -372,7 +372,7 @@ public class Robot : GameServiceObject
     public virtual void OnWound(int val, int hpChangeType)
     {
         m_rdata.rtsData.StatisticData(val, hpChangeType);
-        if (hpChangeType == HpChangeType.BULLET || hpChangeType == HpChangeType.BEAM || hpChangeType == HpChangeType.GOLF)
+        if (hpChangeType == HpChangeType.HIT_BULLET || hpChangeType == HpChangeType.HIT_GUN || hpChangeType == HpChangeType.HIT_GOLF)
         {
             m_rdata.byAttackTotal += Math.Abs(val);
         }
@@ -385,10 +385,10 @@ public class Robot : GameServiceObject
         if (m_rdata.curhp <= 0) return;
         // check basic hitVal
         int hitVal = 0;
-        if (hittype == HpChangeType.GOLF) hitVal = -m_rdata.hurtGolf;
-        else if (hittype == HpChangeType.BEAM) hitVal = -m_rdata.hurtGolf;
-        else if (hittype == HpChangeType.BULLET) hitVal = -m_rdata.hurtBullet;
-        else if (hittype == HpChangeType.CRASH) hitVal = -m_rdata.hurtCrash;
+        if (hittype == HpChangeType.HIT_GOLF) hitVal = -m_rdata.hurtGolf;
+        else if (hittype == HpChangeType.HIT_GUN) hitVal = -m_rdata.hurtGolf;
+        else if (hittype == HpChangeType.HIT_BULLET) hitVal = -m_rdata.hurtBullet;
+        else if (hittype == HpChangeType.HIT_CRASH) hitVal = -m_rdata.hurtCrash;
 
         // check robot buff
         foreach (BattleRobotBuff buff in buffSlots)
@@ -407,7 +407,7 @@ public class Robot : GameServiceObject
         hitNotify.robotId = (byte)m_rdata.userid;
         hitNotify.armorNumber = (byte)amornumber;
         hitNotify.onHitType = (byte)hittype;
-        PostProto(ProtoDef.HitNotify, hitNotify, BattleCommand.SC);
+        PostProto(ProtoDef.HitNotify, hitNotify, UserID.CLIENTS_ALL);
 
         // check death
         var isDeath = Proc_OnDeath(hittype);
@@ -432,12 +432,12 @@ public class Robot : GameServiceObject
         }
 
         // check hp
-        hitVal = ChangeBlood(hitVal, HpChangeType.CRASH, 0);
+        hitVal = ChangeBlood(hitVal, HpChangeType.HIT_CRASH, 0);
 
-        var isDeath = Proc_OnDeath(HpChangeType.CRASH);
+        var isDeath = Proc_OnDeath(HpChangeType.HIT_CRASH);
 
         // record 
-        Proc_HitRecord(-1, hitVal, HpChangeType.CRASH, isDeath);
+        Proc_HitRecord(-1, hitVal, HpChangeType.HIT_CRASH, isDeath);
     }
 
     //后台杀死
@@ -446,22 +446,22 @@ public class Robot : GameServiceObject
         // This has no hp guard. On an already dead robot ChangeBlood returns 0, and Proc_HitRecord
         // drops the record because hitVal is not negative.
         int hitVal =  -m_rdata.fixHp;
-        hitVal = ChangeBlood(hitVal, HpChangeType.ServerKill, 0);
-        var isDeath = Proc_OnDeath(HpChangeType.ServerKill);
+        hitVal = ChangeBlood(hitVal, HpChangeType.SERVER_KILL, 0);
+        var isDeath = Proc_OnDeath(HpChangeType.SERVER_KILL);
 
         // record 
-        Proc_HitRecord(-1, hitVal, HpChangeType.ServerKill, isDeath);
+        Proc_HitRecord(-1, hitVal, HpChangeType.SERVER_KILL, isDeath);
 
     }
 
     public virtual void Proc_WifiOfflineOverTime()
     {
         int hitVal = -m_rdata.fixHp;
-        hitVal = ChangeBlood(hitVal, HpChangeType.WifiOfflineOverTime, 0);
-        var isDeath = Proc_OnDeath(HpChangeType.WifiOfflineOverTime);
+        hitVal = ChangeBlood(hitVal, HpChangeType.WIFI_OFFLINE, 0);
+        var isDeath = Proc_OnDeath(HpChangeType.WIFI_OFFLINE);
 
         // record 
-        Proc_HitRecord(-1, hitVal, HpChangeType.WifiOfflineOverTime, isDeath);
+        Proc_HitRecord(-1, hitVal, HpChangeType.WIFI_OFFLINE, isDeath);
     }
 
     public virtual bool Proc_OnDeath(int deathType)
@@ -482,24 +482,24 @@ public class Robot : GameServiceObject
         m_rdata.m_robotStateMachine.SetRobotSurvivalState(false);
 
         // check reborn
-        if(m_rdata.curRebornCD != -1 && deathType != HpChangeType.ServerKill)
+        if(m_rdata.curRebornCD != -1 && deathType != HpChangeType.SERVER_KILL)
         {
             RobotManager.Instance.AddBuffInTop(m_rdata.userid, "死亡符");
-            m_rdata.m_robotStateMachine.SetSubStateInDeath(StatusMachine_SubState.DEATH_SUPPORT);
+            m_rdata.m_robotStateMachine.SetSubStateInDeath(RobotDeathType.DeathInterval);
             
         }
-        else if (m_rdata.curRebornCD == -1 && deathType != HpChangeType.ServerKill)
+        else if (m_rdata.curRebornCD == -1 && deathType != HpChangeType.SERVER_KILL)
         {
-            m_rdata.m_robotStateMachine.SetSubStateInDeath(StatusMachine_SubState.DEATH_SUPPORT);
+            m_rdata.m_robotStateMachine.SetSubStateInDeath(RobotDeathType.DeathInterval);
         }
-        else if(deathType == HpChangeType.ServerKill)
+        else if(deathType == HpChangeType.SERVER_KILL)
         {
             setLightEffect(lightEffect_t.LIGHTEFFECT_ROBOT_PUNISH_DEAD, 1);
-            m_rdata.m_robotStateMachine.SetSubStateInDeath(StatusMachine_SubState.DEATH_PUNISH);
+            m_rdata.m_robotStateMachine.SetSubStateInDeath(RobotDeathType.DeathByServerKill);
         }
 
         // checkfirst blood
-        if(m_data.progress == GameProgressConfig.START)
+        if(m_data.progress == GameProgressType.BATTLE)
         {
             if(!m_data.firstBlood)
             {
@@ -508,9 +508,9 @@ public class Robot : GameServiceObject
         }
 
         // check GuardBase
-        if (m_data.progress == GameProgressConfig.START)
+        if (m_data.progress == GameProgressType.BATTLE)
         {
-            if (m_rdata.type == RobotTypeConfig.GUARD)
+            if (m_rdata.type == RobotType.GUARD)
             {
                 Proc_OnGuardBaseDefence();
             }
@@ -519,7 +519,7 @@ public class Robot : GameServiceObject
 
         //post death
         RobotDeathEvent robotDeathEvent = new RobotDeathEvent(m_rdata.userid);
-        PostEvent(ServiceEvents.ROBOTDREATH, robotDeathEvent);
+        PostEvent(ServiceID.Game, robotDeathEvent);
 
         m_rdata.deadReason = deathType;
         Shell.LogError("Robot[{0}]死亡,原因：{1}", m_rdata.userid, HpChangeType.HpChangeDescription[deathType]);
@@ -530,7 +530,7 @@ public class Robot : GameServiceObject
     public virtual void Proc_HitRecord(int amornumber, int hitVal, int hitType, bool bDeath)
     {
         // Records are posted only during START and only for actual hp loss.
-        if (m_data.progress != GameProgressConfig.START) return;
+        if (m_data.progress != GameProgressType.BATTLE) return;
         if (hitVal >= 0) return;
         HPChangedRecordEvent recordEvent = null;
         if (bDeath)
@@ -553,7 +553,7 @@ public class Robot : GameServiceObject
         gpsData.z = m_rdata.z;
         gpsData.yaw = m_rdata.compass;
         recordEvent.gps = gpsData;
-        PostEvent(ServiceEvents.RECORDHP, recordEvent);
+        PostEvent(ServiceID.Record, recordEvent);
     }
 
     /// <summary>
@@ -562,7 +562,7 @@ public class Robot : GameServiceObject
     /// 
     public void CheckUpgrade()
     {
-        if (m_data.progress != GameProgressConfig.START) return;
+        if (m_data.progress != GameProgressType.BATTLE) return;
         if (m_data.isPaused) return;
         // A dead robot gains no time-based exp, and its minute timer restarts from zero.
         if (m_rdata.curhp <= 0 ) { m_uprgadeTime = 0; return; }
@@ -580,7 +580,7 @@ public class Robot : GameServiceObject
     public void AddExp(float _exp)
     {
         // Only infantry and hero robots collect exp; for other types the call does nothing.
-        if (m_rdata.type != RobotTypeConfig.INFANTARY && m_rdata.type != RobotTypeConfig.HERO) return;
+        if (m_rdata.type != RobotType.INFANTRY && m_rdata.type != RobotType.HERO) return;
         m_rdata.curExp += _exp;
         Proc_OnUpgrade();
     }
@@ -610,7 +610,7 @@ public class Robot : GameServiceObject
         {
             m_rdata.level++;
             m_rdata.curExp -= m_rdata.fixExpUpgradeNeed;
-            if (m_rdata.type == RobotTypeConfig.INFANTARY)
+            if (m_rdata.type == RobotType.INFANTRY)
             {
                 RobotDataConfigItem infantaryRobot = RobotsConfig.GetInfantaryRobotDataConfig(m_rdata.level);
                 m_rdata.fixExpUpgradeNeed = infantaryRobot.upgradeExp;
@@ -630,7 +630,7 @@ public class Robot : GameServiceObject
                 m_rdata.fixBigHeatEnergy = (int)infantaryRobot.kineticEnergyBigMuzzle;
                 m_rdata.fixBigHeatEnergyCoolRate =  infantaryRobot.coolDownBigMuzzle;
             }
-            else if (m_rdata.type == RobotTypeConfig.HERO)
+            else if (m_rdata.type == RobotType.HERO)
             {
                 var heroItem = RobotsConfig.GetHeroRobotDataConfig(m_rdata.level);
                 m_rdata.fixPower = heroItem.fixedPower;
@@ -672,7 +672,7 @@ public class Robot : GameServiceObject
                 continue;
             }
         }
-        ServerClientManager.Instance.SendServerBaseSyncData(BattleCommand.SC);
+        ServerClientManager.Instance.SendServerBaseSyncData(UserID.CLIENTS_ALL);
     }
 
     public void Proc_OnFirstBlood()
@@ -681,7 +681,7 @@ public class Robot : GameServiceObject
         m_data.firstDeath_robotID = (byte)m_rdata.id;
         first_blood firstBlood = new first_blood();
         firstBlood.diedRobotID = (byte)m_rdata.id;
-        PostProto(ProtoDef.FirstBlood, firstBlood, BattleCommand.SC);
+        PostProto(ProtoDef.FirstBlood, firstBlood, UserID.CLIENTS_ALL);
     }
 
     public void Proc_OnGuardBaseDefence()

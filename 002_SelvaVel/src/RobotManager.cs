@@ -871,7 +871,7 @@ public class RobotManager : GameServiceObject
         // A robot with no slot in this match has nothing to kick; its session is dropped alone.
         if (robots[ev.userid] == null)
         {
-            PostEvent(ServiceEvents.REMOVEROBOTSESSION, new RemoveRobotSessionEvent(ev.userid));
+            PostEvent(ServiceID.Gate, new RemoveRobotSessionEvent(ev.userid));
             return;
         }
         robots[ev.userid].m_sessionTime = 0;
@@ -936,11 +936,11 @@ public class RobotManager : GameServiceObject
                 {
                     damage = robots[i].m_rdata.curhp - 1;
                 }
-                damage = robots[i].ChangeBlood(-damage, (int)DamageType.FORBID_WARINING, 0);  
+                damage = robots[i].ChangeBlood(-damage, HpChangeType.WARNING, 0);  
 
-                bool ret = robots[i].Proc_OnDeath((int)DamageType.FORBID_WARINING);
+                bool ret = robots[i].Proc_OnDeath(HpChangeType.WARNING);
 
-                robots[i].Proc_HitRecord(-1, damage, (int)DamageType.FORBID_WARINING, ret);
+                robots[i].Proc_HitRecord(-1, damage, HpChangeType.WARNING, ret);
             }
         }
 

@@ -215,6 +215,6 @@ public class RobotStatusMachine : GameServiceObject
         robotStatus.idConflict = m_idConflict;
         robotStatus.batteryLow = m_batteryLow;
         robotStatus.wifiWeak = m_wifiWeak;
-        PostProto(ProtoDef.RobotStatusNotifiy, robotStatus, Prior.Communicate);
+        PostProto(ProtoDef.RobotStatusNotifiy, robotStatus, UserID.CLIENTS_ALL);
     }
 }

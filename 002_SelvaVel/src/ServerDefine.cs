@@ -30,22 +30,6 @@ public static class UtilityDefine
     public enum ICRA_ADDITION { deduceDmg }
 }
 
-public enum RobotHpChangeType
-{
-    BULLET = HpChangeType.HIT_BULLET,
-    LUITEAMSTART = HpChangeType.HIT_GOLF,
-    CRASH = HpChangeType.HIT_CRASH,
-    BIGWEAPON = HpChangeType.HIT_GUN,
-    PUNISH = HpChangeType.WARNING,
-    OUT_ENEGYPOWER = HpChangeType.OVER_POWER,
-    OUT_FREQ = HpChangeType.OVER_FREQ,
-    OUT_REAL_POWER = HpChangeType.OVER_SPEED,
-    OUT_PROJ_SPEED = HpChangeType.OVER_HEAT,
-    MODULE = HpChangeType.MODULE_OFFLINE,
-    RFID = HpChangeType.WIFI_OFFLINE,
-    SELF_KILL = HpChangeType.SERVER_KILL
-}
-
 public enum G_GameMode
 {
     STANDARD = GameModeType.STANDARD_MODE,
@@ -84,12 +68,6 @@ public enum ICRARobotIdentityType
     Base = RobotType.BASESTATION
 }
 
-public enum GameBuff
-{
-    Type_big_mana_card_red = UserID.ROBOTS_RED_ALL,
-    Type_big_mana_card_blue = UserID.ROBOTS_BLUE_ALL
-}
-
 public class RfidInfo
 {
     public const byte CARDINFO_TYPE_WIFI_AP = 0;
@@ -112,75 +90,7 @@ public class BattleRuneType
     public const byte BIG_ATTACK_RUNE = ATTACKRUNE_TYPE.BigRune;
 }
 
-public class GameProgressConfig
-{
-    public const int START = GameProgressType.BATTLE;
-    public const int DOUBLE_KILL = GameProgressType.BATTLE_CONFIRM;
-}
-
-public enum GAME_PROGROSS
-{
-    FREE = GameProgressType.FREE,
-    PREPARE = GameProgressType.PREPARE,
-    SELFCHECK = GameProgressType.SELFCHECK,
-    FREEZE = GameProgressType.FREEZE,
-    END = GameProgressType.BATTLE_VALIDATE
-}
-
-public class RobotTypeConfig
-{
-    public const int INFANTARY = RobotType.INFANTRY;
-    public const int HERO = RobotType.HERO;
-    public const int GUARD = RobotType.GUARD;
-}
-
 public enum CoreRecordType { Maim = -1 }
-
-public class StatusMachine_SubState
-{
-    public const int DEATH_SUPPORT = RobotDeathType.DeathInterval;
-    public const int DEATH_PUNISH = RobotDeathType.DeathByServerKill;
-}
-
-public enum RobotStateCode
-{
-    deathCountNorm = RobotDeathType.Normal,
-    deathAllowBackToBase = RobotDeathType.CanRelive,
-    deathCanReborn = RobotDeathType.Reliving
-}
 
 public enum RobotColor { Red = 1, Blue = 2 }
 
-public enum DamageType { FORBID_WARINING = HpChangeType.WARNING }
-
-public class BattleCommand
-{
-    public const int SC = UserID.CLIENTS_ALL;
-}
-
-public class ServiceEvents
-{
-    public const int REMOVEROBOTSESSION = ServiceID.Gate;
-    public const int ROBOTDREATH = ServiceID.Game;
-    public const int RECORDHP = ServiceID.Record;
-}
-
-public class ServiceDef
-{
-    public const int GATE = ServiceID.Gate;
-    public const int GAME = ServiceID.Game;
-    public const int RECORD = ServiceID.Record;
-}
-
-public class Prior
-{
-    public const int Communicate = UserID.CLIENTS_ALL;
-}
-
-public enum HurtState { fall = HpChangeType.RECOVER_SAPPER }
-
-public enum E_SERVER_PROGRESS { PROGRESS_Gaming = GameProgressType.BATTLE }
-
-public enum ProgressState { START = GameProgressType.BATTLE }
-
-public enum RobotMainStatus { DEAD = RecordType.ROBOT_DEATH }

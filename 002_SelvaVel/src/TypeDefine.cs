@@ -47,17 +47,6 @@ public class HpChangeType
     public const int RECOVER_RFID = 14;// RFID回复
     public const int RECOVER_AIRPORT = 15;// AIRPORT回复
     public const int SERVER_RESET = 16;// 服务器复位
-    public const int BULLET = HIT_BULLET;
-    public const int GOLF = HIT_GOLF;
-    public const int CRASH = HIT_CRASH;
-    public const int BEAM = HIT_GUN;
-    public const int ST_OVERPOWER = OVER_POWER;
-    public const int ST_OVERFREQ = OVER_FREQ;
-    public const int ST_OVERSPEED = OVER_SPEED;
-    public const int ST_HEAT = OVER_HEAT;
-    public const int ST_TIMEOUT = MODULE_OFFLINE;
-    public const int WifiOfflineOverTime = WIFI_OFFLINE;
-    public const int ServerKill = SERVER_KILL;
     /// <summary>
     /// Indexed directly by the HpChangeType code, so entry order must follow the codes 0-16.
     /// </summary>
@@ -173,12 +162,6 @@ public class RobotType
     public const byte BASESTATION = 0x80;
     public const byte ROBOT_BUT_BASE = 0xFE;
     public const byte ROBOT_TYPE_ALL = 0xFF;
-    public const byte Type_0_hero = HERO;
-    public const byte Type_1_engineer = SAPPER;
-    // The client's names.
-    public const byte HERO_GUARD = GUARD;
-    public const byte DRONE = AIRPLANE;
-    public const byte DEAD = INVALID;
 
 }
 #endregion
