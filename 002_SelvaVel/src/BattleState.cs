@@ -32,7 +32,7 @@ public class BattleState : ProgressBaseState
         // result rule is applied.
         if (!(m_time < (float)ServerProgressConfig.BattleTime))
         {
-            m_time -= (float)ServerProgressConfig.BattleTime;
+            m_time -= ServerProgressConfig.BattleTime;
             m_parent.SetState(typeof(BattleValidateState), false);
         }
     }

@@ -171,7 +171,7 @@ public class BattleValidateState : ProgressBaseState
         ev.gameInfoData.blue_college_name = m_data.teamInfo[1].college_name;
         ev.gameInfoData.blue_college_logo = m_data.teamInfo[1].college_logo;
         ev.gameInfoData.blue_score = m_data.teamInfo[1].score;
-        ev.gameInfoData.winner_team = (int)m_data.Winner;
+        ev.gameInfoData.winner_team = m_data.Winner;
         ev.gameInfoData.win_reason = m_data.WinReason;
         // The duration recorded here is the battle clock, unlike gameLast, which is wall-clock
         // time.

@@ -148,7 +148,7 @@ public class DataSyncManager : GameServiceObject
         robotsSyncData.wifiModule = m_data.robots[userid].wifiModule;
 
         //RFID
-        robotsSyncData.rfidNum = (byte)m_data.robots[userid].rfidNum;
+        robotsSyncData.rfidNum = m_data.robots[userid].rfidNum;
         robotsSyncData.rfid0 = m_data.robots[userid].rfid0;
         robotsSyncData.rfid1 = m_data.robots[userid].rfid1;
 
@@ -168,7 +168,7 @@ public class DataSyncManager : GameServiceObject
         robotsSyncData.uwbNum = m_data.robots[userid].uwbNum;
         robotsSyncData.uwb = m_data.robots[userid].uwb;
         //strike
-        robotsSyncData.strikeNum = (byte)(m_data.robots[userid].amorNum);
+        robotsSyncData.strikeNum = m_data.robots[userid].amorNum;
         robotsSyncData.strike0 = m_data.robots[userid].strike0;
         robotsSyncData.strike1 = m_data.robots[userid].strike1;
         robotsSyncData.strike2 = m_data.robots[userid].strike2;
@@ -180,7 +180,7 @@ public class DataSyncManager : GameServiceObject
         robotsSyncData.strike8 = m_data.robots[userid].strike8;
         robotsSyncData.strike9 = m_data.robots[userid].strike9;
         //Camera
-        robotsSyncData.cameraNum = (byte)m_data.robots[userid].cameraTxNum;
+        robotsSyncData.cameraNum = m_data.robots[userid].cameraTxNum;
         robotsSyncData.camera = m_data.robots[userid].camera;
         // Recover
         robotsSyncData.RebornRFID = m_data.robots[userid].RebornRFID;

@@ -20,7 +20,7 @@ public class FreezeState : ProgressBaseState
         m_data.leftTime = ServerProgressConfig.FreezeTime - m_data.passTime;
         if (!(m_time < (float)ServerProgressConfig.FreezeTime))
         {
-            m_time -= (float)ServerProgressConfig.FreezeTime;
+            m_time -= ServerProgressConfig.FreezeTime;
             m_parent.SetState(typeof(BattleState));
         }
     }

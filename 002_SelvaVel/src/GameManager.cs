@@ -57,7 +57,7 @@ public class GameManager : GameServiceObject
         {
             m_frameTime--;
             m_passTime++;
-            Shell.LogWarning("FPS : {0}", (float)m_frameCount / (float)m_passTime);
+            Shell.LogWarning("FPS : {0}", m_frameCount / (float)m_passTime);
         }
         m_frameCount++;
     }

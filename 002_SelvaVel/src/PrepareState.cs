@@ -18,7 +18,7 @@ public class PrepareState : ProgressBaseState
         m_data.leftTime = ServerProgressConfig.PrepareTime - m_data.passTime;
         if (!(m_time < (float)ServerProgressConfig.PrepareTime))
         {
-            m_time -= (float)ServerProgressConfig.PrepareTime;
+            m_time -= ServerProgressConfig.PrepareTime;
             m_parent.SetState(typeof(SelfcheckState));
         }
     }

@@ -26,7 +26,7 @@ public static class ProtoV3Encoder
         proto.flag = 0x5A;
         proto.datalen = (UInt16)(protodatalen);
         proto.seqnum = 0;
-        UserIDConvertor.GetRobotTypeAndID((int)ev.userid, ref proto.robot.type, ref proto.robot.id);
+        UserIDConvertor.GetRobotTypeAndID(ev.userid, ref proto.robot.type, ref proto.robot.id);
         proto.receiver.type = ev.module_type;
         proto.receiver.id = ev.module_id;
         proto.sender.type = 128;

@@ -181,8 +181,8 @@ public class RFIDManager : GameServiceObject
                 m_data.robotOnAttackRuneRFID1 = m_RobotMgr.robots[robotuid];
                 passTime_holdAttackRune1 = 0;
                 Shell.LogInfo("robots " + robotuid + " on Mainbuff 1's RFID");
-                RobotManager.Instance.AddBuffInTop((byte)UserID.ROBOTS_BLUE_ALL, "大能量正符");
-                RobotManager.Instance.AddBuffInTop((byte)UserID.ROBOTS_RED_ALL, "大能量反符");
+                RobotManager.Instance.AddBuffInTop(UserID.ROBOTS_BLUE_ALL, "大能量正符");
+                RobotManager.Instance.AddBuffInTop(UserID.ROBOTS_RED_ALL, "大能量反符");
             }
             else if (m_data.robotOnAttackRuneRFID1 == m_RobotMgr.robots[robotuid])
             {
@@ -197,8 +197,8 @@ public class RFIDManager : GameServiceObject
                 m_data.robotOnAttackRuneRFID2 = m_RobotMgr.robots[robotuid];
                 passTime_holdAttackRune2 = 0;
                 Shell.LogInfo("robots " + robotuid + " on Mainbuff 2's RFID");
-                RobotManager.Instance.AddBuffInTop((byte)UserID.ROBOTS_BLUE_ALL, "大能量反符");
-                RobotManager.Instance.AddBuffInTop((byte)UserID.ROBOTS_RED_ALL, "大能量正符");
+                RobotManager.Instance.AddBuffInTop(UserID.ROBOTS_BLUE_ALL, "大能量反符");
+                RobotManager.Instance.AddBuffInTop(UserID.ROBOTS_RED_ALL, "大能量正符");
             }
             else if (m_data.robotOnAttackRuneRFID2 == m_RobotMgr.robots[robotuid])
             {
@@ -406,8 +406,8 @@ public class RFIDManager : GameServiceObject
         if (passTime_holdAttackRune1 >= 2 && m_data.robotOnAttackRuneRFID1 != null)
         {
             Shell.LogInfo("robots " + m_data.robotOnAttackRuneRFID1.m_rdata.userid + " quit Mainbuff 1's RFID");
-            RobotManager.Instance.RemoveBuffInTop((byte)UserID.ROBOTS_BLUE_ALL, "大能量正符");
-            RobotManager.Instance.RemoveBuffInTop((byte)UserID.ROBOTS_RED_ALL, "大能量反符");
+            RobotManager.Instance.RemoveBuffInTop(UserID.ROBOTS_BLUE_ALL, "大能量正符");
+            RobotManager.Instance.RemoveBuffInTop(UserID.ROBOTS_RED_ALL, "大能量反符");
             m_data.robotOnAttackRuneRFID1 = null;
         }
 
@@ -415,8 +415,8 @@ public class RFIDManager : GameServiceObject
         if (passTime_holdAttackRune2 >= 2 && m_data.robotOnAttackRuneRFID2 != null)
         {
             Shell.LogInfo("robots " + m_data.robotOnAttackRuneRFID2.m_rdata.userid + " quit Mainbuff 2's RFID");
-            RobotManager.Instance.RemoveBuffInTop((byte)UserID.ROBOTS_BLUE_ALL, "大能量反符");
-            RobotManager.Instance.RemoveBuffInTop((byte)UserID.ROBOTS_RED_ALL, "大能量正符");
+            RobotManager.Instance.RemoveBuffInTop(UserID.ROBOTS_BLUE_ALL, "大能量反符");
+            RobotManager.Instance.RemoveBuffInTop(UserID.ROBOTS_RED_ALL, "大能量正符");
             m_data.robotOnAttackRuneRFID2 = null;
         }
     }

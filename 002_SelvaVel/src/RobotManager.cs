@@ -70,7 +70,7 @@ public class RobotManager : GameServiceObject
         if (this.m_gameMode != this.m_data.GameMode)
         {
             this.m_gameMode = this.m_data.GameMode;
-            if( this.m_gameMode ==  (int)GameMode.ICRA_GAME_MODE)
+            if( this.m_gameMode == GameMode.ICRA_GAME_MODE)
             {
                 if(this.m_icraRfidMoudle != null)
                 {
@@ -403,11 +403,11 @@ public class RobotManager : GameServiceObject
         switch ((OrderServerType)proto.orderServerType)
         {
             case OrderServerType.AddBuff:
-                AddBuffInTop(robotIndex, (int)proto.buffid);
+                AddBuffInTop(robotIndex, proto.buffid);
                 break;
 
             case OrderServerType.RemoveBuff:
-                RemoveBuffInTop(robotIndex, (int)proto.buffid);
+                RemoveBuffInTop(robotIndex, proto.buffid);
                 break;
 
             case OrderServerType.RemoveAllBuff:
@@ -419,7 +419,7 @@ public class RobotManager : GameServiceObject
     void OnHitReq(RecvProtoEvent ev)
     {
         on_hit_event_t hitData = (on_hit_event_t)ev.proto;
-        int robotIndex = (int)ev.userid;
+        int robotIndex = ev.userid;
         robots[robotIndex].Proc_OnHit(hitData.onHitType, hitData.armorNumber);
     }
 
@@ -427,7 +427,7 @@ public class RobotManager : GameServiceObject
     {
         pkg_robot_status_t robotStatus = (pkg_robot_status_t)ev.proto;
 
-        int rt_id = (int)ev.userid;
+        int rt_id = ev.userid;
         UpdateRobotUploadData(ev.userid, robotStatus.status);
     }
 
@@ -479,7 +479,7 @@ public class RobotManager : GameServiceObject
         rcEv.attackSrcData.y = m_data.robots[robotIndex].y;
         rcEv.attackSrcData.z = m_data.robots[robotIndex].z;
         rcEv.attackSrcData.yaw = m_data.robots[robotIndex].compass;
-        rcEv.attackSrcData.hitType = (int)proto.bullet_type;
+        rcEv.attackSrcData.hitType = proto.bullet_type;
         rcEv.attackSrcData.speed = proto.speed;
         PostEvent(EventDef.RecordEvent, rcEv);
     }

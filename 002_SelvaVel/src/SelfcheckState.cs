@@ -18,7 +18,7 @@ public class SelfcheckState : ProgressBaseState
         m_data.leftTime = ServerProgressConfig.SelfcheckTime - m_data.passTime;
         if (!(m_time < (float)ServerProgressConfig.SelfcheckTime))
         {
-            m_time -= (float)ServerProgressConfig.SelfcheckTime;
+            m_time -= ServerProgressConfig.SelfcheckTime;
             m_parent.SetState(typeof(FreezeState));
         }
     }

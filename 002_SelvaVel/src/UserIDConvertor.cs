@@ -87,7 +87,7 @@ public static class UserIDConvertor
             case 5:
             case 254:
             case 128:
-                if (_id > 0 && _id < 20) return (int)_id;
+                if (_id > 0 && _id < 20) return _id;
                 return 0;
             default:
                 break;
