@@ -11,7 +11,7 @@ public class AddHPStatPCTBuff : BattleRobotBuff
     public override void Start()
     {
         int hp = (int)(m_rdata.fixHp * m_percent);
-        int realAddHp = m_robot.ChangeBlood(hp, HpChangeType.RECOVER_RFID);
+        m_robot.ChangeBlood(hp, HpChangeType.RECOVER_RFID);
 
         RobotManager.Instance.RemoveBuffInTop(m_rdata.userid, this);
     }

@@ -10,7 +10,7 @@ public class AddHPStatValBuff : BattleRobotBuff
     /// </summary>
     public override void Start()
     {
-        int realAddHp = m_robot.ChangeBlood(m_recoverHP, HpChangeType.RECOVER_RFID);
+        m_robot.ChangeBlood(m_recoverHP, HpChangeType.RECOVER_RFID);
 
         RobotManager.Instance.RemoveBuffInTop(m_rdata.userid, this);
     }

@@ -33,7 +33,6 @@ public class ChallengeManager : GameServiceObject
     }
     private void OnTechRoboDeviceUploadReq(RecvProtoEvent ev)
     {
-        ProtoV3Header header = (ProtoV3Header)ev.header;
         int senderUserID = ev.userid;
         if (ev.proto == null)
             return;

@@ -10,7 +10,6 @@ public static class ProtoClientEncoder
 
         byte[] header = null;
         byte[] protodata= ProtoManager.StructToBytes(ev.proto);
-        int headerlen = ProtoManager.GetPCHeaderLen();
 
         ProtoClientHeader proto = new ProtoClientHeader();
         proto.prefix = 0xF1;

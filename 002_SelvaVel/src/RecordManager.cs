@@ -375,8 +375,6 @@ public class RecordManager : RecordServiceObject
         SrcCheckData param = _data as SrcCheckData;
         List<DamageSrcData> listDmg = param.listDmg;
         int deathRobotId = param.targetRobotId;
-        int deathTeamId = GetTeamId(deathRobotId);
-        float beHitTime = param.beHitTime;
         DamageSrcData _data_ = null;
         for (int i = listDmg.Count() - 1; i >= 0; --i)
         {

@@ -427,7 +427,6 @@ public class RobotManager : GameServiceObject
     {
         pkg_robot_status_t robotStatus = (pkg_robot_status_t)ev.proto;
 
-        int rt_id = ev.userid;
         UpdateRobotUploadData(ev.userid, robotStatus.status);
     }
 
@@ -822,11 +821,11 @@ public class RobotManager : GameServiceObject
         }else if((m_data.progress == 5 ||
                   m_data.progress == 6) && robots[ev.userid] != null && robots[ev.userid].m_rdata.m_robotStateMachine.JOINSTATE == false)
         {
-            OnLoginFaied(ev);
+            OnLoginFailed(ev);
         } else if ((m_data.progress == 5 ||
                      m_data.progress == 6) &&robots[ev.userid] == null)
         {
-            OnLoginFaied(ev);
+            OnLoginFailed(ev);
         }
         if (m_data.progress != 5 &&
            m_data.progress != 6)
@@ -866,7 +865,7 @@ public class RobotManager : GameServiceObject
         ServerClientManager.Instance.SendServerBaseSyncData(105);
     }
 
-    void OnLoginFaied(RobotLoginInitEvent ev)
+    void OnLoginFailed(RobotLoginInitEvent ev)
     {
         // A robot with no slot in this match has nothing to kick; its session is dropped alone.
         if (robots[ev.userid] == null)
