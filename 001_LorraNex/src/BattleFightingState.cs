@@ -10,12 +10,12 @@ public class BattleFightingState : ProgressBaseState
     /// </summary>
     public BattleFightingState(BattleState parent) : base(parent)
     {
-        m_data.GameProgressStatus = ProgressState.battling;
+        m_data.GameProgressStatus = GameProgressType.BATTLE;
 
         m_fightObj = MonoBehaviour.Instantiate(m_parent.prefabFighting, m_parent.transform, false);
         m_fightObj.transform.SetSiblingIndex(2);
         // The battle is recorded while it lasts.
-        ThreadPool.MainLoop.SendMessage((int)WSDMessage.VideoRecord, 1);
+        ThreadPool.MainLoop.SendMessage(MsgID.CMD_VIDEO_RECORD, 1);
     }
 
     /// <summary>
@@ -25,7 +25,7 @@ public class BattleFightingState : ProgressBaseState
     public override void OnDestroy()
     {
         MonoBehaviour.Destroy(m_fightObj);
-        ThreadPool.MainLoop.SendMessage((int)WSDMessage.VideoRecord, 0);
+        ThreadPool.MainLoop.SendMessage(MsgID.CMD_VIDEO_RECORD, 0);
 
         if(m_parent.battlePanel.destroySeq != null)
         {

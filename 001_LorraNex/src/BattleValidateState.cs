@@ -14,7 +14,7 @@ public class BattleValidateState : ProgressBaseState
     {
         m_panel = m_parent.battlePanel;
         m_data.GameCountDownTime = 0;
-        m_data.GameProgressStatus = StateProgressStatusDef.Progress_Status_Validate;
+        m_data.GameProgressStatus = GameProgressType.BATTLE_VALIDATE;
         // Sends 0 where FreezeState sends 1, so the freeze buff effect is switched off before the
         // buff widget is cleared.
         ThreadPool.MainLoop.SendMessage((ushort)InnerDef.InnerBattleFreezeStateShowBuffEffect, 0);

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using MDK;
 
 /// <summary>
 /// BUFF栏，用于UI显示BUFF

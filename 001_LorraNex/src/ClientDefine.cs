@@ -1,11 +1,7 @@
 /// <summary>
-/// Names that parts of the client use for the tables of MsgID.cs, DataManager.cs and the shared
+/// Names that parts of the client use for the tables of MsgID.cs and the shared
 /// TypeDefine.cs.
 /// </summary>
-namespace Cell { }
-
-namespace MDK { }
-
 namespace LantalixDataStruct
 {
     /// <summary>Robot ids lie below Max (red 1–8, blue 11–18).</summary>
@@ -21,52 +17,6 @@ public class InnerDef
 public class NetDef
 {
     public const int NetNewClientConnected = MsgID.CMD_CONNECT_SUCCESS;
-}
-
-public enum WSDMessage
-{
-    ResetAll = MsgID.CMD_RESET_ALL,
-    VideoRecord = MsgID.CMD_VIDEO_RECORD
-}
-
-public enum LOGIN_STATUS
-{
-    NOT_LOGIN = DataManager.LOGIN_STATUS_NORMAL,
-    LOGINED = DataManager.LOGIN_STATUS_LOGINED
-}
-
-public enum LoginState
-{
-    UNLOGIN = DataManager.LOGIN_STATUS_NORMAL,
-    LOGINED = DataManager.LOGIN_STATUS_LOGINED
-}
-
-public enum TEAM_ID { TEAM_BOTH = GameWinType.Tie }
-
-public class StateProgressStatusDef
-{
-    public const int Progress_Status_Free = GameProgressType.FREE;
-    public const int Progress_Status_Prepare = GameProgressType.PREPARE;
-    public const int Progress_Status_Selfchecking = GameProgressType.SELFCHECK;
-    public const int Progress_Status_Freeze = GameProgressType.FREEZE;
-    public const int Progress_Status_Validate = GameProgressType.BATTLE_VALIDATE;
-}
-
-public class ProgressState
-{
-    public const int battling = GameProgressType.BATTLE;
-}
-
-public enum GAME_STATUS { GAMING = GameProgressType.BATTLE }
-
-public enum GameProgress { WAITING = BattleState.Wait_Player_Ready }
-
-public enum DeathStatus
-{
-    Relive = RobotDeathType.Reliving,
-    CanReborn = RobotDeathType.CanRelive,
-    ShortDead = RobotDeathType.DeathInterval,
-    LongDead = RobotDeathType.DeathByServerKill
 }
 
 public class TypeDefine

@@ -162,19 +162,19 @@ public class DestroyedPanel : MonoBehaviour {
             m_subDeathType = m_data.rdata.robotStatus.deathSubState;
             switch(m_subDeathType)
             {
-                case (int)DeathStatus.LongDead:
+                case RobotDeathType.DeathByServerKill:
                     // Entering a substate without a countdown clears any leftover countdown text.
                     textSubDeathState.text = "不可复活";
                     textCountDown.text = string.Empty;
                     break;
-                case (int)DeathStatus.ShortDead:
+                case RobotDeathType.DeathInterval:
                     textSubDeathState.text = "不可复活";
                     break;
-                case (int)DeathStatus.CanReborn:
+                case RobotDeathType.CanRelive:
                     textSubDeathState.text = "可复活";
                     textCountDown.text = string.Empty;
                     break;
-                case (int)DeathStatus.Relive:
+                case RobotDeathType.Reliving:
                     textSubDeathState.text = "正在复活";
                     break;
                 default:

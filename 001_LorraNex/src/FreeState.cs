@@ -7,7 +7,7 @@ public class FreeState : ProgressBaseState
     public FreeState(BattleState parent)
         : base(parent)
     {
-        m_data.GameProgressStatus = StateProgressStatusDef.Progress_Status_Free;
+        m_data.GameProgressStatus = GameProgressType.FREE;
         // Overlay uses prefabReady and, like every stage overlay, sits at sibling index 2.
         m_freeObj = Object.Instantiate(parent.prefabReady, parent.transform, false) as GameObject;
         m_freeObj.transform.SetSiblingIndex(2);

@@ -7,7 +7,7 @@ public class FreezeState : ProgressBaseState
     public FreezeState(BattleState parent)
         : base(parent)
     {
-        m_data.GameProgressStatus = StateProgressStatusDef.Progress_Status_Freeze;
+        m_data.GameProgressStatus = GameProgressType.FREEZE;
         // Index 2 keeps the freeze overlay at the same draw depth as the other stage overlays.
         m_freezeObj = Object.Instantiate(m_parent.prefabFreeze, m_parent.transform, false) as GameObject;
         m_freezeObj.transform.SetSiblingIndex(2);

@@ -80,7 +80,7 @@ public class LoginWidget : MonoBehaviour
         if (m_loginState != m_data.LoginStatus)
         {
             m_loginState = m_data.LoginStatus;
-            if (m_loginState == (int)LoginState.UNLOGIN)
+            if (m_loginState == DataManager.LOGIN_STATUS_NORMAL)
             {
                 imgSig.gameObject.SetActive(false);
                 
@@ -91,7 +91,7 @@ public class LoginWidget : MonoBehaviour
 
                 OnLoginStatus("未登录");
             }
-            else if (m_loginState == (int)LoginState.LOGINED)
+            else if (m_loginState == DataManager.LOGIN_STATUS_LOGINED)
             {
                 btnLogin.transform.Find("Text").GetComponent<Text>().text = "Logout";
                 imgSig.gameObject.SetActive(true);

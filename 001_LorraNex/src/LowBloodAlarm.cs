@@ -19,7 +19,7 @@ public class LowBloodAlarm : MonoBehaviour {
     {
         // The alarm runs only while gaming with non-zero current and full health; otherwise any
         // running flash is stopped.
-        if(m_data.rdata.curHP != 0 && m_data.rdata.fixHP != 0 && m_data.GameProgressStatus == (int)GAME_STATUS.GAMING)
+        if(m_data.rdata.curHP != 0 && m_data.rdata.fixHP != 0 && m_data.GameProgressStatus == GameProgressType.BATTLE)
         {
             // The threshold is 20% of fixHP rounded down. With fixHP 500, the flash starts at 100
             // or below.

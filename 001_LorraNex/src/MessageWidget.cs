@@ -1,4 +1,3 @@
-using Cell;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

@@ -169,9 +169,9 @@ public class NetManager{
         Debug.Log("Disconnect Server");
         ThreadPool.NetLoop.PostMessage(MsgID.CMD_STOP_LISTEN_UDP);
 
-        if (m_data.LoginStatus == (int)LOGIN_STATUS.LOGINED)
+        if (m_data.LoginStatus == DataManager.LOGIN_STATUS_LOGINED)
         {
-            m_data.LoginStatus = (int)LOGIN_STATUS.NOT_LOGIN;
+            m_data.LoginStatus = DataManager.LOGIN_STATUS_NORMAL;
         }
         ThreadPool.MainLoop.SendMessage(MsgID.CMD_RESET_ALL);
     }

@@ -7,7 +7,7 @@ public class PrepareState : ProgressBaseState
     public PrepareState(BattleState parent)
         : base(parent)
     {
-        m_data.GameProgressStatus = StateProgressStatusDef.Progress_Status_Prepare;
+        m_data.GameProgressStatus = GameProgressType.PREPARE;
         m_preObj = Object.Instantiate(m_parent.prefabPreparing, m_parent.transform, false) as GameObject;
         // Every stage overlay goes to sibling index 2, so each draws at the same depth.
         m_preObj.transform.SetSiblingIndex(2);

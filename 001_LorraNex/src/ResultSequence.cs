@@ -76,7 +76,7 @@ public class ResultSequence
     void OnPlayResultImage()
     {
         // The draw is tested first, so TEAM_BOTH is never compared with the client team.
-        if (m_data.WinTeamID == (byte)TEAM_ID.TEAM_BOTH)
+        if (m_data.WinTeamID == GameWinType.Tie)
         {
             m_curObj = Object.Instantiate(prefabTie, m_parent, false);
         }

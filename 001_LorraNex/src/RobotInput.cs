@@ -164,7 +164,7 @@ public class RobotInput : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if(m_data.GameProgressStatus == (int)GameProgress.WAITING)
+        if(m_data.GameProgressStatus == BattleState.Wait_Player_Ready)
         {
             return;
         }

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Cell;
 
 /// <summary>
 /// Picks one full-screen overlay from the robot's survival state and death sub-state, keeping at

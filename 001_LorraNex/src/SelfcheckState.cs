@@ -7,7 +7,7 @@ public class SelfcheckState : ProgressBaseState
     public SelfcheckState(BattleState parent)
         : base(parent)
     {
-        m_data.GameProgressStatus = StateProgressStatusDef.Progress_Status_Selfchecking;
+        m_data.GameProgressStatus = GameProgressType.SELFCHECK;
         m_selfObj = Object.Instantiate(m_parent.prefabSelfchecking, m_parent.transform, false) as GameObject;
         // Sibling index 2 matches the other stage overlays, so they draw at one fixed depth.
         m_selfObj.transform.SetSiblingIndex(2);

@@ -30,8 +30,8 @@ public class VideoPanel : MonoBehaviour
 		void Start ()
 		{
 				
-				ThreadPool.MainLoop.RegisterMessage ((int)WSDMessage.ResetAll, (System.Action)OnResetAll);
-				ThreadPool.MainLoop.RegisterMessage ((int)WSDMessage.VideoRecord, (System.Action<int>)OnVideoRecord);
+				ThreadPool.MainLoop.RegisterMessage (MsgID.CMD_RESET_ALL, (System.Action)OnResetAll);
+				ThreadPool.MainLoop.RegisterMessage (MsgID.CMD_VIDEO_RECORD, (System.Action<int>)OnVideoRecord);
 				
 				bPlaying = false;
 
@@ -69,8 +69,8 @@ public class VideoPanel : MonoBehaviour
 
 		void OnDestroy ()
 		{
-				ThreadPool.MainLoop.RemoveMessage ((int)WSDMessage.ResetAll);
-				ThreadPool.MainLoop.RemoveMessage ((int)WSDMessage.VideoRecord);
+				ThreadPool.MainLoop.RemoveMessage (MsgID.CMD_RESET_ALL);
+				ThreadPool.MainLoop.RemoveMessage (MsgID.CMD_VIDEO_RECORD);
 		}
 	
 		/// <summary>

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Cell;
 
 /// <summary>
 /// Countdown overlay that reads the revive time once at start and counts it down locally.

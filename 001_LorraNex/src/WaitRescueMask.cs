@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Cell;
 
 /// <summary>
 /// Placeholder behaviour with no logic of its own.
