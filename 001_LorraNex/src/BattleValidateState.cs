@@ -17,7 +17,7 @@ public class BattleValidateState : ProgressBaseState
         m_data.GameProgressStatus = GameProgressType.BATTLE_VALIDATE;
         // Sends 0 where FreezeState sends 1, so the freeze buff effect is switched off before the
         // buff widget is cleared.
-        ThreadPool.MainLoop.SendMessage((ushort)InnerDef.InnerBattleFreezeStateShowBuffEffect, 0);
+        ThreadPool.MainLoop.SendMessage(InnerDef.InnerBattleFreezeStateShowBuffEffect, 0);
         m_parent.battlePanel.buffWidget.ClearAll();
     }
 

@@ -30,49 +30,49 @@ public class DeviceItem : MonoBehaviour
         bool refresh = false;
         switch (moduleType)
         {
-            case (byte)TypeDefine.HitDevice:// hit
+            case TypeDefine.HitDevice:// hit
                 if (status != m_data.rdata.robotModule.strike[index])
                 {
                     status = m_data.rdata.robotModule.strike[index];
                     refresh = true;
                 }
                 break;
-            case (byte)TypeDefine.ShootSpeedDevice:// shoot speed
+            case TypeDefine.ShootSpeedDevice:// shoot speed
                 if (status != m_data.rdata.robotModule.shooterDetect[index])
                 {
                     status = m_data.rdata.robotModule.shooterDetect[index];
                     refresh = true;
                 }
                 break;
-            case (byte)TypeDefine.HpDevice:// hp
+            case TypeDefine.HpDevice:// hp
                 if (status != m_data.rdata.robotModule.blood[index])
                 {
                     status = m_data.rdata.robotModule.blood[index];
                     refresh = true;
                 }
                 break;
-            case (byte)TypeDefine.RFIDDevice://rfid
+            case TypeDefine.RFIDDevice://rfid
                 if (status != m_data.rdata.robotModule.rfid[index])
                 {
                     status = m_data.rdata.robotModule.rfid[index];
                     refresh = true;
                 }
                 break;
-            case (byte)TypeDefine.UWBDevice://uwb
+            case TypeDefine.UWBDevice://uwb
                 if (status != m_data.rdata.robotModule.uwb)
                 {
                     status = m_data.rdata.robotModule.uwb;
                     refresh = true;
                 }
                 break;
-            case (byte)TypeDefine.Camera:// camera
+            case TypeDefine.Camera:// camera
                 if (status != m_data.rdata.robotModule.camera)
                 {
                     status = m_data.rdata.robotModule.camera;
                     refresh = true;
                 }
                 break;
-            case (byte)TypeDefine.WifiDevice://wifi
+            case TypeDefine.WifiDevice://wifi
                 if (status != m_data.rdata.robotModule.wifiModule)
                 {
                     status = m_data.rdata.robotModule.wifiModule;
@@ -113,25 +113,25 @@ public class DeviceItem : MonoBehaviour
 
         switch (moduleType)
         {
-            case (byte)TypeDefine.HitDevice://hit
+            case TypeDefine.HitDevice://hit
                 txt_label.text = "装甲" + (number + 1);
                 break;
-            case (byte)TypeDefine.ShootSpeedDevice://shoot speed
+            case TypeDefine.ShootSpeedDevice://shoot speed
                 txt_label.text = "测速" + (number + 1);
                 break;
-            case (byte)TypeDefine.HpDevice://hp
+            case TypeDefine.HpDevice://hp
                 txt_label.text = "血条" + (number + 1);
                 break;
-            case (byte)TypeDefine.RFIDDevice:// rfid
+            case TypeDefine.RFIDDevice:// rfid
                 txt_label.text = "RFID" + (number + 1);
                 break;
-            case (byte)TypeDefine.UWBDevice://uwb
+            case TypeDefine.UWBDevice://uwb
                 txt_label.text = "UWB" + (number + 1);
                 break;
-            case (byte)TypeDefine.Camera://camera
+            case TypeDefine.Camera://camera
                 txt_label.text = "图传" + (number + 1);
                 break;
-            case (byte)TypeDefine.WifiDevice://wifi
+            case TypeDefine.WifiDevice://wifi
                 txt_label.text = "WIFI" + (number + 1);
                 break;
             default:

@@ -9,7 +9,7 @@ public class FreeState : ProgressBaseState
     {
         m_data.GameProgressStatus = GameProgressType.FREE;
         // Overlay uses prefabReady and, like every stage overlay, sits at sibling index 2.
-        m_freeObj = Object.Instantiate(parent.prefabReady, parent.transform, false) as GameObject;
+        m_freeObj = Object.Instantiate(parent.prefabReady, parent.transform, false);
         m_freeObj.transform.SetSiblingIndex(2);
     }
 

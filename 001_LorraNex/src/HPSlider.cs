@@ -55,7 +55,7 @@ public class HPSlider : MonoBehaviour {
                 imgNowHP.fillAmount = 1f;
             }
             else {
-                float fillAmount = (float)m_data.rdata.curHP / (float)m_data.rdata.fixHP;
+                float fillAmount = m_data.rdata.curHP / (float)m_data.rdata.fixHP;
                 imgNowHP.fillAmount = fillAmount;
             }
             //设置颜色

@@ -134,11 +134,11 @@ public class HeadShootInfo : MonoBehaviour {
     void GetCurTypeSprite() {
         if (robotid < 10) {
             switch (robotType) {
-                case (int)RobotType.HERO:
+                case RobotType.HERO:
                     img_alive = topwidget.red_hero;
                     img_dead = topwidget.gray_hero;
                     break;
-                case (int)RobotType.SAPPER:
+                case RobotType.SAPPER:
                     img_alive = topwidget.red_sapper;
                     img_dead = topwidget.gray_sapper;
                     break;
@@ -159,11 +159,11 @@ public class HeadShootInfo : MonoBehaviour {
         }
         else {
             switch (robotType) {
-                case (int)RobotType.HERO:
+                case RobotType.HERO:
                     img_alive = topwidget.blue_hero;
                     img_dead = topwidget.gray_hero;
                     break;
-                case (int)RobotType.SAPPER:
+                case RobotType.SAPPER:
                     img_alive = topwidget.blue_sapper;
                     img_dead = topwidget.gray_sapper;
                     break;

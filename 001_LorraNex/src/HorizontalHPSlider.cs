@@ -67,7 +67,7 @@ public class HorizontalHPSlider : MonoBehaviour {
             m_curHP = baseRobotData.curHP;
             textCurHP.text = string.Empty + m_curHP;
             // fixHP of 0 makes this division give infinity or NaN.
-            float fillAmount = (float)baseRobotData.curHP / (float)baseRobotData.fixHP;
+            float fillAmount = baseRobotData.curHP / (float)baseRobotData.fixHP;
             imgSlider.fillAmount = fillAmount;
         }
     }

@@ -49,7 +49,7 @@ public class LoginManager : MonoBehaviour
         }
 
         ThreadPool.MainLoop.RegisterMessage(ProtoDef.LoginClientAck, new Action<ClientLoginAck>(OnLoginResult));
-        ThreadPool.MainLoop.RegisterMessage((ushort)NetDef.NetNewClientConnected, new Action<TcpClient>(OnConnectSuccess));
+        ThreadPool.MainLoop.RegisterMessage(NetDef.NetNewClientConnected, new Action<TcpClient>(OnConnectSuccess));
     }
 
     // Update is called once per frame
@@ -163,22 +163,22 @@ public class LoginManager : MonoBehaviour
             Debug.Log("Login : Success");
             NetManager.Instance.StartListenUDPPort();
             m_data.LoginStatus = DataManager.LOGIN_STATUS_LOGINED;
-            ThreadPool.MainLoop.SendMessage((ushort)InnerDef.InnerLoginManagerLoginPanelLoginResult, "登录成功");
+            ThreadPool.MainLoop.SendMessage(InnerDef.InnerLoginManagerLoginPanelLoginResult, "登录成功");
         }
         else if (loginack.result == 1)
         {
             Debug.Log("Login : Failed With Already Exists");
-            ThreadPool.MainLoop.SendMessage((ushort)InnerDef.InnerLoginManagerLoginPanelLoginResult, "登录角色已存在");
+            ThreadPool.MainLoop.SendMessage(InnerDef.InnerLoginManagerLoginPanelLoginResult, "登录角色已存在");
         }
         else if (loginack.result == 2)
         {
             Debug.Log("Login : Failed With Server Denied");
-            ThreadPool.MainLoop.SendMessage((ushort)InnerDef.InnerLoginManagerLoginPanelLoginResult, "服务器拒绝");
+            ThreadPool.MainLoop.SendMessage(InnerDef.InnerLoginManagerLoginPanelLoginResult, "服务器拒绝");
         }
         else       //返回未知
         {
             Debug.Log("Login : Failed With Unknown Error");
-            ThreadPool.MainLoop.SendMessage((ushort)InnerDef.InnerLoginManagerLoginPanelLoginResult, "未知错误");
+            ThreadPool.MainLoop.SendMessage(InnerDef.InnerLoginManagerLoginPanelLoginResult, "未知错误");
         }
 
         // After any result, manual mode is cleared. A failed login then retries from Login.bin

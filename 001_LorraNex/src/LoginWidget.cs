@@ -45,7 +45,7 @@ public class LoginWidget : MonoBehaviour
 
         btnLogin.onClick.AddListener(OnBtnClick_Login);
 
-        ThreadPool.MainLoop.RegisterMessage((int)MsgID.LoginStatus, (System.Action<string>)OnLoginStatus);
+        ThreadPool.MainLoop.RegisterMessage(MsgID.LoginStatus, (System.Action<string>)OnLoginStatus);
     }
 
     void OnLoginStatus(string str)

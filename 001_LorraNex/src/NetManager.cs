@@ -114,7 +114,7 @@ public class NetManager{
         ProtoClientHeader clientheader = new ProtoClientHeader();
         // The frame is header then payload, so a 10-byte payload gives a buffer of header size
         // plus 10. datalen holds only the payload length, cut to 16 bits.
-        clientheader.prefix = (byte)0xf1;
+        clientheader.prefix = 0xf1;
         clientheader.protoid = (ushort)msgid;                                         // 压入命令
         clientheader.datalen = (ushort)data.Length;                                   // 压入数据长度
         clientheader.sender_id = DataManager.Instance.ClientUserID;                                   // 客户can软件的id是0,web的用户ID

@@ -59,7 +59,7 @@ public class PieWidget : MonoBehaviour {
         {
             // Values within 0.00001 of zero get no slice.
             if (m_list[i] > -0.00001 && m_list[i] < 0.00001) continue;
-            piesObj[i] = Instantiate(prefabImgPie, piesView.transform, false) as GameObject;
+            piesObj[i] = Instantiate(prefabImgPie, piesView.transform, false);
             Image img = piesObj[i].GetComponent<Image>();
             img.color = colors[i];
             // Each slice starts where the previous ones ended, because angle accumulates all

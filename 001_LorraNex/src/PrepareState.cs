@@ -8,7 +8,7 @@ public class PrepareState : ProgressBaseState
         : base(parent)
     {
         m_data.GameProgressStatus = GameProgressType.PREPARE;
-        m_preObj = Object.Instantiate(m_parent.prefabPreparing, m_parent.transform, false) as GameObject;
+        m_preObj = Object.Instantiate(m_parent.prefabPreparing, m_parent.transform, false);
         // Every stage overlay goes to sibling index 2, so each draws at the same depth.
         m_preObj.transform.SetSiblingIndex(2);
     }

@@ -73,7 +73,7 @@ public class ResultAddingBlood : MonoBehaviour
             // 血量条增加
             if (imgSlider != null)
             {
-                imgSlider.fillAmount = (float)m_curHp / (float)m_maxHp;
+                imgSlider.fillAmount = m_curHp / (float)m_maxHp;
             }
 
             // 血量显示添加

@@ -36,7 +36,7 @@ public class ResultRobotInfo : MonoBehaviour
     {
         switch (type)
         {
-            case (byte)RobotType.HERO:
+            case RobotType.HERO:
                 {
                     // Sprites treat IDs 1–5 as red and every other ID as blue.
                     if (RobotID >= 1 && RobotID <= 5)
@@ -49,7 +49,7 @@ public class ResultRobotInfo : MonoBehaviour
                     }
                     break;
                 }
-            case (byte)RobotType.INFANTRY:
+            case RobotType.INFANTRY:
                 {
                     if (RobotID >= 1 && RobotID <= 5)
                     {
@@ -61,7 +61,7 @@ public class ResultRobotInfo : MonoBehaviour
                     }
                     break;
                 }
-            case (byte)RobotType.SAPPER:
+            case RobotType.SAPPER:
                 {
                     if (RobotID >= 1 && RobotID <= 5)
                     {
@@ -86,7 +86,7 @@ public class ResultRobotInfo : MonoBehaviour
     void Start()
     {
         // Rows of type DEAD keep the prefab's name text.
-        if (m_robotType != (byte)RobotType.INVALID)
+        if (m_robotType != RobotType.INVALID)
         {
             // 设置机器人名字
             if (RobotID >= 1 && RobotID <= 8)

@@ -55,11 +55,11 @@ public class RobotDeathSequence
 
     private void OnWarningLevel3()
     {
-        warningLevel3 = Object.Instantiate(prefabWarningLevel3, m_parent, false) as GameObject;
+        warningLevel3 = Object.Instantiate(prefabWarningLevel3, m_parent, false);
     }
 
     private void OnShowDeathPanel()
     {
-        destroyPanel = Object.Instantiate(prefabDestroyPanel, m_parent, false) as GameObject;
+        destroyPanel = Object.Instantiate(prefabDestroyPanel, m_parent, false);
     }
 }

@@ -206,7 +206,7 @@ public class RobotInput : MonoBehaviour
 
             // The serial write happens on the port thread; the snapshot is handed over as the
             // message argument.
-            ThreadPool.PortLoop.PostMessage((int)MsgID.SendInputStatus, new object[] { obj });
+            ThreadPool.PortLoop.PostMessage(MsgID.SendInputStatus, new object[] { obj });
         }
     }
 }

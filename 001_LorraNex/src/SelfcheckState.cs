@@ -8,7 +8,7 @@ public class SelfcheckState : ProgressBaseState
         : base(parent)
     {
         m_data.GameProgressStatus = GameProgressType.SELFCHECK;
-        m_selfObj = Object.Instantiate(m_parent.prefabSelfchecking, m_parent.transform, false) as GameObject;
+        m_selfObj = Object.Instantiate(m_parent.prefabSelfchecking, m_parent.transform, false);
         // Sibling index 2 matches the other stage overlays, so they draw at one fixed depth.
         m_selfObj.transform.SetSiblingIndex(2);
     }

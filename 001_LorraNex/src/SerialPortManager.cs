@@ -44,16 +44,16 @@ public class SerialPortManager
     {
         Debug.Log("SerialPortManager");
         m_isConnected = false;
-        ThreadPool.MainLoop.RegisterMessage((int)MsgID.PortStatus, (System.Action<string>)OnUpdatePortStatus);
+        ThreadPool.MainLoop.RegisterMessage(MsgID.PortStatus, (System.Action<string>)OnUpdatePortStatus);
     }
     public void OpenPort(string portname)
     {
-        ThreadPool.PortLoop.PostMessage((int)MsgID.OpenPort, new object[] { portname });
+        ThreadPool.PortLoop.PostMessage(MsgID.OpenPort, new object[] { portname });
     }
 
     public void ClosePort()
     {
-        ThreadPool.PortLoop.PostMessage((int)MsgID.ClosePort, new object[] { });
+        ThreadPool.PortLoop.PostMessage(MsgID.ClosePort, new object[] { });
     }
 
     /// <summary>

@@ -37,10 +37,10 @@ public class SerialPortThread : WorkerThread
     {
         m_protoMgr = ProtoManager.Instance;
 
-        m_loop.RegisterMessage((int)MsgID.OpenPort, (System.Action<string>)OnOpenPort);
-        m_loop.RegisterMessage((int)MsgID.ClosePort, (System.Action)OnClosePort);
-        m_loop.RegisterMessage((int)MsgID.SendProto, (System.Action<byte[]>)OnSendProto);
-        m_loop.RegisterMessage((int)MsgID.SendInputStatus, (System.Action<Input_Device_Status>)OnSendInputStatus);
+        m_loop.RegisterMessage(MsgID.OpenPort, (System.Action<string>)OnOpenPort);
+        m_loop.RegisterMessage(MsgID.ClosePort, (System.Action)OnClosePort);
+        m_loop.RegisterMessage(MsgID.SendProto, (System.Action<byte[]>)OnSendProto);
+        m_loop.RegisterMessage(MsgID.SendInputStatus, (System.Action<Input_Device_Status>)OnSendInputStatus);
         
 
         Message msg = null;
@@ -56,7 +56,7 @@ public class SerialPortThread : WorkerThread
                     Thread.Sleep(0);
                     continue;
                 }
-                if (msg.id == (int)MsgID.Quit)
+                if (msg.id == MsgID.Quit)
                 {
                     OnQuitThread();
                     break;
@@ -117,7 +117,7 @@ public class SerialPortThread : WorkerThread
             Thread.Sleep(100);
             m_curPort.Open();
             // SerialPortManager strips this exact "Connected : " prefix to get the port name.
-            ThreadPool.MainLoop.PostMessage((int)MsgID.PortStatus, "Connected : " + portname);
+            ThreadPool.MainLoop.PostMessage(MsgID.PortStatus, "Connected : " + portname);
 
         }
         catch (Exception ex)
@@ -128,7 +128,7 @@ public class SerialPortThread : WorkerThread
                 m_curPort.Dispose();
             }
             m_curPort = null;
-            ThreadPool.MainLoop.PostMessage((int)MsgID.PortStatus, "OpenFailed : " + portname);
+            ThreadPool.MainLoop.PostMessage(MsgID.PortStatus, "OpenFailed : " + portname);
         }
     }
 
@@ -139,7 +139,7 @@ public class SerialPortThread : WorkerThread
     {
         if (m_curPort == null)
         {
-            ThreadPool.MainLoop.PostMessage((int)MsgID.PortStatus, "Disconnected : Exception");
+            ThreadPool.MainLoop.PostMessage(MsgID.PortStatus, "Disconnected : Exception");
             return;
         }
         string portName = string.Empty;
@@ -157,7 +157,7 @@ public class SerialPortThread : WorkerThread
         }
         catch { }
         m_curPort = null;
-        ThreadPool.MainLoop.PostMessage((int)MsgID.PortStatus, "Disconnected : " + portName);
+        ThreadPool.MainLoop.PostMessage(MsgID.PortStatus, "Disconnected : " + portName);
     }
 
     /// <summary>
@@ -208,7 +208,7 @@ public class SerialPortThread : WorkerThread
         Array.Copy(hdrArr, sendbytes, hdrArr.Length);
 
         Data_Body_Prefix bodyhdr = new Data_Body_Prefix();
-        bodyhdr.cmd_id = (ushort)ProtoDef.C2R_Input_Device_Status;
+        bodyhdr.cmd_id = ProtoDef.C2R_Input_Device_Status;
         // Input frames always carry sequence number 0.
         bodyhdr.sequence_number = 0;
         byte[] bodyhdrArr = NetManager.Instance.StructToBytes(bodyhdr);

@@ -122,7 +122,7 @@ public class TeamateHeadHP : MonoBehaviour
             }
             else
             {
-                hpslider.fillAmount = (float)m_hp / (float)m_maxHp;
+                hpslider.fillAmount = m_hp / (float)m_maxHp;
             }
 
             if(m_hp == 0)

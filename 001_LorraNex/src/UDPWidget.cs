@@ -31,7 +31,7 @@ public class UDPWidget : MonoBehaviour
         if (m_listen == true)
         {
             //stop udp listen
-            ThreadPool.NetLoop.PostMessage((int)MsgID.StopUDPListen, new object[] { });
+            ThreadPool.NetLoop.PostMessage(MsgID.StopUDPListen, new object[] { });
             imgSig.color = Color.white;
             m_listen = !m_listen;
             btnStartListen.GetComponentInChildren<Text>().text = "StartListen";
@@ -39,7 +39,7 @@ public class UDPWidget : MonoBehaviour
         else
         {
             //start udp listen
-            ThreadPool.NetLoop.PostMessage((int)MsgID.StartUDPListen, new object[] { });
+            ThreadPool.NetLoop.PostMessage(MsgID.StartUDPListen, new object[] { });
             imgSig.color = Color.green;
 
             m_listen = !m_listen;

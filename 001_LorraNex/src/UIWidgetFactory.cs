@@ -68,7 +68,7 @@ public class UIWidgetFactory
 				var prefab = (GameObject)Resources.Load (prefabPath_TabPanel);
 				// worldPositionStays false keeps the prefab's own RectTransform layout relative to
 				// the new parent.
-				GameObject tabPanel = (GameObject)GameObject.Instantiate (prefab, Instance.m_canvas, false);
+				GameObject tabPanel = GameObject.Instantiate (prefab, Instance.m_canvas, false);
 				tabPanel.GetComponent<RectTransform> ().anchoredPosition = Vector2.zero;
 				tabPanel.SetActive (false);
 				return tabPanel;
@@ -77,7 +77,7 @@ public class UIWidgetFactory
 		public static GameObject CreateSetModulePanel ()
 		{
 				var prefab = (GameObject)Resources.Load (prefabPath_SetModulePanel);
-				GameObject setModulePanel = (GameObject)GameObject.Instantiate (prefab, Instance.m_canvas, false);
+				GameObject setModulePanel = GameObject.Instantiate (prefab, Instance.m_canvas, false);
 				setModulePanel.GetComponent<RectTransform> ().anchoredPosition = Vector2.zero;
 				setModulePanel.SetActive (false);
 				return setModulePanel;
@@ -86,7 +86,7 @@ public class UIWidgetFactory
 		public GameObject CreateTopWidget ()
 		{
 				var prefab = (GameObject)Resources.Load (prefabPath_TopWidget);
-				GameObject widget = (GameObject)GameObject.Instantiate (prefab, m_battlePanel, false);
+				GameObject widget = GameObject.Instantiate (prefab, m_battlePanel, false);
 				return widget;
 		}
 
@@ -99,8 +99,8 @@ public class UIWidgetFactory
 				var prefab1 = (GameObject)Resources.Load (prefabPath_redBaseHp);
 				var prefab2 = (GameObject)Resources.Load (prefabPath_blueBaseHp);
 
-				GameObject widget1 = (GameObject)GameObject.Instantiate (prefab1, m_battlePanel, false);
-				GameObject widget2 = (GameObject)GameObject.Instantiate (prefab2, m_battlePanel, false);
+				GameObject widget1 = GameObject.Instantiate (prefab1, m_battlePanel, false);
+				GameObject widget2 = GameObject.Instantiate (prefab2, m_battlePanel, false);
 
 		}
 
@@ -111,35 +111,35 @@ public class UIWidgetFactory
 		public GameObject CreateHPAndOtherDataWidgets ()
 		{
 				var prefab = (GameObject)Resources.Load (prefabPath_HPAndOtherDataWidget);
-				GameObject widget = (GameObject)GameObject.Instantiate (prefab, m_leftSlice, false);
+				GameObject widget = GameObject.Instantiate (prefab, m_leftSlice, false);
 				return widget;
 		}
 
 		public GameObject CreateIdentifierWidget ()
 		{
 				var prefab = (GameObject)Resources.Load (prefabPath_Identifier);
-				GameObject widget = (GameObject)GameObject.Instantiate (prefab, m_leftSlice, false);
+				GameObject widget = GameObject.Instantiate (prefab, m_leftSlice, false);
 				return widget;
 		}
 
 		public GameObject CreateWaningWidget ()
 		{
 				var prefab = (GameObject)Resources.Load (prefabPath_ModleOfflineBox);
-				GameObject widget = (GameObject)GameObject.Instantiate (prefab, m_leftSlice, false);
+				GameObject widget = GameObject.Instantiate (prefab, m_leftSlice, false);
 				return widget;
 		}
 
 		public GameObject CreateStatusLight ()
 		{
 				var prefab = (GameObject)Resources.Load (prefabPath_StatusLight);
-				GameObject widget = (GameObject)GameObject.Instantiate (prefab, m_leftSlice, false);
+				GameObject widget = GameObject.Instantiate (prefab, m_leftSlice, false);
 				return widget;
 		}
 
 		public GameObject CreateLevelCircle ()
 		{
 				var prefab = (GameObject)Resources.Load (prefabPath_LevelCycle);
-				GameObject widget = (GameObject)GameObject.Instantiate (prefab, m_leftSlice, false);
+				GameObject widget = GameObject.Instantiate (prefab, m_leftSlice, false);
 				return widget;
 		}
 
@@ -147,7 +147,7 @@ public class UIWidgetFactory
 		public GameObject CreatMap ()
 		{
 				var prefab = (GameObject)Resources.Load (prefabPath_map);
-				GameObject widget = (GameObject)GameObject.Instantiate (prefab, m_rightSlice, false);
+				GameObject widget = GameObject.Instantiate (prefab, m_rightSlice, false);
 				return widget;
 		}
 
@@ -157,21 +157,21 @@ public class UIWidgetFactory
 				// Popups are appended as the last child of BattlePanel, so each one draws over
 				// widgets created before it.
 				var prefab = (GameObject)Resources.Load (prefabPath_hitHint);
-				GameObject widget = (GameObject)GameObject.Instantiate (prefab, m_battlePanel, false);
+				GameObject widget = GameObject.Instantiate (prefab, m_battlePanel, false);
 				return widget;
 		}
 
 		public GameObject CreatMessageWidget ()
 		{
 				var prefab = (GameObject)Resources.Load (prefabPath_message);
-				GameObject widget = (GameObject)GameObject.Instantiate (prefab, m_battlePanel, false);
+				GameObject widget = GameObject.Instantiate (prefab, m_battlePanel, false);
 				return widget;
 		}
 
 		public GameObject CreatPopupWidget ()
 		{
 				var prefab = (GameObject)Resources.Load (prefabPath_popupWidget);
-				GameObject widget = (GameObject)GameObject.Instantiate (prefab, m_battlePanel, false);
+				GameObject widget = GameObject.Instantiate (prefab, m_battlePanel, false);
 				return widget;
 		}
 
@@ -179,21 +179,21 @@ public class UIWidgetFactory
 		public GameObject CreatBuffWidget ()
 		{
 				var prefab = (GameObject)Resources.Load (prefabPath_buffWidget);
-				GameObject widget = (GameObject)GameObject.Instantiate (prefab, m_battlePanel, false);
+				GameObject widget = GameObject.Instantiate (prefab, m_battlePanel, false);
 				return widget;
 		}
 	
 		public GameObject CreatOverLimitWidget ()
 		{
 				var prefab = (GameObject)Resources.Load (prefabPath_overLimit);
-				GameObject widget = (GameObject)GameObject.Instantiate (prefab, m_battlePanel, false);
+				GameObject widget = GameObject.Instantiate (prefab, m_battlePanel, false);
 				return widget;
 		}
 
 		public GameObject CreatLowBloodAlarm ()
 		{
 				var prefab = (GameObject)Resources.Load (prefabPath_lowBloodAlarm);
-				GameObject widget = (GameObject)GameObject.Instantiate (prefab, m_battlePanel, false);
+				GameObject widget = GameObject.Instantiate (prefab, m_battlePanel, false);
 				return widget;
 		}
 
@@ -203,14 +203,14 @@ public class UIWidgetFactory
 		public GameObject CreateRelivingBox (Transform parent)
 		{
 				var prefab = (GameObject)Resources.Load (prefabPath_RelivingBox);
-				GameObject widget = (GameObject)GameObject.Instantiate (prefab, parent, false);
+				GameObject widget = GameObject.Instantiate (prefab, parent, false);
 				return widget;
 		}
 
 		public GameObject CreateOverHeatMask ()
 		{
 				var prefab = (GameObject)Resources.Load (prefabPath_overHeatMask);
-				GameObject widget = (GameObject)GameObject.Instantiate (prefab, m_battlePanel, false);
+				GameObject widget = GameObject.Instantiate (prefab, m_battlePanel, false);
 				return widget;
 		}
 }
