@@ -22,8 +22,7 @@ public class MessageWidget : MonoBehaviour
 
     void Start()
     {
-        // Subscribes to message id 502 from the main loop; messages arrive through OnAddMessage.
-        ThreadPool.MainLoop.RegisterMessage(502, (System.Action<string, int>)OnAddMessage);
+        ThreadPool.MainLoop.RegisterMessage(MsgID.UI_SHOW_MESSAGE, (System.Action<string, int>)OnAddMessage);
     }
 
     void OnAddMessage(string msg, int color)

@@ -24,7 +24,7 @@ public class WorkerThread
 	public void ExitThreadAsync ()
 	{
 		// Only posts a message and returns without waiting for the thread to end.
-		m_loop.PostMessage (301);
+		m_loop.PostMessage (MsgID.CMD_QUIT_THREAD);
 	}
 
 	// 真正执行任务的线程方法
