@@ -48,7 +48,7 @@ public class ClientLoginHandler : GateServiceObject
 
 			// Start Client Login Init
 			ClientLoginInitEvent cliEvent = new ClientLoginInitEvent(ev.userid);
-			PostEvent(2, cliEvent);
+			PostEvent(ServiceID.Game, cliEvent);
 		}
 		else
 		{

@@ -468,7 +468,7 @@ public class GMManager : GameServiceObject
         }
         else
         {
-            PostEvent(2, ev);
+            PostEvent(ServiceID.Game, ev);
         }
     }
 

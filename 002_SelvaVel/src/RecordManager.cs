@@ -105,7 +105,7 @@ public class RecordManager : RecordServiceObject
         m_container.gameInfoData = ev.gameInfoData;
         SqlDataRecordEvent sqldata_ev = new SqlDataRecordEvent(0);
         sqldata_ev.data = m_container;
-        PostEvent(3, sqldata_ev);
+        PostEvent(ServiceID.SQL, sqldata_ev);
 
         m_container = null;
     }
@@ -119,7 +119,7 @@ public class RecordManager : RecordServiceObject
         res_ev.BlueHits = _blueHits;
         res_ev.RedHits = _redHits;
         res_ev.EachOneBeHitedVals = eachOne;
-        PostEvent(2, res_ev);
+        PostEvent(ServiceID.Game, res_ev);
     }
 
     /// <summary>
@@ -638,7 +638,7 @@ public class RecordManager : RecordServiceObject
         ack_ev.deathRtId = deathid;
         ack_ev.originMurderId = truemurderer;
         ack_ev.finalmurdererId = murdererid;
-        PostEvent(2, ack_ev);
+        PostEvent(ServiceID.Game, ack_ev);
     }
 
     private int GuessRandomMurder(int from, int to)

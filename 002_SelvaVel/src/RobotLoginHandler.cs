@@ -29,7 +29,7 @@ public class RobotLoginHandler : GateServiceObject
 		{
 			RobotLoginInitEvent robotEvent = new RobotLoginInitEvent(ev.userid);
 			robotEvent.type = ev.robotType;
-			PostEvent(2, robotEvent);
+			PostEvent(ServiceID.Game, robotEvent);
 		}
 		else
 		{
@@ -43,7 +43,7 @@ public class RobotLoginHandler : GateServiceObject
 			RobotLoginFailEvent failEvent = new RobotLoginFailEvent(ev.userid);
 			failEvent.robotID = ev.userid;
 			failEvent.cpuID = ev.robotIdentifier;
-			PostEvent(2, failEvent);
+			PostEvent(ServiceID.Game, failEvent);
 
 			Shell.LogError("robot login failed userid : {0}", ev.userid);
 		}
