@@ -21,7 +21,7 @@ public class GMManager : GameServiceObject
     private RobotManager m_robotMgr;
 
     private SimulateHit m_simulateHit;
-    private DataManager m_dateMgr;
+    private DataManager m_dataMgr;
 
     private Dictionary<string, Delegate> m_gmDic;
     private GMManager()
@@ -33,7 +33,7 @@ public class GMManager : GameServiceObject
     {
         AddEvent(ProtoDef.GMCommand, OnGMCommand);
         m_robotMgr = RobotManager.Instance;
-        m_dateMgr = DataManager.Instance;
+        m_dataMgr = DataManager.Instance;
         m_gmDic = new Dictionary<string, Delegate>();
         m_gmDic.Add("-kill", new Action<string[]>(KillRobotDel));
         m_gmDic.Add("-killall", new Action<string[]>(KillAllRobotDel));
@@ -461,7 +461,7 @@ public class GMManager : GameServiceObject
             throw new Exception("比赛获胜类型有误");
         }
 
-        if (m_dateMgr.GameMode == 2)
+        if (m_dataMgr.GameMode == 2)
         {
             //ICRA比赛模式无法直接判胜
             Shell.LogError("ICRA比赛模式无法直接判胜");
@@ -608,16 +608,16 @@ public class GMManager : GameServiceObject
         if (paramArr.Length < 2) return;
 
         int mode = int.Parse(paramArr[1]);
-        if (mode == m_dateMgr.GameMode)
+        if (mode == m_dataMgr.GameMode)
             return;
 
         if (mode < 1 || mode > 6)
             return;
 
-        if (m_dateMgr.progress != GameProgressType.FREE)
+        if (m_dataMgr.progress != GameProgressType.FREE)
             return;
 
-        m_dateMgr.GameMode = mode;
+        m_dataMgr.GameMode = mode;
         ConfigManager.Instance.WriteGameMode(mode);
 
         Shell.LogSuc("赛制切换成功： " + mode);
@@ -678,8 +678,8 @@ public class GMManager : GameServiceObject
 
     private void OnResetRound(string[] paramArr)
     {
-        m_dateMgr.currentRound = 1;
-        m_dateMgr.teamInfo[0].score = 0;
-        m_dateMgr.teamInfo[1].score = 0;
+        m_dataMgr.currentRound = 1;
+        m_dataMgr.teamInfo[0].score = 0;
+        m_dataMgr.teamInfo[1].score = 0;
     }
 }
