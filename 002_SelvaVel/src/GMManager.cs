@@ -499,7 +499,7 @@ public class GMManager : GameServiceObject
             return;
         }
         string msg = paramArr[1];
-        m_robotMgr.SendJudgeMsg((int)UtilityDefine.ClientID.all, msg);
+        m_robotMgr.SendJudgeMsg(UserID.ROBOTS_ALL, msg);
     }
 
     /// <summary>
@@ -515,9 +515,9 @@ public class GMManager : GameServiceObject
         string msg = paramArr[2];
 
         if (teamID == (int)RobotColor.Red)
-            m_robotMgr.SendJudgeMsg((int)UtilityDefine.ClientID.red, msg);
+            m_robotMgr.SendJudgeMsg(UserID.ROBOTS_RED_ALL, msg);
         else if (teamID == (int)RobotColor.Blue)
-            m_robotMgr.SendJudgeMsg((int)UtilityDefine.ClientID.blue, msg);
+            m_robotMgr.SendJudgeMsg(UserID.ROBOTS_BLUE_ALL, msg);
     }
 
 

@@ -146,27 +146,27 @@ public class ICRA_RFIDManager : GameServiceObject
         Shell.LogSuc("大符激活成功");
         if (m_RobotIdAchieveICRABigRune >= 1 && m_RobotIdAchieveICRABigRune <= 8)   //红方成功
         {
-            m_RobotMgr.AddBuffInTop((int)UtilityDefine.ClientID.red, "ICRA小能量正符");
-            m_RobotMgr.AddBuffInTop((int)UtilityDefine.ClientID.blue, "ICRA小能量反符");
+            m_RobotMgr.AddBuffInTop(UserID.ROBOTS_RED_ALL, "ICRA小能量正符");
+            m_RobotMgr.AddBuffInTop(UserID.ROBOTS_BLUE_ALL, "ICRA小能量反符");
 
             ICRARobotBuffAck msg = new ICRARobotBuffAck();
             msg.CmdID = (int)UtilityDefine.ICRA_IMFORMATION.buffAddInfo;
             msg.buffType = (int)UtilityDefine.ICRA_BUFFTYPE.deduceDmg;
             msg.buffAddition = (int)UtilityDefine.ICRA_ADDITION.deduceDmg;
 
-            PostProto(ProtoDef.ICRARobotBuffAck, msg, (int)UtilityDefine.ClientID.red);
+            PostProto(ProtoDef.ICRARobotBuffAck, msg, UserID.ROBOTS_RED_ALL);
         }
         else if (m_RobotIdAchieveICRABigRune >= 11 && m_RobotIdAchieveICRABigRune <= 18)   //蓝方成功
         {
-            m_RobotMgr.AddBuffInTop((int)UtilityDefine.ClientID.blue, "ICRA小能量正符");
-            m_RobotMgr.AddBuffInTop((int)UtilityDefine.ClientID.red, "ICRA小能量反符");
+            m_RobotMgr.AddBuffInTop(UserID.ROBOTS_BLUE_ALL, "ICRA小能量正符");
+            m_RobotMgr.AddBuffInTop(UserID.ROBOTS_RED_ALL, "ICRA小能量反符");
 
             ICRARobotBuffAck msg = new ICRARobotBuffAck();
             msg.CmdID = (int)UtilityDefine.ICRA_IMFORMATION.buffAddInfo;
             msg.buffType = (int)UtilityDefine.ICRA_BUFFTYPE.deduceDmg;
             msg.buffAddition = (int)UtilityDefine.ICRA_ADDITION.deduceDmg;
 
-            PostProto(ProtoDef.ICRARobotBuffAck, msg, (int)UtilityDefine.ClientID.blue);
+            PostProto(ProtoDef.ICRARobotBuffAck, msg, UserID.ROBOTS_BLUE_ALL);
         }
     }
 }

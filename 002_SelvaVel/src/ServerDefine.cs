@@ -1,5 +1,5 @@
 /// <summary>
-/// Names that parts of the server use for the tables of TypeDefine.cs, UserID.cs and ServiceID.cs.
+/// Names that parts of the server use for the tables of TypeDefine.cs and UserID.cs.
 /// Where the code holds no table (the RFID card codes, the robot control codes, the mode-2 buff ack
 /// codes), the values are those that this server and its stand-in robot share.
 /// </summary>
@@ -13,7 +13,6 @@ public class Winner
 public static class UtilityDefine
 {
     public enum RobotIDRange { allRobot = UserID.ROBOTS_ALL, redTeam = UserID.ROBOTS_RED_ALL, blueTeam = UserID.ROBOTS_BLUE_ALL }
-    public enum ClientID { all = UserID.ROBOTS_ALL, red = UserID.ROBOTS_RED_ALL, blue = UserID.ROBOTS_BLUE_ALL }
     public enum ClientIDRange { all = UserID.CLIENTS_ALL }
     public enum DeathState { serverKill = HpChangeType.SERVER_KILL }
     public enum HitType { armorHit = HpChangeType.HIT_BULLET, superHit = HpChangeType.HIT_GOLF }
